@@ -1,0 +1,15 @@
+namespace Fenvovan.LORRERIX.DataAcquiring.RingCounter
+{
+    public class MachineState
+    {
+        /// <summary>
+        /// Raw sample bytes that PlcProperty.GetValue reads from.
+        /// </summary>
+        public byte[] ReadedData;
+        
+        public MachineState(byte[] readedData)
+        {
+            ReadedData = readedData;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace Fenvovan.LORRERIX.Updater.UpdaterClient
+{
+    public static class Helper
+    {
+        /// <summary>
+        /// Appends "Z" without converting, so the caller must pass UTC. Fractional seconds are
+        /// dropped.
+        /// </summary>
+        public static string GetIsoTime( DateTime utcTime )
+        {
+            return utcTime.ToString("yyyy-MM-ddTHH:mm:ss") + "Z";
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Fenvovan.Hmi.Logic.EventDatabase
+{
+    /// <summary>
+    /// Event access with no transaction arguments, working on IEventRecord, which carries a
+    /// payload.
+    /// </summary>
+    public interface IEvent
+	{
+        IEventRecord ReadNext           ();
+        bool Write                      (IEventRecord eventsRecord);
+    }
+}

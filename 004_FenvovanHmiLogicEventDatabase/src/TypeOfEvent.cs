@@ -1,0 +1,15 @@
+namespace Fenvovan.Hmi.Logic.EventDatabase
+{
+    /// <summary>
+    /// Stored as its integer value, so renumbering members would change how existing rows read
+    /// back.
+    /// </summary>
+    public enum TypeOfEvent
+    {
+        PartProgramLoaded = 1,
+        OperatorLoggedIn,
+        IdleTimeCaptured,
+        MaintenanceManagerCalculation,
+        HmiStarted,
+    };
+}

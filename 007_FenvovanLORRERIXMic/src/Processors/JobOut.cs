@@ -1,0 +1,51 @@
+using Fenvovan.LORRERIX.Mic.DtoOut;
+using System;
+using System.Collections.Generic;
+
+namespace Fenvovan.LORRERIX.Mic.Processors
+{
+    /// <summary>
+    /// The shape serialized to the queue. Field names become JSON property names, so renaming one
+    /// changes the published message.
+    /// </summary>
+    public class JobOut
+    {
+        public string MessageType = "cutting_job";
+        public string MachineId;
+        public string JobNumber;
+        public string PartProgramName;
+        public string ProgramInstanceId;
+        public DateTime JobTimestampStart;
+        public decimal ActualTime;
+        public double PiercePoints = 0;
+        /// <summary>
+        /// Never assigned in the shown code. The amperage maximum is published through
+        /// ActualAmperage.
+        /// </summary>
+        public int PlasmaAmperageActual = 0;
+        public string MessageVersion = "3.5.0";
+        public double PlannedTime = 0;
+        public Dictionary<string, object> Metadata;
+        public List<EventData> Metadatas;
+        public List<string> PlanIds;
+        public List<StateJobOut> States;
+        public List<string> Plans;
+        public long ActualAmperage;
+        public List<string> AuxiliaryFunctions;
+        public Dictionary<string, object> ProcessData;
+        public List<string> ProcessVariables;
+        public Dictionary<string, object> FeedRate;
+        public double AvgTimePerHole;
+        public OperatorLoggedInData Operator;
+        public bool InchActive;
+        public double CuttingLength;
+        /// <summary>
+        /// Neither timestamp below is set by Job.CreateJobOut, so both serialize as
+        /// DateTime.MinValue unless set elsewhere.
+        /// </summary>
+        public DateTime LastActiveTime;
+        public DateTime Timestamp;
+        public String Status;
+        public string Version = "3.5.0";
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using Fenvovan.LORRERIX.Mic.Dto;
+using Fenvovan.LORRERIX.Mic.DtoOut;
+
+namespace Fenvovan.LORRERIX.Mic.Processors
+{
+
+	/// <summary>
+	/// Builds operator login data from an event; CustomerCode is never set here and stays null.
+	/// </summary>
+	public class OperatorOut
+	{
+		public string MessageType => "OperatorLoggedIn";
+
+		public string MessageVersion => "1.1.1";
+
+		public string CustomerCode { get; }
+
+		public string MachineId { get; }
+		public OperatorLoggedInData Data { get; }
+
+		public OperatorOut(Event eventMessage)
+		{
+			MachineId = eventMessage.MachineId;
+
+			// Operator and CreationDate must be present; CreationDate is marked UTC without being
+			// converted.
+			Data = new OperatorLoggedInData(
+				(string)eventMessage.Data["Operator"],
+				DateTime.SpecifyKind((DateTime)eventMessage.Data["CreationDate"], DateTimeKind.Utc));
+		}
+	}
+}

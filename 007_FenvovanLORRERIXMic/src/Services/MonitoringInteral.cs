@@ -1,0 +1,26 @@
+using Fenvovan.LORRERIX.Mic.Dto;
+
+namespace Fenvovan.LORRERIX.Mic.Services
+{
+	/// <summary>
+	/// Values read from one measurement that are used internally and are not part of the outgoing
+	/// monitoring message.
+	/// </summary>
+	public class MonitoringInteral
+	{
+		public int MessageId;
+		public bool InchActive;
+		public long PlasmaCurrent;
+		public long ManualOverride;
+		public bool ProgramEnd;
+
+		public MonitoringInteral(Measurement measurement, bool inchActive, long plasmaCurrent, long manualOverride, bool programEnd)
+		{
+			MessageId = measurement.MessageId;
+			InchActive = inchActive;
+			PlasmaCurrent = plasmaCurrent;
+			ManualOverride = manualOverride;
+			ProgramEnd = programEnd;
+		}
+	}
+}

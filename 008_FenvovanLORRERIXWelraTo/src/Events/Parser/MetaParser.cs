@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+namespace Fenvovan.LORRERIX.WelraTo.Events.Parser
+{
+    /// <summary>
+    /// Parses a single (%%META ...) line into a list of key=value pairs
+    /// </summary>
+    public class MetaParser : IMetaParser
+    {
+        public MetaDataRow Parse(string temp)
+        {
+            StringBuilder strEridict = new StringBuilder(), strEritem = new StringBuilder();
+            List<KeyValuePair<string, string>> keyValueList = new List<KeyValuePair<string, string>>();
+            if (!temp.StartsWith("(%%META ") && temp.EndsWith(")"))
+            {
+                throw new MetaParserException("Each line should at least match regex: (%%META [.]+)");
+            }
+            // Index 8 is the first character after the eight-character "(%%META " prefix.
+            int i = 8;
+            // k points at the closing parenthesis, so it is never read into a key or value.
+            int k = temp.Length - 1;
+            while (i < k)
+            {
+                //clear
+                strEridict.Clear();
+                strEritem.Clear();
+                //white spaces
+                while (i < k && temp[i] == ' ')
+                    i++;
+                // The key is everything up to '='; a key that runs to the end leaves i at k.
+                while (i < k && temp[i] != '=')
+                    strEridict.Append(temp[i++]);
+                if (strEridict.Length == 0)
+                {
+                    throw new MetaParserException("Key of key=value pair must be non empty!");
+                }
+                // Skips the '=' so i points at the first value character.
+                i++;
+                if (temp[i] == '"' && temp[i - 1] != '\\')
+                {
+                    i++;
+                    while (temp[i] != '"')
+                    {
+                        // A backslash before a quote is dropped and the quote kept, so a\"b yields
+                        // a"b.
+                        if (temp[i] == '\\' && temp[i + 1] == '"')
+                            i++;
+                        strEritem.Append(temp[i++]);
+                    }
+                    i++;
+                }
+                else
+                {
+                    // Unquoted values end at the next space or at the closing parenthesis.
+                    while (i < k && temp[i] != ' ')
+                        strEritem.Append(temp[i++]);
+                }
+                // Steps over the space that separates pairs.
+                i++;
+                //fill list struct
+                keyValueList
+                    .Add(
+                        new KeyValuePair<string, string>(strEridict.ToString(), strEritem.ToString())
+                    );
+            }
+            return new MetaDataRow(keyValueList);
+        }
+    }
+}
