@@ -73,9 +73,9 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                             long length = reader.GetBytes(1, 0L, null, 0, 0);
                             byte[] byteValue = new byte[length];
                             reader.GetBytes(1, 0L, byteValue, 0, (int) length);
-                            // The stored bytes carry no type, so the item comes back in whatever
-                            // form FromBytes<object> produces.
-                            result.Payload.Add(ByteHandler.FromBytes<object>(byteValue));
+                            // The stored bytes carry no type, so the item comes back as those
+                            // bytes.
+                            result.Payload.Add(byteValue);
                         }
                     }
 

@@ -120,8 +120,8 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                                             // add payload to the resulting record
                                             foreach (object data in blobsRecord.Payload)
                                             {
-                                                // Items come back in the form ByteHandler.FromBytes
-                                                // produces, not necessarily the type that was
+                                                // Items come back as the bytes ByteHandler.GetBytes
+                                                // stored, not necessarily the type that was
                                                 // written.
                                                 result.Payload.Add(data);
                                             }
