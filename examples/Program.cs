@@ -15,6 +15,9 @@ namespace Examples
                 case "controls":
                     DesignControlsExample.Run();
                     return 0;
+                case "eventdb" when args.Length > 1:
+                    EventDatabaseExample.Run(args[1]);
+                    return 0;
                 default:
                     Console.Error.WriteLine("usage: Examples controls");
                     return 1;
