@@ -64,6 +64,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
 			IdleReasons.Add(parsedEvent.Data);
 			var serializedOut = JsonConvert.SerializeObject(parsedEvent);
 			MessageClient.EnqueueMessage(serializedOut, RoutingKeyIdleReason);
+			MerticsReporter.IncreaseProcessedMessagesCounter("event_idlereason_count");
 		}
 
 		public void ProcessOperatorLoggedIn(Event eventMessage)

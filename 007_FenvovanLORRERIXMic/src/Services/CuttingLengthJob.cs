@@ -1,5 +1,4 @@
 using System;
-using dto = Fenvovan.LORRERIX.Mic.DtoTCC;
 using Fenvovan.LORRERIX.Mic.Dto;
 
 namespace Fenvovan.LORRERIX.Mic.Services
