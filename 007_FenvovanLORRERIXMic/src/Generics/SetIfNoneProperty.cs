@@ -1,7 +1,7 @@
 namespace Fenvovan.LORRERIX.Mic.Generics
 {
     /// <summary>
-    /// Despite the name, every non-null value overwrites the last, keeping the latest one.
+    /// Keeps the first non-null value.
     /// </summary>
     public class SetIfNoneProperty<T>
     {
@@ -9,7 +9,7 @@ namespace Fenvovan.LORRERIX.Mic.Generics
 
         public void Update(T value)
         {
-            if (value != null)
+            if (value != null && Value == null)
             {
                 Value = value;
             }

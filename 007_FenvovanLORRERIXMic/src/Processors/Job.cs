@@ -18,7 +18,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
         private FullStatus _fullStatus;
         private TimeSlotInfo _timeSlotInfo;
         private HoleJob _holeJob;
-        private CuttingLengthJob _cuttingLengtJob;
+        private AddDelta<double> _cuttingLengtJob;
         private AddDelta<double> _piercePoints;
         private MinMaxRecorder<long> _manualOverride;
         private MinMaxRecorder<long> _actualAmperage; 
@@ -63,15 +63,14 @@ namespace Fenvovan.LORRERIX.Mic.Processors
             // while they still count toward the average.
             _actualAmperage = new MinMaxRecorder<long>() {SkipZero = true};
 
-            _cuttingLengtJob = new CuttingLengthJob();
+            _cuttingLengtJob = new AddDelta<double>();
             _piercePoints = new AddDelta<double>();
             _partProgramName = new SetIfNoneProperty<string>();
             _inchActive = new OrProperty<bool>();
             _onlyHoming = new AndProperty<bool>();
             _manualOverride = new MinMaxRecorder<long>() {SkipZero = true};
             _operator = operatorInfo;
-            // Nothing in this class assigns IsOnlyHoming again, so it stays false unless a caller
-            // sets it.
+            // Update keeps IsOnlyHoming true while every message so far was homing.
             IsOnlyHoming = false;
         }
 
@@ -83,13 +82,14 @@ namespace Fenvovan.LORRERIX.Mic.Processors
         {
             _fullStatus.UpdateJob(currentMessage, currentMessageDuration);
             _timeSlotInfo.Update(currentMessage, currentMessageDuration);
-            _holeJob.ProcessMessage(currentMessage.Public.TimestampCurrent, currentMessageDuration, currentMessage.Public.MachineStatus);
+            _holeJob.ProcessMessage(currentMessage.Public.EventTimestampStart, currentMessageDuration, currentMessage.Status.StatusType);
             _actualAmperage.Update(currentMessage.Internal.PlasmaCurrent, currentMessageDuration);
-            _cuttingLengtJob.ProcessMessage(currentMessage.Public.Counters["CuttingLength"]);
+            _cuttingLengtJob.Update(currentMessage.Public.Counters["CuttingLength"]);
             _piercePoints.Update(currentMessage.Public.Counters["PiercePoints"]);
             _partProgramName.Update(currentMessage.Public.PartProgram.Filename);
-            _inchActive.Update(currentMessage.Status.InchActive);
+            _inchActive.Update(currentMessage.Internal.InchActive);
             _onlyHoming.Update(currentMessage.Status.Homing);
+            IsOnlyHoming = _onlyHoming.Value;
             _manualOverride.Update(currentMessage.Internal.ManualOverride, currentMessageDuration);
         }
 
@@ -106,7 +106,9 @@ namespace Fenvovan.LORRERIX.Mic.Processors
                 ActualAmperage = _actualAmperage.Max,
                 PiercePoints = _piercePoints.Value,
                 AvgTimePerHole = _holeJob.GetAverageTime(),
-                CuttingLength = _cuttingLengtJob.CuttingLength
+                CuttingLength = _cuttingLengtJob.Value,
+                Timestamp = _timeSlotInfo.Start,
+                LastActiveTime = _timeSlotInfo.End
             };
 
             var statesList = _fullStatus.States().Select(x => StateJobOut.FromStateOut(x));

@@ -39,10 +39,6 @@ namespace Fenvovan.LORRERIX.Mic.Processors
         public OperatorLoggedInData Operator;
         public bool InchActive;
         public double CuttingLength;
-        /// <summary>
-        /// Neither timestamp below is set by Job.CreateJobOut, so both serialize as
-        /// DateTime.MinValue unless set elsewhere.
-        /// </summary>
         public DateTime LastActiveTime;
         public DateTime Timestamp;
         public String Status;

@@ -52,8 +52,8 @@ namespace Fenvovan.LORRERIX.Mic.Services
         public Hole ActiveHole;
 
         /// <summary>
-        /// Consecutive drilling or tapping messages extend one hole; any other status stops it, but
-        /// ActiveHole is never cleared, so later drilling keeps extending the same hole.
+        /// Consecutive drilling or tapping messages extend one hole; any other status stops it, and
+        /// the next drilling starts a new hole.
         /// </summary>
         public void ProcessMessage(DateTime timeStamp, TimeSpan duration, MachineStatus? machineStatus)
         {
@@ -74,6 +74,7 @@ namespace Fenvovan.LORRERIX.Mic.Services
                 if (ActiveHole != null)
                 {
                     ActiveHole.Stop();
+                    ActiveHole = null;
                 }
             }
         }

@@ -82,7 +82,7 @@ namespace Fenvovan.LORRERIX.Mic.Services
 			// UTC.
 			var ts = DateTime.SpecifyKind(measurement.Timestamp, DateTimeKind.Utc);
 			var duration = measurement.Duration;
-			var drillTypes = measurement.MachineConfiguration?.DrillType;
+			var drillTypes = measurement.MachineConfiguration?.DrillType ?? new List<int>();
 
 			var rawDrillGu = Helpers.Get<Newtonsoft.Json.Linq.JObject>(machineData, "DrillGu", null);
 			var drillGu = rawDrillGu?.ToObject<DrillGu>();
