@@ -15,8 +15,11 @@ namespace Examples
                 case "controls":
                     DesignControlsExample.Run();
                     return 0;
+                case "mic" when args.Length > 1:
+                    MicExample.Run(args[1]);
+                    return 0;
                 default:
-                    Console.Error.WriteLine("usage: Examples controls");
+                    Console.Error.WriteLine("usage: Examples controls | mic <file>");
                     return 1;
             }
         }
