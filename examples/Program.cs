@@ -18,8 +18,11 @@ namespace Examples
                 case "eventdb" when args.Length > 1:
                     EventDatabaseExample.Run(args[1]);
                     return 0;
+                case "mic" when args.Length > 1:
+                    MicExample.Run(args[1]);
+                    return 0;
                 default:
-                    Console.Error.WriteLine("usage: Examples controls");
+                    Console.Error.WriteLine("usage: Examples controls | eventdb <file> | mic <file>");
                     return 1;
             }
         }
