@@ -30,10 +30,7 @@ namespace TwinCAT.Ads
         /// <summary>Connects to the PLC at the AMS NetId and ADS port; a target without a PLC is refused.</summary>
         public void Connect(string netId, int srvPort)
         {
-            var target = StandInPlc.Find(netId, srvPort);
-            // Reads the symbols and makes the memory now, so that a broken project fails here.
-            var project = target.Project;
-            plc = target;
+            plc = StandInPlc.Find(netId, srvPort);
             handles.Clear();
         }
 
@@ -91,10 +88,10 @@ namespace TwinCAT.Ads
                 throw new AdsErrorException(string.Format("Sum read of {0} entries in {1} bytes", count, request.Length), AdsErrorException.InvalidSize);
             }
             var project = Plc.Project;
-            var errors = new MemoryStream();
+            var reply = new MemoryStream();
             var values = new MemoryStream();
             using (var memory = plc.OpenMemory())
-            using (var errorWriter = new BinaryWriter(errors))
+            using (var replyWriter = new BinaryWriter(reply))
             {
                 for (int i = 0; i < count; i++)
                 {
@@ -109,14 +106,13 @@ namespace TwinCAT.Ads
                     {
                         error = e.ErrorCode;
                     }
-                    errorWriter.Write(error);
+                    replyWriter.Write(error);
                     values.Write(data, 0, data.Length);
                 }
-                errorWriter.Write(values.ToArray());
-                errorWriter.Flush();
-                var reply = errors.ToArray();
-                WriteReply(rdDataStream, rdOffset, rdLength, reply);
-                return reply.Length;
+                replyWriter.Write(values.ToArray());
+                replyWriter.Flush();
+                WriteReply(rdDataStream, rdOffset, rdLength, reply.ToArray());
+                return (int)reply.Length;
             }
         }
 

@@ -35,6 +35,8 @@ namespace TwinCAT.Ads.StandIn
             Port = port;
             TpyPath = Path.GetFullPath(tpyPath);
             MemoryPath = Path.Combine(Path.GetDirectoryName(TpyPath), Path.GetFileNameWithoutExtension(TpyPath) + "." + netId + "_" + port + ".mem");
+            // The symbols are read and the memory made at once, so that a missing or broken project fails here.
+            Load();
         }
 
         /// <summary>The PLC the setting names for this NetId and port; none is refused like an unreachable target.</summary>
@@ -61,22 +63,27 @@ namespace TwinCAT.Ads.StandIn
         {
             get
             {
-                var time = File.GetLastWriteTimeUtc(TpyPath);
-                if (project == null || time != projectTime)
+                if (File.GetLastWriteTimeUtc(TpyPath) != projectTime)
                 {
-                    var loaded = TpyProject.Load(TpyPath);
-                    using (var memory = OpenMemory())
-                    {
-                        if (memory.Length < loaded.MemoryLength)
-                        {
-                            memory.SetLength(loaded.MemoryLength);
-                        }
-                    }
-                    project = loaded;
-                    projectTime = time;
+                    Load();
                 }
                 return project;
             }
+        }
+
+        private void Load()
+        {
+            var time = File.GetLastWriteTimeUtc(TpyPath);
+            var loaded = TpyProject.Load(TpyPath);
+            using (var memory = OpenMemory())
+            {
+                if (memory.Length < loaded.MemoryLength)
+                {
+                    memory.SetLength(loaded.MemoryLength);
+                }
+            }
+            project = loaded;
+            projectTime = time;
         }
 
         public FileStream OpenMemory()
