@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using Fenvovan.LORRERIX.DataAcquiring.AdsConnector.AdsInterface;
 using Fenvovan.LORRERIX.DataAcquiring.AdsConnector.GlobalControl;
-using Fenvovan.LORRERIX.DataAcquiring.Custom.Adi;
 using System.IO.Ports;
 using Fenvovan.LORRERIX.DataAcquiring.Config;
 

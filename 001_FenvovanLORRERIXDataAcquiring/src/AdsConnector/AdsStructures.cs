@@ -7,7 +7,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
         public readonly MachineStatusEnum MachineStatusEnum;
         public readonly bool Manual;
         public readonly short Technology;
-        public MachineStatus(MachineStatusEnum machineStatusEnum, bool manual, short technology)
+        public MachineStatus(MachineStatusEnum machineStatusEnum, bool manual = false, short technology = 0)
         {
             this.MachineStatusEnum = machineStatusEnum;
             Manual = manual;

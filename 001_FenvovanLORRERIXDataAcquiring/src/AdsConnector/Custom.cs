@@ -1,4 +1,3 @@
-using Newtonsoft.Json;
 using System;
 
 namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector

@@ -15,8 +15,8 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
         /// </summary>
         /// <param name="type">Data type of the "variable."</param>
         /// <param name="searchedName">Name of the "variable". Only used for informational purposes.</param>
-        /// <param name="isString"><see cref="PlcProperty.IsString"/></param>
-        public DummyPlcProperty(Type type, string searchedName, bool isString = false) : base(type, isString)
+        /// <param name="dynamic"><see cref="PlcProperty.IsString"/></param>
+        public DummyPlcProperty(Type type, string searchedName = null, bool dynamic = false) : base(type, dynamic)
         {
             SearchedName = searchedName;
             if (IsString)
@@ -66,7 +66,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
         /// <param name="searchedName">Name of the "variable". Only used for informational purposes.</param>
         /// <param name="isString"><see cref="PlcProperty.IsString"/></param>
         /// </summary>
-        public DummyPlcProperty(string type, string searchedName, bool isString = false)
+        public DummyPlcProperty(string type, string searchedName = null, bool isString = false)
             : this(_typeDict[type], searchedName, isString)
         {
         }

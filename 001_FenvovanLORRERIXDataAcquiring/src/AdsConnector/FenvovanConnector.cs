@@ -4,7 +4,6 @@ using System;
 using Fenvovan.LORRERIX.DataAcquiring.AdsConnector.CounterTypes;
 using Fenvovan.LORRERIX.DataAcquiring.Counters;
 using Fenvovan.LORRERIX.DataAcquiring.Counters.CustomImplementation;
-using Fenvovan.LORRERIX.DataAcquiring.Counters.Suite;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -5,7 +5,7 @@ using TwinCAT.Ads;
 
 namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
 {
-    public class StringTimeSpan
+    public static class StringTimeSpan
     {
         /// <summary>
         /// The constants are compile-time values, so this array is filled even though they are
@@ -38,7 +38,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
         /// span. Example: "002k-1-2-3-4-500" gives 2*604800 + 86400 + 7200 + 180 + 4 + 0.5 =
         /// 1303384.5.
         /// </summary>
-        public static double ParseValue(string input)
+        public static double ParseValue(this string input)
         {
             if (string.IsNullOrWhiteSpace(input)) return 0;
             var parts = input.Split('-');

@@ -1,8 +1,7 @@
 using System;
 using Fenvovan.LORRERIX.DataAcquiring.AdsConnector.GlobalControl;
-using Fenvovan.LORRERIX.Infrastructure;
 
-namespace Fenvovan.LORRERIX.DataAcquiring.RingCounter
+namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
 {
     /// <summary>
     /// Base for values derived from one collector step. ErrorAction is optional, and subclasses

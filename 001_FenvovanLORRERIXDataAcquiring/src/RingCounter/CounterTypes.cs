@@ -1,11 +1,8 @@
 using System;
-using Fenvovan.LORRERIX.Infrastructure;
 using Fenvovan.LORRERIX.DataAcquiring.AdsConnector.GlobalControl;
 
-namespace Fenvovan.LORRERIX.DataAcquiring.RingCounter
+namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector.CounterTypes
 {
-    public class CounterTypes
-    {      
         public class PlcVariable : BaseCounter
         {
             public PlcProperty PlcProperty { get; private set; }
@@ -202,5 +199,4 @@ namespace Fenvovan.LORRERIX.DataAcquiring.RingCounter
                 }
             }
         }
-    }
 }

@@ -1,4 +1,4 @@
-namespace Fenvovan.LORRERIX.DataAcquiring.RingCounter
+namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
 {
     /// <summary>
     /// A snapshot of one status reading. The fields are readonly and are set only by the

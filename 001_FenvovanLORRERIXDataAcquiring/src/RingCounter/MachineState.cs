@@ -1,4 +1,4 @@
-namespace Fenvovan.LORRERIX.DataAcquiring.RingCounter
+namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
 {
     public class MachineState
     {

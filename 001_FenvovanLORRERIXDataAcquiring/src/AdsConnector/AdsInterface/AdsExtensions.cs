@@ -44,12 +44,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector.AdsInterface
             return reverse;
         }
 
-        public static TcAdsSymbolInfo GetSymbol(TcAdsSymbolInfoLoader symbolLoader, string rootName)
+        public static TcAdsSymbolInfo GetSymbol(this TcAdsSymbolInfoLoader symbolLoader, string rootName)
         {
             return symbolLoader.FindSymbol(rootName);
         }
 
-        public static TcAdsSymbolInfo[] GetSymbolSparse(TcAdsSymbolInfoLoader symbolLoader, string rootName)
+        public static TcAdsSymbolInfo[] GetSymbolSparse(this TcAdsSymbolInfoLoader symbolLoader, string rootName)
         {
             // "[@]" marks the one array whose elements are walked; "Arr[@].Val" splits into "Arr"
             // and ".Val".
@@ -87,7 +87,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector.AdsInterface
             return subSymbols;
         }
 
-        public static List<PlcProperty> GetTypesFromAds(TcAdsSymbolInfo symbol, Action<string> errorAction)
+        public static List<PlcProperty> GetTypesFromAds(this TcAdsSymbolInfo symbol, Action<string> errorAction)
         {
             if (symbol.IndexOffset < 0)
             {

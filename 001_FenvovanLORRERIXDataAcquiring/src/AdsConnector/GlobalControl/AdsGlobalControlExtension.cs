@@ -35,7 +35,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector.GlobalControl
         /// <summary>
         /// Return list of LORRERIX types. Type has information about offset from the beginning of ADS symbol structure and length and type of variable.
         /// </summary>
-        public static List<PlcProperty> GetTypes(PlcProjectInfo info, ITcAdsSymbol header)
+        public static List<PlcProperty> GetTypes(this PlcProjectInfo info, ITcAdsSymbol header)
         {
             string[] splittedname = GetNormalizedHeaderName(header);
             var typeName = info.GetTypeTree(splittedname);
@@ -72,7 +72,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector.GlobalControl
             property.Size = size;
             return property;
         }
-        public static PlcPropertyTree GetTypeTree(PlcProjectInfo info, ITcAdsSymbol header)
+        public static PlcPropertyTree GetTypeTree(this PlcProjectInfo info, ITcAdsSymbol header)
         {
             var splittedname = GetNormalizedHeaderName(header);
             var typeName = info.GetTypeTree(splittedname);
