@@ -182,7 +182,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
                 }
             }
             
-            Dispose();
+            base.Dispose(disposing);
         }
     }
 }

@@ -221,7 +221,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
         {
             _stringTerminatorAddresses =
                 PdcRead.ReverseIndex.Where(x => x.IsString)
-                .Distinct().Select(x => x.Offset + 81).ToArray();
+                .Distinct().Select(x => x.Offset + x.Size - 1).ToArray();
         }
 
         public void GetTimestampAddresses()

@@ -121,8 +121,8 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Counters.CustomImplementation
 
             //Should look for bSetupTransferDone which is declared in multiple places and can be found via ILookup as IEnumerable<PlcProperty> (is has more than 1 element)
             var plcDict = reverseIndex.Where(x => x.Name != null).ToLookup(x => x.Name);
-            var vv = plcDict[".sHmi2Com.sMacSetup.sMachineParameters.bSetupTransferDone"];
-            var vv2 = plcDict[".sHmi2Com.sMacSetup.bSetupTransferDone"];
+            var vv = plcDict[".sHmi2Com.sMacSetup.sMachineParameters.bSetupTransferDone".ToUpper()];
+            var vv2 = plcDict[".sHmi2Com.sMacSetup.bSetupTransferDone".ToUpper()];
             // Prefers the flag under sMachineParameters and falls back to the shorter path. If
             // neither exists this stays null and GetNextValue returns every mounted process
             // unfiltered.
