@@ -86,7 +86,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
                     SubItem subItem = null;
                     if (part.EndsWith("]"))
                     {
-                        var match = Regex.Match(part, "(.*)\\[(\\d|@)+\\]");
+                        var match = Regex.Match(part, "(.*)\\[(\\d+|@)\\]");
 
 
                         var matchName = match.Groups[1].Value;
