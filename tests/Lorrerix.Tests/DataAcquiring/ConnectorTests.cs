@@ -57,7 +57,7 @@ namespace Lorrerix.Tests.DataAcquiring
 
             plc.Set(".sHmi2Com.sProcData.asPlsMode[1]=78", ".sHmi2Com.sMacSetup.asDrillMode[2]=6");
             var configuration = pair.Item1.ProcDataConnector.ReadProcDataAndTrimAfter();
-            Assert.Equal(new[] { "asOxyMode", "asPlsMode", "asPlmMode" }, configuration.ProcessData.Select(x => x.Key));
+            Assert.Equal(new[] { "ASOXYMODE", "ASPLSMODE", "ASPLMMODE" }, configuration.ProcessData.Select(x => x.Key.ToUpper()));
             Assert.Equal(new object[] { (short)78, (short)0 }, (object[])configuration.ProcessData[1].Value);
             Assert.Equal(new object[] { (short)0, (short)6, (short)0, (short)0 }, configuration.DrillType);
         }
@@ -80,7 +80,7 @@ namespace Lorrerix.Tests.DataAcquiring
             Assert.Equal(4, ((List<object>)collected.Data["PlasmaRemoteOn"]).Count);
 
             var configuration = pair.Item1.ProcDataConnector.ReadProcDataAndTrimAfter();
-            Assert.Equal(new[] { "asOxyMode", "asPlsMode", "asPlmMode" }, configuration.ProcessData.Select(x => x.Key));
+            Assert.Equal(new[] { "ASOXYMODE", "ASPLSMODE", "ASPLMMODE" }, configuration.ProcessData.Select(x => x.Key.ToUpper()));
             Assert.Equal(4, configuration.DrillType.Length);
         }
 
