@@ -15,8 +15,11 @@ namespace Examples
                 case "controls":
                     DesignControlsExample.Run();
                     return 0;
+                case "acquiring":
+                    DataAcquiringExample.Run();
+                    return 0;
                 default:
-                    Console.Error.WriteLine("usage: Examples controls");
+                    Console.Error.WriteLine("usage: Examples controls|acquiring");
                     return 1;
             }
         }
