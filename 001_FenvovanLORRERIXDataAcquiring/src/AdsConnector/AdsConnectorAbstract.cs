@@ -116,7 +116,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
                             }
                         }
 
-                        if (foundStringTerm != -1 && foundStringTerm < idx) // only take the TwinCat string variablex
+                        if (foundStringTerm != -1 && idx - pdcVarType.Offset <= foundStringTerm) // only take the TwinCat string variablex
                         {
                             bufferChanges[j++] = pdcVarType;
                         }

@@ -55,6 +55,12 @@ namespace Lorrerix.Tests.DataAcquiring
             Assert.Equal(7.5, collected.Data["CuttingLengthDelta"]);
             Assert.Equal(false, collected.Data["PlasmaCurrentIsZero"]);
 
+            // A string counts as changed where it differs up to its end, however long it is.
+            plc.Set(@".PDC_READ.sFilename=C:\Fenvovan\Programs\2026\Customer-Order-4711\PART_0001.CNC");
+            collected = Plc.Step(pair, out changed);
+            Assert.Equal(new[] { ".PDC_READ.SFILENAME" }, changed);
+            Assert.Equal("Filename", collected.Splitter);
+
             plc.Set(".sHmi2Com.sProcData.asPlsMode[1]=78", ".sHmi2Com.sMacSetup.asDrillMode[2]=6");
             var configuration = pair.Item1.ProcDataConnector.ReadProcDataAndTrimAfter();
             Assert.Equal(new[] { "ASOXYMODE", "ASPLSMODE", "ASPLMMODE" }, configuration.ProcessData.Select(x => x.Key.ToUpper()));
