@@ -12,9 +12,9 @@ namespace TwinCAT.Ads
         private readonly TpyTypeRef typeRef;
         private ReadOnlyCollection<TcAdsSymbolInfo> subSymbols;
 
-        /// <summary>The full name, e.g. ".sHmi2Com.asAxis[2].nPos".</summary>
+        /// <summary>The full name, upper-cased as TwinCAT 2's symbol upload gives it, e.g. ".SHMI2COM.ASAXIS[2].NPOS".</summary>
         public string Name { get; }
-        /// <summary>The last part of the name: "nPos" for a member, "[2]" for an array element.</summary>
+        /// <summary>The last part of the name: "NPOS" for a member, "[2]" for an array element.</summary>
         public string ShortName { get; }
         public long IndexGroup { get; }
         public long IndexOffset { get; }
@@ -33,8 +33,8 @@ namespace TwinCAT.Ads
         {
             this.project = project;
             this.typeRef = typeRef;
-            Name = name;
-            ShortName = shortName;
+            Name = name.ToUpperInvariant();
+            ShortName = shortName.ToUpperInvariant();
             IndexGroup = indexGroup;
             IndexOffset = indexOffset;
             BitSize = bitSize;
