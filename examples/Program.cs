@@ -15,8 +15,14 @@ namespace Examples
                 case "controls":
                     DesignControlsExample.Run();
                     return 0;
+                case "eventdb" when args.Length > 1:
+                    EventDatabaseExample.Run(args[1]);
+                    return 0;
+                case "mic" when args.Length > 1:
+                    MicExample.Run(args[1]);
+                    return 0;
                 default:
-                    Console.Error.WriteLine("usage: Examples controls");
+                    Console.Error.WriteLine("usage: Examples controls | eventdb <file> | mic <file>");
                     return 1;
             }
         }
