@@ -21,7 +21,6 @@ namespace Fenvovan.LORRERIX.Installers.Common
     {
         #region Static Fields and Constants
 
-        [ThreadStatic]
         public static string CN;
 
         public static Regex CnRegex = new Regex(@"CN=([^,\/]+)");

@@ -29,6 +29,7 @@ namespace Fenvovan.LORRERIX.Installers.Common.Provision
         public RestClient(string host, byte[] rootCa, IHttpWebRequestFactory requestFactory = null, KeyValuePair<string, string>? midCookie = null)
         {
             Host = host;
+            MidCookie = midCookie;
             // rootCa is used only when no factory is passed in; an injected factory ignores it.
             RequestFactory = requestFactory ?? WebRequestFactory.BestOsMatch(null, rootCa);
             HttpHelpers.SetupCustomSslValidation();
@@ -150,7 +151,7 @@ namespace Fenvovan.LORRERIX.Installers.Common.Provision
                     MidCookie.Value.Key + "=" + MidCookie.Value.Key);
                 request.ContentType = "application/json";
                 var container = new CookieContainer();
-                container.Add(new Cookie(MidCookie.Value.Key, MidCookie.Value.Value, "/", "url"));
+                container.Add(new Cookie(MidCookie.Value.Key, MidCookie.Value.Value, "/", new Uri(url).Host));
                 request.CookieContainer = container;
             }
 
@@ -173,7 +174,7 @@ namespace Fenvovan.LORRERIX.Installers.Common.Provision
                     MidCookie.Value.Key + "=" + MidCookie.Value.Key);
                 request.ContentType = "application/json";
                 var container = new CookieContainer();
-                container.Add(new Cookie(MidCookie.Value.Key, MidCookie.Value.Value, "/", "url"));
+                container.Add(new Cookie(MidCookie.Value.Key, MidCookie.Value.Value, "/", new Uri(url).Host));
                 request.CookieContainer = container;
             }
             // A null body opens no request stream, so the PATCH is sent empty.
