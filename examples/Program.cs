@@ -18,6 +18,9 @@ namespace Examples
                 case "eventdb" when args.Length > 1:
                     EventDatabaseExample.Run(args[1]);
                     return 0;
+                case "rabbit" when args.Length > 1:
+                    RabbitExample.Run(args[1]);
+                    return 0;
                 default:
                     Console.Error.WriteLine("usage: Examples controls");
                     return 1;
