@@ -16,7 +16,8 @@ namespace Fenvovan.LORRERIX.Rabbit
         public string VirtualHost { get; set; }
 
         /// <summary>
-        /// Milliseconds: the connection timeout and the wait before the next connection attempt.
+        /// Milliseconds: how long a connection attempt or a publish confirmation may take, and the wait
+        /// before the next connection attempt.
         /// </summary>
         public int ReconnectTimeout { get; set; }
 
