@@ -21,8 +21,11 @@ namespace Examples
                 case "mic" when args.Length > 1:
                     MicExample.Run(args[1]);
                     return 0;
+                case "rabbit" when args.Length > 1:
+                    RabbitExample.Run(args[1]);
+                    return 0;
                 default:
-                    Console.Error.WriteLine("usage: Examples controls | eventdb <file> | mic <file>");
+                    Console.Error.WriteLine("usage: Examples controls | eventdb <file> | mic <file> | rabbit <host>");
                     return 1;
             }
         }
