@@ -24,8 +24,10 @@ namespace Examples
                 case "rabbit" when args.Length > 1:
                     RabbitExample.Run(args[1]);
                     return 0;
+                case "installers" when args.Length > 1:
+                    return InstallersExample.Run(args);
                 default:
-                    Console.Error.WriteLine("usage: Examples controls | eventdb <file> | mic <file> | rabbit <host>");
+                    Console.Error.WriteLine("usage: Examples controls | eventdb <file> | mic <file> | rabbit <host> | installers <check> ...");
                     return 1;
             }
         }

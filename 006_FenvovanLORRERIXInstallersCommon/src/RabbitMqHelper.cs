@@ -157,7 +157,7 @@ namespace Fenvovan.LORRERIX.Installers.Common
                 Password = rabbitSettings.Password,
                 VirtualHost = rabbitSettings.VirtualHost,
                 AutomaticRecoveryEnabled = false,
-                RequestedConnectionTimeout = rabbitSettings.ReconnectTimeout
+                RequestedConnectionTimeout = TimeSpan.FromMilliseconds(rabbitSettings.ReconnectTimeout)
             };
 
             using (IConnection conn = factory.CreateConnection())
@@ -175,7 +175,7 @@ namespace Fenvovan.LORRERIX.Installers.Common
                 Password = rabbitSettings.Password,
                 VirtualHost = rabbitSettings.VirtualHost,
                 AutomaticRecoveryEnabled = false,
-                RequestedConnectionTimeout = rabbitSettings.ReconnectTimeout
+                RequestedConnectionTimeout = TimeSpan.FromMilliseconds(rabbitSettings.ReconnectTimeout)
             };
 
             var mac = NetworkInterface
@@ -194,8 +194,8 @@ namespace Fenvovan.LORRERIX.Installers.Common
                 channel.ExchangeDeclarePassive("data_input");
                 channel.BasicPublish("data_input", routingKey, null, data);
                 return new Tuple<EndPoint, EndPoint>(
-                    ((NetworkConnection)conn).LocalEndPoint,
-                    ((NetworkConnection)conn).RemoteEndPoint);
+                    new DnsEndPoint(Dns.GetHostName(), conn.LocalPort),
+                    new DnsEndPoint(conn.Endpoint.HostName, conn.RemotePort));
             }
         }
 
