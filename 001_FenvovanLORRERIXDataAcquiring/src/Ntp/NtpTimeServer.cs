@@ -93,10 +93,10 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Ntp
                 if (networkDateTime.Year < 2016)
                     throw new NtpException("Invalid server time: " + networkDateTime, null, null);
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is NtpException))
             {
-                // Every failure, including the two NtpExceptions above, leaves as a new
-                // NtpException with a null code and the caught exception as inner.
+                // Every other failure leaves as a new NtpException with a null code and the
+                // caught exception as inner.
                 throw new NtpException(ex.Message, ex, null);
             }
 
