@@ -34,7 +34,10 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Json
             for (var i = 0; i < dataArray.Length; i++)
             {
                 if (i != 0) sb.Append(separator);
-                sb.Append(dataArray[i].Value);
+                if (dataArray[i].Value is char[])
+                    sb.Append(dataArray[i].Value as char[]);
+                else
+                    sb.Append(dataArray[i].Value);
             }
             sb.AppendLine();
         }
