@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Examples
 {
@@ -18,8 +19,10 @@ namespace Examples
                 case "acquiring":
                     DataAcquiringExample.Run();
                     return 0;
+                case "dataacquiring":
+                    return DataAcquiringToolsExample.Run(args.Skip(1).ToArray());
                 default:
-                    Console.Error.WriteLine("usage: Examples controls|acquiring");
+                    Console.Error.WriteLine("usage: Examples controls|acquiring|dataacquiring");
                     return 1;
             }
         }
