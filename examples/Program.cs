@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Examples
 {
@@ -26,8 +27,13 @@ namespace Examples
                     return 0;
                 case "installers" when args.Length > 1:
                     return InstallersExample.Run(args);
+                case "acquiring":
+                    DataAcquiringExample.Run();
+                    return 0;
+                case "dataacquiring":
+                    return DataAcquiringToolsExample.Run(args.Skip(1).ToArray());
                 default:
-                    Console.Error.WriteLine("usage: Examples controls | eventdb <file> | mic <file> | rabbit <host> | installers <check> ...");
+                    Console.Error.WriteLine("usage: Examples controls | acquiring | dataacquiring ... | eventdb <file> | mic <file> | rabbit <host> | installers <check> ...");
                     return 1;
             }
         }

@@ -1,7 +1,7 @@
 namespace Fenvovan.LORRERIX.Installers.Common.Win32Time
 {
     /// <summary>
-    /// The service's Start value in the registry; Unknown where it was not read.
+    /// The Start value of a service in the registry; Unknown where it was not read.
     /// </summary>
     public enum ServiceStartupType
     {

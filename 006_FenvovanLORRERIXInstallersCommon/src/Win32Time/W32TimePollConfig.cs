@@ -8,9 +8,9 @@ namespace Fenvovan.LORRERIX.Installers.Common.Win32Time
     [Flags]
     public enum W32TimePollConfig
     {
-        SpecialInterval = 0x1,
-        UseAsFallbackOnly = 0x2,
-        SymmetricActive = 0x4,
-        Client = 0x8
+        /// <summary>
+        /// Poll the server every SpecialPollInterval seconds.
+        /// </summary>
+        SpecialInterval = 0x1
     }
 }

@@ -9,6 +9,7 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
     using Common.Helpers;
     using Common.Win32Time;
     using DataAcquiring.Ntp;
+    using ServiceHelper = Common.Helpers.ServiceHelper;
 
     public class NtpSettingsTester
     {

@@ -2,6 +2,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Ntp
 {
     using System;
     using Microsoft.Win32;
+    using Fenvovan.LORRERIX.Installers.Common.Win32Time;
 
     public static class ServiceHelper
     {
