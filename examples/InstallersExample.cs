@@ -2,6 +2,8 @@ using System;
 using Fenvovan.LORRERIX.Installers.Common;
 using Fenvovan.LORRERIX.Installers.Common.Helpers;
 using Fenvovan.LORRERIX.Installers.Common.RestClient;
+using Fenvovan.LORRERIX.Installers.Common.Win32Time;
+using Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP;
 
 namespace Examples
 {
@@ -15,6 +17,20 @@ namespace Examples
         {
             switch (args[1])
             {
+                case "ntp" when args.Length > 2:
+                case "ntp-fix" when args.Length > 2:
+                    // The W32Time settings come from Mono's registry, or with "w32tm" from `w32tm /dumpreg` (the
+                    // stand-in on PATH); ntp-fix first writes the settings the checks want, then checks.
+                    var tester = new NtpSettingsTester();
+                    if (args[1] == "ntp-fix")
+                    {
+                        tester.FixNtpSettings(W32Time.FromRegistry(), args[2]);
+                    }
+                    var w32Time = args.Length > 3 && args[3] == "w32tm" ? W32Time.CreateFromW32Command() : W32Time.FromRegistry();
+                    tester.ValidateNtpSettings(w32Time, args[2]).ForEach(Print);
+                    Print(tester.ValidateNtpIsRunning(w32Time));
+                    Print(tester.ValidateNtp(w32Time, args[2]));
+                    return 0;
                 case "eventdb":
                     // Opens C:\Fenvovan\Bde\Events.sdf: on Linux a file of that name in the working directory.
                     Print(EventDatabaseHelper.EventDatabaseTest());
@@ -31,7 +47,7 @@ namespace Examples
                     Console.WriteLine(HttpHelpers.GetCnFromRequest(args[2], null));
                     return 0;
                 default:
-                    Console.Error.WriteLine("usage: Examples installers eventdb | rabbitmq <host> <user> <password> | provision <token> | updater-cn <https://host:port>");
+                    Console.Error.WriteLine("usage: Examples installers ntp|ntp-fix <mxs host> [w32tm] | eventdb | rabbitmq <host> <user> <password> | provision <token> | updater-cn <https://host:port>");
                     return 1;
             }
         }

@@ -97,7 +97,7 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
             }
             var respone = GetNtpResponse(new NtpTimeServer(mxsUrl), TimeServerType.GLOBAL);
             var offset = respone.GetOffset().Value;
-            if (offset.TotalSeconds > 1)
+            if (Math.Abs(offset.TotalSeconds) > 1)
             {
                 using (var proc = new Process())
                 {
@@ -176,12 +176,12 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
             {
                 var currentOffset = responseLocal.GetOffset().Value;
 
-                if (currentOffset.TotalSeconds > 2) 
+                if (Math.Abs(currentOffset.TotalSeconds) > 2) 
                 {
                     var res = new DialogHelper(
                         310, 
                         string.Format("Ntp win difference too big [{0}s].", currentOffset.TotalSeconds), 
-                        win32Offset.TotalSeconds.ToString(), 
+                        currentOffset.TotalSeconds.ToString(), 
                         "Ntp on MXS too far",
                         DialogHelper.Level.Warning);
                     return res;
