@@ -3,7 +3,10 @@
  * GetSystemTimes, QueryProcessCycleTime) on Linux, for WinApi.CountersNativeMethods. The figures are those of the
  * calling process (/proc/self, getrusage) and of the machine (/proc/stat); the process handle is not looked at,
  * since the callers always ask about their own process. Times are FILETIMEs: 100 ns units, dates since 1601.
+ * Also LoadLibrary, for the installers' Native.Kernel32: loads a shared library with dlopen.
  */
+#include <dlfcn.h>
+#include <errno.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <string.h>
@@ -132,4 +135,22 @@ BOOL QueryProcessCycleTime(void *hProcess, uint64_t *cycleTime)
     }
     *cycleTime = (uint64_t)(((double)cpu.tv_sec * 1e9 + (double)cpu.tv_nsec) * megahertz / 1000.0);
     return 1;
+}
+
+/*
+ * Loads the named library (found like dlopen does, then in the working directory) and returns its handle, or NULL
+ * with the last error ERROR_MOD_NOT_FOUND (126).
+ */
+void *LoadLibrary(const char *fileName)
+{
+    void *module = dlopen(fileName, RTLD_NOW);
+    if (module == NULL && strchr(fileName, '/') == NULL) {
+        char path[4096];
+        snprintf(path, sizeof path, "./%s", fileName);
+        module = dlopen(path, RTLD_NOW);
+    }
+    if (module == NULL) {
+        errno = 126;
+    }
+    return module;
 }

@@ -5,7 +5,7 @@ namespace Fenvovan.LORRERIX.Installers.Common.Native
 {
     public static class Kernel32
     {
-        [DllImport("kernel32", SetLastError = true)]
+        [DllImport("kernel32.dll", SetLastError = true)]
         public static extern IntPtr LoadLibrary(string lpFileName);
     }
 }
