@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Examples
 {
@@ -21,11 +22,18 @@ namespace Examples
                 case "mic" when args.Length > 1:
                     MicExample.Run(args[1]);
                     return 0;
+                case "rabbit" when args.Length > 1:
+                    RabbitExample.Run(args[1]);
+                    return 0;
+                case "installers" when args.Length > 1:
+                    return InstallersExample.Run(args);
                 case "acquiring":
                     DataAcquiringExample.Run();
                     return 0;
+                case "dataacquiring":
+                    return DataAcquiringToolsExample.Run(args.Skip(1).ToArray());
                 default:
-                    Console.Error.WriteLine("usage: Examples controls | eventdb <file> | mic <file> | acquiring");
+                    Console.Error.WriteLine("usage: Examples controls | acquiring | dataacquiring ... | eventdb <file> | mic <file> | rabbit <host> | installers <check> ...");
                     return 1;
             }
         }
