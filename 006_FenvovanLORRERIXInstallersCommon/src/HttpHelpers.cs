@@ -13,9 +13,7 @@ namespace Fenvovan.LORRERIX.Installers.Common
     using System.Xml.Linq;
     using System.Xml.XPath;
     using Native;
-#if !NO_OPENSSL_WRAPPER
     using OpenSslWrapper;
-#endif
 
     public static class HttpHelpers
     {
@@ -47,16 +45,13 @@ namespace Fenvovan.LORRERIX.Installers.Common
             var restEndPoint = "/api/v1/wellknown/";
 
             Version winVer = Environment.OSVersion.Version;
-#if !NO_OPENSSL_WRAPPER
             if (winVer.Major <= 6 && winVer.Minor <= 1)
             {
                 return GetCnFromRequestOpenSll(restHost, restEndPoint, defaultRootCa);
             }
-#endif
             return GetCnFromRequestWindows(restHost, restEndPoint);
         }
 
-#if !NO_OPENSSL_WRAPPER
         public static string GetCnFromRequestOpenSll(string restHost, string endpoint, byte[] defaultRootCa)
         {
             string subject = null;
@@ -107,7 +102,6 @@ namespace Fenvovan.LORRERIX.Installers.Common
             }
             return CnRegex.Match(subject).Groups[1].Value;
         }
-#endif
 
         public static string GetCnFromRequestWindows(string restHost, string endpoint)
         {

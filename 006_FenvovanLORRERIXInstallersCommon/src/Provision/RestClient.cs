@@ -148,7 +148,7 @@ namespace Fenvovan.LORRERIX.Installers.Common.Provision
             if (MidCookie.HasValue)
             {
                 request.Headers.Set(HttpRequestHeader.Cookie,
-                    MidCookie.Value.Key + "=" + MidCookie.Value.Key);
+                    MidCookie.Value.Key + "=" + MidCookie.Value.Value);
                 request.ContentType = "application/json";
                 var container = new CookieContainer();
                 container.Add(new Cookie(MidCookie.Value.Key, MidCookie.Value.Value, "/", new Uri(url).Host));
@@ -171,7 +171,7 @@ namespace Fenvovan.LORRERIX.Installers.Common.Provision
             if (MidCookie.HasValue)
             {
                 request.Headers.Set(HttpRequestHeader.Cookie,
-                    MidCookie.Value.Key + "=" + MidCookie.Value.Key);
+                    MidCookie.Value.Key + "=" + MidCookie.Value.Value);
                 request.ContentType = "application/json";
                 var container = new CookieContainer();
                 container.Add(new Cookie(MidCookie.Value.Key, MidCookie.Value.Value, "/", new Uri(url).Host));

@@ -42,10 +42,8 @@ namespace Fenvovan.LORRERIX.Installers.Common.RestClient.WebRequestFactory
             Version version = Environment.OSVersion.Version;
             // Windows versions up to 6.1 take the custom TLS path with the supplied root
             // certificate; later versions use the standard stack.
-#if !NO_OPENSSL_WRAPPER
             if (version.Major < 6 || (version.Major == 6 && version.Minor <= 1))
                return new TlsWebRequestFactory(certHostname, rootCa);
-#endif
 
             return new HttpWebRequestFactory();
         }
