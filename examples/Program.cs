@@ -27,13 +27,15 @@ namespace Examples
                     return 0;
                 case "installers" when args.Length > 1:
                     return InstallersExample.Run(args);
+                case "openssl" when args.Length > 3:
+                    return OpenSslExample.Run(args);
                 case "acquiring":
                     DataAcquiringExample.Run();
                     return 0;
                 case "dataacquiring":
                     return DataAcquiringToolsExample.Run(args.Skip(1).ToArray());
                 default:
-                    Console.Error.WriteLine("usage: Examples controls | acquiring | dataacquiring ... | eventdb <file> | mic <file> | rabbit <host> | installers <check> ...");
+                    Console.Error.WriteLine("usage: Examples controls | acquiring | dataacquiring ... | eventdb <file> | mic <file> | rabbit <host> | installers <check> ... | openssl get|cn <url> <root.cer> [<certificate host>]");
                     return 1;
             }
         }
