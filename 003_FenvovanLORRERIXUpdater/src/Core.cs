@@ -115,20 +115,22 @@ namespace Fenvovan.LORRERIX.Updater
             }
             catch (UpdaterException uExc)
             {
-                ReportError error = ReportError.FromUpdaterException(uExc: uExc, appVersion: null, machineId: Client.MachineId);
+                ReportError error = ReportError.FromUpdaterException(exception: uExc, installedVersion: null, machineId: Client.MachineId);
                 Client.PostError(error);
             }
             catch (MsiException msiExc)
             {
-                ReportError error = ReportError.FromMsiException(msiExc: msiExc, appVersion: null, machineId: Client.MachineId, module: module);
+                ReportError error = ReportError.FromMsiException(exception: msiExc, installedVersion: null, machineId: Client.MachineId, module: module);
                 Client.PostError(error);
             }
             catch (RestException restExc)
             {
-                ReportError error = ReportError.FromRestException(restExc: restExc, appVersion: null, machineId: Client.MachineId, module: module, currentStep: "");
+                ReportError error = ReportError.FromRestException(exception: restExc, installedVersion: null, machineId: Client.MachineId, module: module, additionalInfo: "");
                 Client.PostError(error);
             }
 
+            // A reported failure leaves no download behind, so the next run tries again.
+            File.Delete("setup_" + module.Module.ProductName + "._msi");
             return false;
         }
 
@@ -321,6 +323,12 @@ namespace Fenvovan.LORRERIX.Updater
                             throw new UpdaterException(ErrorCode.FENVOVAN_SIGNATURE_FAILED, module, String.Format("[{0}] {1}", (UInt32)lastResult, lastResult));
                         }
                     }
+
+                    // The verified MSI takes the archive's place, so it outlives the temp folder and is
+                    // installed as a downloaded MSI is.
+                    zip.Dispose();
+                    File.Delete(fileName);
+                    msiFile.MoveTo(file.FullName);
                 }
                 finally
                 {
@@ -354,12 +362,10 @@ namespace Fenvovan.LORRERIX.Updater
 
             if (currentVersion == null)
             {
-                // A first install runs with no extra properties and returns here, before the
-                // response code is examined.
+                // A first install runs with no extra properties.
                 if (module.Module.AllowFirstInstall)
                 {
-                    responseCode = this.MsiUpdateProduct(msiFile.FullName, true);
-                    return;
+                    responseCode = this.MsiUpdateProduct(fileName, true);
                 }
                 else
                 {
@@ -383,7 +389,7 @@ namespace Fenvovan.LORRERIX.Updater
                 {
                     var errorAppVersion = currentVersion?.VersionString;
                     MsiException msiExc = new MsiException(responseCode, File.ReadAllText(logFilePath));
-                    var error = ReportError.FromMsiException(msiExc, appVersion: errorAppVersion, machineId: Client.MachineId, module: module);
+                    var error = ReportError.FromMsiException(msiExc, installedVersion: errorAppVersion, machineId: Client.MachineId, module: module);
                     Client.PostError(error);
                     File.Delete(logFilePath);
                 }
@@ -391,7 +397,7 @@ namespace Fenvovan.LORRERIX.Updater
                 {
                     var errorAppVersion = currentVersion?.VersionString;
                     MsiException msiExc = new MsiException(responseCode, "Unable to load log file with additional info!");
-                    var error = ReportError.FromMsiException(msiExc, appVersion: errorAppVersion, machineId: Client.MachineId, module: module);
+                    var error = ReportError.FromMsiException(msiExc, installedVersion: errorAppVersion, machineId: Client.MachineId, module: module);
                     Client.PostError(error);
                 }
             }
