@@ -43,8 +43,10 @@ namespace Fenvovan.LORRERIX.Updater.Unpacker.IdleReason
                         Execute(connection, "CREATE TABLE IF NOT EXISTS IdleReasons (UniqueId INTEGER PRIMARY KEY AUTOINCREMENT, Id TEXT NOT NULL UNIQUE, Content TEXT NOT NULL)", null);
                         foreach (var reason in config.Data.ReasonsForIdle)
                         {
-                            Execute(connection, "INSERT OR IGNORE INTO IdleReasons (Id, Content) VALUES (@id, @content)", reason);
-                            Execute(connection, "UPDATE IdleReasons SET Content = @content WHERE Id = @id", reason);
+                            if (Execute(connection, "UPDATE IdleReasons SET Content = @content WHERE Id = @id", reason) == 0)
+                            {
+                                Execute(connection, "INSERT INTO IdleReasons (Id, Content) VALUES (@id, @content)", reason);
+                            }
                             using (var command = Command(connection, "SELECT UniqueId, Content FROM IdleReasons WHERE Id = @id", reason))
                             using (var reader = command.ExecuteReader())
                             {
@@ -64,11 +66,11 @@ namespace Fenvovan.LORRERIX.Updater.Unpacker.IdleReason
             }
         }
 
-        private static void Execute(SqliteConnection connection, string sql, IdleReasonJson reason)
+        private static int Execute(SqliteConnection connection, string sql, IdleReasonJson reason)
         {
             using (var command = Command(connection, sql, reason))
             {
-                command.ExecuteNonQuery();
+                return command.ExecuteNonQuery();
             }
         }
 
