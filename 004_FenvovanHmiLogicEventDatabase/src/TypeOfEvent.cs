@@ -11,5 +11,12 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
         IdleTimeCaptured,
         MaintenanceManagerCalculation,
         HmiStarted,
+        // The kinds the service's event forwarding names; 004 writes none of them.
+        ArtikelStart,
+        ArchiveSelect,
+        ControlIdle,
+        ControlTeach,
+        ControlTeachCommand,
+        Log,
     };
 }

@@ -150,7 +150,7 @@ namespace Fenvovan.LORRERIX.WelraTo {
 
 		public void Log(string message, Exception ex, ErrorLevel errorLevel = ErrorLevel.Error) {
 			// Written locally first, so the entry survives even if queueing fails.
-			_eventLogger.Log(message, errorLevel);
+			_eventLogger.Log(message, ex, errorLevel);
 			try {
 				// MachineId is read inside the try, so a failure there is caught too.
 				_messageService.MessageClient.EnqueueMessage(AppendTime(message, errorLevel), @"ipc_error");

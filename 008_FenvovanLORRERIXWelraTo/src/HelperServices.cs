@@ -52,11 +52,12 @@ namespace Fenvovan.LORRERIX.WelraTo {
 			} else {
 
 				// A dispatcher failure is logged and not rethrown, so construction still
-				// completes.
+				// completes, with a placeholder that sends nothing.
 				try {
 					MessageClient = MicToCloudDispacther(rabbitSettings, localErrorLogger);
 				} catch (Exception ex) {
 					localErrorLogger.Log("Cannot load MicToCloudDispacther.", ex);
+					MessageClient = new DummyMessageClient(RabbitSettings.HostName);
 				}
 			}
 		}

@@ -30,6 +30,11 @@ namespace Fenvovan.LORRERIX.WelraTo
 
         public readonly Dictionary<string, string> PermanentValues = new Dictionary<string, string>();
 
+        /// <summary>
+        /// The service that Restart restarts.
+        /// </summary>
+        public IServiceControl ServiceControl { get; set; }
+
         public ServiceStatusEndpoint(
             IErrorLogger errorLogger,
             ICallback callback,
@@ -90,6 +95,11 @@ namespace Fenvovan.LORRERIX.WelraTo
         {
             // Later values overwrite earlier ones for the same name.
             PermanentValues[propertyName] = propertyValue;
+        }
+
+        public void Restart()
+        {
+            this.ServiceControl.Restart();
         }
 
         public MxsStatus DisableMessageClient()

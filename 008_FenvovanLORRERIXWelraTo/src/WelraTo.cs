@@ -245,6 +245,7 @@ namespace Fenvovan.LORRERIX.WelraTo
             Dictionary<string, object> AdditionalInfo = new Dictionary<string, object>();
             _statusEndpoint = new ServiceStatusEndpoint(_errorLogger, callbackPerform, _adsConnector, fenvovanConnector2, eventClient,
                 _helperServices, hmiConnectedAlarm, AdditionalInfo, callbackPerform.MachineAssemblyInfoJson);
+            _statusEndpoint.ServiceControl = this;
 
             fileLogger.Log("Creating service for communication with HMI and Diagnostics tool.", ErrorLevel.Message);
 

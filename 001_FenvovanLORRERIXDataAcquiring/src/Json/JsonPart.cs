@@ -1,0 +1,20 @@
+namespace Fenvovan.LORRERIX.DataAcquiring.Json
+{
+    /// <summary>
+    /// JSON text made elsewhere, written into a JsonObject2 as it is.
+    /// </summary>
+    public class JsonPart : IJson
+    {
+        public readonly string RawJson;
+
+        public JsonPart(string rawJson)
+        {
+            RawJson = rawJson;
+        }
+
+        public string ToJson()
+        {
+            return RawJson;
+        }
+    }
+}
