@@ -63,9 +63,10 @@ namespace Fenvovan.LORRERIX.Rabbit
                 : new MemorySendBuffer(DefaultCapacity));
             _errorLogger = errorLogger;
 
-            // The computer name is the machine id the messages and the cloud reports carry.
-            ComputerName = Environment.MachineName;
-            MachineId = ComputerName;
+            // The machine id the messages and the cloud reports carry: the commission number, else the computer name.
+            var machineInfo = new MachineInfoMic();
+            ComputerName = machineInfo.ComputerName;
+            MachineId = machineInfo.MachineId;
             if (!string.IsNullOrEmpty(settings.CertificateFile))
             {
                 Certificate = new X509Certificate2(settings.CertificateFile);
