@@ -15,6 +15,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.FileWatchers
         private readonly IErrorLogger _errorLogger;
         private readonly string _fileName;
         private readonly FileSystemWatcher _watcher;
+        private readonly object _lock = new object();
         private Dictionary<int, string> _reasons = new Dictionary<int, string>();
 
         public DateTime Modified { get; private set; }
@@ -24,13 +25,21 @@ namespace Fenvovan.LORRERIX.DataAcquiring.FileWatchers
         {
             _errorLogger = errorLogger;
             // Joined as text, as the updater writes it: on Linux the Windows path is one file name in the working
-            // directory, so the watcher watches the folder the full path names.
+            // directory, so the watcher watches the folder the full path names and picks the file's events itself
+            // (Mono takes a backslash in a filter for an escape).
             _fileName = Path.GetFullPath(folder + fileName);
             Load();
 
-            _watcher = new FileSystemWatcher(Path.GetDirectoryName(_fileName), Path.GetFileName(_fileName));
-            _watcher.Changed += (sender, args) => Load();
-            _watcher.Created += (sender, args) => Load();
+            _watcher = new FileSystemWatcher(Path.GetDirectoryName(_fileName));
+            FileSystemEventHandler changed = (sender, args) =>
+            {
+                if (string.Equals(args.Name, Path.GetFileName(_fileName), StringComparison.OrdinalIgnoreCase))
+                {
+                    Load();
+                }
+            };
+            _watcher.Changed += changed;
+            _watcher.Created += changed;
             _watcher.EnableRaisingEvents = true;
         }
 
@@ -44,24 +53,35 @@ namespace Fenvovan.LORRERIX.DataAcquiring.FileWatchers
             return new KeyValuePair<int, string>(key, text);
         }
 
+        /// <summary>
+        /// One write raises several events; the file is read again only when its write time changed.
+        /// </summary>
         private void Load()
         {
-            try
+            lock (_lock)
             {
-                if (!File.Exists(_fileName))
+                try
                 {
-                    _errorLogger.Log("Idle reasons file [" + _fileName + "] does not exist.", ErrorLevel.Warning);
-                    return;
+                    if (!File.Exists(_fileName))
+                    {
+                        _errorLogger.Log("Idle reasons file [" + _fileName + "] does not exist.", ErrorLevel.Warning);
+                        return;
+                    }
+                    var modified = File.GetLastWriteTime(_fileName);
+                    if (ActiveVersion > 0 && modified == Modified)
+                    {
+                        return;
+                    }
+                    var list = Deserializer.Deserialize<IdleReasonList>(_fileName);
+                    _reasons = (list.Reasons ?? new List<IdleReason>()).ToDictionary(x => x.Id, x => x.Text);
+                    Modified = modified;
+                    ActiveVersion++;
                 }
-                var list = Deserializer.Deserialize<IdleReasonList>(_fileName);
-                _reasons = (list.Reasons ?? new List<IdleReason>()).ToDictionary(x => x.Id, x => x.Text);
-                Modified = File.GetLastWriteTime(_fileName);
-                ActiveVersion++;
-            }
-            catch (Exception ex)
-            {
-                // A file still being written is read again at its next change.
-                _errorLogger.Log("Idle reasons file [" + _fileName + "] can not be read.", ex, ErrorLevel.Warning);
+                catch (Exception ex)
+                {
+                    // A file still being written is read again at its next change.
+                    _errorLogger.Log("Idle reasons file [" + _fileName + "] can not be read.", ex, ErrorLevel.Warning);
+                }
             }
         }
 
