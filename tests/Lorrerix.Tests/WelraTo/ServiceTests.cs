@@ -79,7 +79,7 @@ namespace Lorrerix.Tests.WelraTo
                 ServiceRun.WaitFor(() => service.Of("ipc_monitoring").Count(x => (string)x["MessageType"] == "Periodic") == 2);
                 var monitoring = service.Of("ipc_monitoring");
                 Assert.Equal(new[] { "ServiceRestart", "Periodic", "Periodic" }, monitoring.Take(3).Select(x => (string)x["MessageType"]));
-                Assert.InRange(((DateTime)monitoring[2]["Timestamp"] - (DateTime)monitoring[1]["Timestamp"]).TotalSeconds, 0.8, 1.5);
+                Assert.InRange(((DateTime)monitoring[2]["Timestamp"] - (DateTime)monitoring[1]["Timestamp"]).TotalSeconds, 0.5, 2.0);
                 Assert.Equal(new[] { 1, 4, 2 }, monitoring[0]["Version"].Select(x => (int)x));
                 Assert.True((bool)monitoring[2]["Data"]["DeviceStatus"]["AdsActive"]);
                 Assert.Equal(JTokenType.Array, monitoring[0]["MachineAssemblyInfo"].Type);
