@@ -149,6 +149,7 @@ namespace Lorrerix.Tests.WelraTo
             }
             channel.QueueDelete(queue);
             connection.Close();
+            Directory.Delete(Folder, true);
         }
     }
 }
