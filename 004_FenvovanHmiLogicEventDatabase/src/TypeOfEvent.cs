@@ -11,12 +11,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
         IdleTimeCaptured,
         MaintenanceManagerCalculation,
         HmiStarted,
-        // The kinds the service's event forwarding names; 004 writes none of them.
-        ArtikelStart,
-        ArchiveSelect,
-        ControlIdle,
-        ControlTeach,
-        ControlTeachCommand,
+        // The kind the service's fallback forwarding (target.txt) sends; 004 writes none of it.
         Log,
     };
 }

@@ -2,6 +2,7 @@ namespace Fenvovan.LORRERIX.WelraTo
 {
     using System;
     using System.Collections.Generic;
+    using System.Threading;
 
     using Fenvovan.LORRERIX.DataAcquiring;
     using Fenvovan.LORRERIX.DataAcquiring.AdsConnector;
@@ -95,11 +96,15 @@ namespace Fenvovan.LORRERIX.WelraTo
         {
             // Later values overwrite earlier ones for the same name.
             PermanentValues[propertyName] = propertyValue;
+            // GetStatus reports them.
+            Properties[propertyName] = propertyValue;
         }
 
         public void Restart()
         {
-            this.ServiceControl.Restart();
+            // On a thread of its own, so the request asking for it is answered before the restart
+            // closes the server that serves it.
+            new Thread(this.ServiceControl.Restart).Start();
         }
 
         public MxsStatus DisableMessageClient()
@@ -117,7 +122,7 @@ namespace Fenvovan.LORRERIX.WelraTo
             var resultantMessageClient = HelperService.ExchangeMessageClient(hostName, force, permanent);
             // The change event is sent only when the client that results carries the requested
             // host name, so a refused change emits nothing.
-            if (resultantMessageClient.Hostname == hostName)
+            if (HelperService.MessageClient.Hostname == hostName)
             {
                 this.OnEvent(MonitoringMessageType.MxsUrlChanged);
             }

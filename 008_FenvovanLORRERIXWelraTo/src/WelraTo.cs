@@ -184,12 +184,18 @@ namespace Fenvovan.LORRERIX.WelraTo
             try
             {
                 eventClient = new EventClient(_helperServices, idleReasonLookup, metaParser, _errorLogger, false, null);
+                // EventClient logs its own failures and stays disabled instead of throwing.
+                if (!eventClient.Enabled)
+                {
+                    eventClient.Dispose();
+                    throw new Exception("Events db is not enabled.");
+                }
             }
             catch (Exception ex)
             {
                 const string message = "EventDB can not be used. All functionalities reletad to it will be missing. Exact reason:";
                 _errorLogger.Log(string.Format("{0}\n{1}", message, ex), ErrorLevel.Warning);
-                // Fallback when the EventDb client cannot be constructed; the idle reason lookup
+                // Fallback when the EventDb client cannot be used; the idle reason lookup
                 // is still created and stored for release.
                 eventClient = new EventClientAsFileWatcher(_helperServices, _errorLogger, @"C:\Fenvovan\Target", "target.txt");
             }

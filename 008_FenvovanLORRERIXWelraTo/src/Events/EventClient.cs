@@ -124,12 +124,12 @@ namespace Fenvovan.LORRERIX.WelraTo.Events
                         // logged and the step returns false.
                         finalJsonChild = new JsonPart(jsonDataRecord.Data.Single());
 
-                        if (jsonDataRecord.EventType == TypeOfEvent.ControlIdle)
+                        if (jsonDataRecord.EventType == TypeOfEvent.IdleTimeCaptured)
                         {
                             var serializer = new JavaScriptSerializer();
                             var dictionary = serializer.Deserialize<Dictionary<string, string>>(jsonDataRecord.Data.Single());
 
-                            // ControlIdle payloads must hold a numeric "ReasonId"; its text comes
+                            // IdleTimeCaptured payloads must hold a numeric "ReasonId"; its text comes
                             // from the idle reason lookup and null becomes an empty string.
                             var reason = this.IdleReasonLookup.GetDescription(int.Parse(dictionary["ReasonId"]));
                             otherStuff.Add("ReasonText", reason.Value ?? string.Empty);
@@ -195,11 +195,11 @@ namespace Fenvovan.LORRERIX.WelraTo.Events
 
             switch (typeOfEvent)
             {
-                case TypeOfEvent.ArtikelStart:
-                case TypeOfEvent.ArchiveSelect:
-                case TypeOfEvent.ControlIdle:
-                case TypeOfEvent.ControlTeach:
-                case TypeOfEvent.ControlTeachCommand:
+                case TypeOfEvent.PartProgramLoaded:
+                case TypeOfEvent.OperatorLoggedIn:
+                case TypeOfEvent.IdleTimeCaptured:
+                case TypeOfEvent.MaintenanceManagerCalculation:
+                case TypeOfEvent.HmiStarted:
                     return this.ProcessJsonEvent(record);
 
                 default:
@@ -228,7 +228,8 @@ namespace Fenvovan.LORRERIX.WelraTo.Events
         public IRecord ProcessJsonEvent(EventRecord record)
         {
             // Assumes CreationDate has a value; if it does not, .Value throws.
-            return new JsonDataRecord(record.CreationDate.Value, record.TypeId, record.Payload.Cast<string>());
+            // BLOB payloads (MaintenanceManagerCalculation) come back as the bytes of their text.
+            return new JsonDataRecord(record.CreationDate.Value, record.TypeId, record.Payload.Select(x => x as string ?? System.Text.Encoding.UTF8.GetString((byte[])x)));
         }
 
         public IRecord ProcessMetaDataObject(ICollection<string> lines, DateTime creationDate, TypeOfEvent typeId)

@@ -18,6 +18,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Status.Http
         private readonly IParameterParser _parameterParser = new ParameterParserHttp();
         private readonly HttpListener _listener = new HttpListener();
         private readonly Thread _thread;
+        private readonly object _answering = new object();
 
         public ServerHttpController(IStatusEndpoint statusEndpoint, IErrorLogger errorLogger, int port)
         {
@@ -45,7 +46,10 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Status.Http
                     // The listener was closed.
                     return;
                 }
-                Answer(context);
+                lock (_answering)
+                {
+                    Answer(context);
+                }
             }
         }
 
@@ -85,7 +89,11 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Status.Http
 
         public void Dispose()
         {
-            _listener.Close();
+            // Waits for the answer being written (a restart asked over HTTP runs on a thread of its own).
+            lock (_answering)
+            {
+                _listener.Close();
+            }
             // A request that disposes the server (a restart) runs on its thread, which ends after answering.
             if (Thread.CurrentThread != _thread)
             {
