@@ -23,7 +23,7 @@ namespace Lorrerix.Tests.WelraTo
     /// </summary>
     public sealed class ServiceRun : IDisposable
     {
-        public static readonly string[] RoutingKeys = { "measurement", "ipc_monitoring", "ipc_error" };
+        public static readonly string[] RoutingKeys = { "measurement", "ipc_monitoring", "ipc_error", "event" };
         public readonly Plc Plc = new Plc();
         public readonly string Folder;
         public readonly List<KeyValuePair<string, string>> Messages = new List<KeyValuePair<string, string>>();
@@ -101,11 +101,27 @@ namespace Lorrerix.Tests.WelraTo
             pid = 0;
         }
 
-        public JObject Status()
+        public JObject Status() => JObject.Parse(Post("GetStatus"));
+
+        /// <summary>
+        /// A control request with its parameters as a query string in the body; an error answer gives its status
+        /// code, a space and its text.
+        /// </summary>
+        public string Post(string endpoint, string body = "")
         {
             using (var client = new WebClient())
             {
-                return JObject.Parse(client.UploadString("http://localhost:8765/GetStatus", ""));
+                try
+                {
+                    return client.UploadString("http://localhost:8765/" + endpoint, body);
+                }
+                catch (WebException ex) when (ex.Response != null)
+                {
+                    using (var reader = new StreamReader(ex.Response.GetResponseStream()))
+                    {
+                        return (int)((HttpWebResponse)ex.Response).StatusCode + " " + reader.ReadToEnd();
+                    }
+                }
             }
         }
 

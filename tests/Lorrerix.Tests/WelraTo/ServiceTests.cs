@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
 using Fenvovan.LORRERIX.DataAcquiring.Config;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -33,10 +32,8 @@ namespace Lorrerix.Tests.WelraTo
                 Assert.All(InitSteps, x => Assert.Equal(1, Count(service.Log, x)));
                 Assert.True((bool)service.Status()["AdsActive"]);
 
-                using (var client = new WebClient())
-                {
-                    client.UploadString("http://localhost:8765/Restart", "");
-                }
+                // Answered before the restart closes the server.
+                Assert.Equal("Ok", service.Post("Restart"));
                 ServiceRun.WaitFor(() => Count(service.Log, "Initialization done") == 2);
                 Assert.All(ReleaseSteps, x => Assert.Equal(1, Count(service.Log, x)));
                 Assert.All(InitSteps, x => Assert.Equal(2, Count(service.Log, x)));
