@@ -27,5 +27,8 @@ namespace Fenvovan.LORRERIX.Mic.Dto
         OperatorLoggedIn,
         PartProgramLoaded,
         ConsumablesReset,
+        MaintenanceManagerCalculation,
+        HmiStarted,
+        Log,
     }
 }

@@ -23,11 +23,11 @@ namespace Fenvovan.LORRERIX.Mic.Processors
 		{
 			MachineId = eventMessage.MachineId;
 
-			// Operator and CreationDate must be present; CreationDate is marked UTC without being
+			// Operator must be present; the event's CreationDate is marked UTC without being
 			// converted.
 			Data = new OperatorLoggedInData(
 				(string)eventMessage.Data["Operator"],
-				DateTime.SpecifyKind((DateTime)eventMessage.Data["CreationDate"], DateTimeKind.Utc));
+				DateTime.SpecifyKind(eventMessage.CreationDate, DateTimeKind.Utc));
 		}
 	}
 }

@@ -4,7 +4,7 @@ using System;
 namespace Fenvovan.LORRERIX.Mic.Processors
 {
 	/// <summary>
-	/// Record of a loaded part program; it needs CreationDate and Filename in the event data.
+	/// Record of a loaded part program; it needs Filename in the event data and takes the event's CreationDate.
 	/// </summary>
 	public class PartProgramLoadedOut
 	{
@@ -19,7 +19,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
 		public PartProgramLoadedOut(Event eventMessage)
 		{
 			MachineId = eventMessage.MachineId;
-			Timestamp = DateTime.SpecifyKind((DateTime)eventMessage.Data["CreationDate"], DateTimeKind.Utc);
+			Timestamp = DateTime.SpecifyKind(eventMessage.CreationDate, DateTimeKind.Utc);
 			Filename = (string)eventMessage.Data["Filename"];
 		}
 	}

@@ -18,7 +18,7 @@ namespace Lorrerix.Tests.Mic
         {
             using (var mic = new MicRun())
             {
-                mic.Event("OperatorLoggedIn", $"'Operator':'anna','CreationDate':'{T(-60)}'");
+                mic.Event("OperatorLoggedIn", "'Operator':'anna'", created: T(-60));
                 mic.Measure(1, 0, 30, Idle);
                 mic.Measure(2, 30, 30, Cut + ",'Filename':'plate1.cnc','PlasmaCurrent':130,'CuttingLengthDelta':10.0,'PiercePointsDelta':1");
                 mic.Measure(3, 60, 30, Cut + ",'Filename':'plate1.cnc','PlasmaCurrent':120,'CuttingLengthDelta':12.0,'PiercePointsDelta':2");
@@ -68,8 +68,8 @@ namespace Lorrerix.Tests.Mic
         {
             using (var mic = new MicRun())
             {
-                mic.Event("OperatorLoggedIn", $"'Operator':'bob','CreationDate':'{T(0)}'");
-                mic.Event("PartProgramLoaded", $"'Filename':'p.cnc','CreationDate':'{T(5)}'");
+                mic.Event("OperatorLoggedIn", "'Operator':'bob'", created: T(0));
+                mic.Event("PartProgramLoaded", "'Filename':'p.cnc'", created: T(5));
                 mic.Event("IdleTimeCaptured", $"'StartTimeStamp':'{T(60)}','EndTimeStamp':'{T(300)}','ReasonId':3", "{'ReasonText':'no material'}");
                 mic.Measure(1, 30, 30, Idle);
 

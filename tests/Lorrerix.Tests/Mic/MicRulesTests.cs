@@ -94,11 +94,11 @@ namespace Lorrerix.Tests.Mic
         {
             using (var mic = new MicRun())
             {
-                mic.Event("OperatorLoggedIn", $"'Operator':'carl','CreationDate':'{T(-100)}'");
+                mic.Event("OperatorLoggedIn", "'Operator':'carl'", created: T(-100));
                 mic.Measure(1, 40, 40, Idle + ",'ElapsedTimeDelta':40.0");
-                mic.Event("OperatorLoggedIn", $"'Operator':'dora','CreationDate':'{T(130)}'");
+                mic.Event("OperatorLoggedIn", "'Operator':'dora'", created: T(130));
                 mic.Measure(2, 300, 10, Cut);
-                mic.Event("OperatorLoggedIn", $"'Operator':'erik','CreationDate':'{T(320)}'");
+                mic.Event("OperatorLoggedIn", "'Operator':'erik'", created: T(320));
                 mic.Measure(3, 310, 60, Cut + ",'ElapsedTimeDelta':60.0");
 
                 var slots = mic.Of("utilization");

@@ -37,9 +37,9 @@ namespace Lorrerix.Tests.Mic
             Dispatcher.EnqueueMessage($"{{'MachineId':'4711','MessageId':{id},'Timestamp':'{T(start)}','Duration':{duration},'Errors':{errors},{more}'Data':{{{data}}}}}", "measurement");
         }
 
-        public void Event(string type, string data, string extended = "{}")
+        public void Event(string type, string data, string extended = "{}", string created = "0001-01-01T00:00:00Z")
         {
-            Dispatcher.EnqueueMessage($"{{'EventType':'{type}','MachineId':'4711','Data':{{{data}}},'Extended':{extended}}}", "event");
+            Dispatcher.EnqueueMessage($"{{'EventType':'{type}','MachineId':'4711','CreationDate':'{created}','Data':{{{data}}},'Extended':{extended}}}", "event");
         }
 
         public List<JObject> Of(string kind) => Published.Where(x => x.Key == "cn." + kind).Select(x => x.Value).ToList();
