@@ -63,9 +63,9 @@ namespace Fenvovan.LORRERIX.WelraTo {
 		}
 
 		/// <summary>
-		/// Copies credentials, timeouts, virtual host and buffer mode, but not MicSettings. Clients
-		/// built from the result are therefore always plain RabbitClients. Enabled mirrors
-		/// permanent, so temporary settings are marked disabled.
+		/// Copies credentials, timeouts, virtual host, buffer mode, the certificate and MicSettings,
+		/// so the mode stays as it is. Enabled mirrors permanent, so temporary settings are marked
+		/// disabled.
 		/// </summary>
 		public RabbitSettings GetRabbitSettings(string hostName, bool permanent) {
 			return new RabbitSettings() {
@@ -79,6 +79,8 @@ namespace Fenvovan.LORRERIX.WelraTo {
 				VirtualHost = RabbitSettings.VirtualHost,
 
 				FileOnlyBuffer = RabbitSettings.FileOnlyBuffer,
+				CertificateFile = RabbitSettings.CertificateFile,
+				MicSettings = RabbitSettings.MicSettings,
 				Enabled = permanent,
 			};
 		}
@@ -106,7 +108,7 @@ namespace Fenvovan.LORRERIX.WelraTo {
 				RabbitSettings.Serialize(RabbitSettingsFileName);
 			}
 
-			var messageClient = new RabbitClient(RabbitSettings, null, LocalErrorLoger);
+			var messageClient = RabbitSettings.MicSettings == null ? new RabbitClient(RabbitSettings, null, LocalErrorLoger) : MicToCloudDispacther(RabbitSettings, LocalErrorLoger);
 			MessageClient = messageClient;
 			return status;
 		}

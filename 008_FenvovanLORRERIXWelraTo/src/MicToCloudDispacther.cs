@@ -16,10 +16,13 @@ namespace Fenvovan.LORRERIX.WelraTo
 
         public readonly Dispatcher Dispatcher;
 
+        public readonly IMetricsReporter MetricsReporter;
+
         public MicToCloudDispacther(
             IMessageClient rabbitClient, IMetricsReporter metricsReporter, string cnBase64, TimeSpan utilTimespan)
         {
             this.RabbitClient = rabbitClient;
+            this.MetricsReporter = metricsReporter;
             // The dispatcher gets its own MicMessageClient around the same client, so dispatched
             // output reaches the same queue; its machine id is read once here.
             this.Dispatcher = new Dispatcher(new MicMessageClient(rabbitClient), metricsReporter, rabbitClient.MachineId, cnBase64, utilTimespan);
@@ -48,16 +51,21 @@ namespace Fenvovan.LORRERIX.WelraTo
 
         public void Dispose()
         {
-            // Disposes only the wrapped client; the Dispatcher is not disposed here.
+            // The wrapped client and the metrics reporter, whose timer would go on reporting; the
+            // Dispatcher holds nothing to release.
             this.RabbitClient.Dispose();
+            (this.MetricsReporter as IDisposable)?.Dispose();
         }
         #endregion
 
         public void EnqueueMessage(string message, string data_type = "")
         {
             // Messages never go to the wrapped client directly; the dispatcher decides what is
-            // sent.
-            this.Dispatcher.EnqueueMessage(message, data_type);
+            // sent. The service's log lines (ipc_error) have no cloud message.
+            if (data_type != "ipc_error")
+            {
+                this.Dispatcher.EnqueueMessage(message, data_type);
+            }
         }
     }
 }
