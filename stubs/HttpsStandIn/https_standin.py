@@ -4,7 +4,8 @@
 Answers from files under a data folder and records every request:
 - the reply to METHOD on /a/b/ is the file <data>/a/b/METHOD (GET also serves a plain file <data>/a/b),
   else 404; a reply starting with { or [ goes out as application/json;
-- each request is appended as one JSON line (method, path, headers, body) to <data>/requests.jsonl.
+- each request is appended as one JSON line (method, path, headers, body) to <data>/requests.jsonl;
+  with --client-ca it asks for a client certificate issued by those CAs and records its common name (client).
 TLS with the given certificate chain and key. It also takes CONNECT, so a client whose proxy setting
 (http_proxy) names this server reaches it under any host name and port; plain TLS works on the same port.
 Prints "listening on <port>" once it accepts connections (--port 0 picks a free one).
@@ -40,13 +41,16 @@ class Handler(BaseHTTPRequestHandler):
         length = int(self.headers.get("Content-Length") or 0)
         body = self.rfile.read(length) if length else b""
         path = self.path.split("?")[0]
+        peer = self.connection.getpeercert() if isinstance(self.connection, ssl.SSLSocket) else None
         with self.server.lock_log() as log:
             try:
                 text = body.decode("utf-8")
             except UnicodeDecodeError:
                 text = body.hex()
-            log.write(json.dumps({"method": self.command, "path": path, "headers": dict(self.headers.items()),
-                                  "body": text}) + "\n")
+            entry = {"method": self.command, "path": path, "headers": dict(self.headers.items()), "body": text}
+            if peer:
+                entry["client"] = dict(x[0] for x in peer["subject"]).get("commonName")
+            log.write(json.dumps(entry) + "\n")
         local = os.path.join(self.server.data, *[p for p in path.split("/") if p not in ("", ".", "..")])
         reply = None
         for candidate in (os.path.join(local, self.command), local if self.command == "GET" else None):
@@ -105,9 +109,13 @@ def main():
     parser.add_argument("--data", required=True, help="folder with the replies; requests.jsonl is written there")
     parser.add_argument("--cert", required=True, help="PEM chain: server certificate, then its issuers")
     parser.add_argument("--key", required=True)
+    parser.add_argument("--client-ca", help="PEM of the issuers of client certificates: asks the client for one")
     args = parser.parse_args()
     tls = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
     tls.load_cert_chain(args.cert, args.key)
+    if args.client_ca:
+        tls.verify_mode = ssl.CERT_OPTIONAL
+        tls.load_verify_locations(args.client_ca)
     server = Server(args.port, os.path.abspath(args.data), tls)
     print("listening on %d" % server.server_address[1], flush=True)
     server.serve_forever()

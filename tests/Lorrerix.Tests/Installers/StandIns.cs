@@ -32,14 +32,21 @@ namespace Lorrerix.Tests.Installers
             return new HttpsStandIn(rootSerial);
         }
 
-        private HttpsStandIn(string rootSerial)
+        /// <param name="clientCa">a PEM file: the stand-in asks for a client certificate it issued and records its CN</param>
+        public static HttpsStandIn WithClientCa(string clientCa)
+        {
+            return new HttpsStandIn(null, clientCa);
+        }
+
+        private HttpsStandIn(string rootSerial, string clientCa = null)
         {
             Programs.Run("sh", new[] { Path.Combine(Scripts, "make-certs.sh"), Certificates, "updater.example", "localhost",
-                "provisioning.production.example", "provisioning.staging.example" }, null,
+                "provisioning.production.example", "provisioning.staging.example", "provisioning.localhost" }, null,
                 new Dictionary<string, string> { { "ROOT_SERIAL", rootSerial ?? "0xD32E4FEEF4A2B093" } });
             Directory.CreateDirectory(Path.Combine(Folder, "data"));
             process = Process.Start(new ProcessStartInfo("python3", string.Join(" ", Path.Combine(Scripts, "https_standin.py"),
-                "--data", Path.Combine(Folder, "data"), "--cert", Path.Combine(Certificates, "chain.pem"), "--key", Path.Combine(Certificates, "server.key")))
+                "--data", Path.Combine(Folder, "data"), "--cert", Path.Combine(Certificates, "chain.pem"), "--key", Path.Combine(Certificates, "server.key"))
+                + (clientCa == null ? "" : " --client-ca " + clientCa))
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true

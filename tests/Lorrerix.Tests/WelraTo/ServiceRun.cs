@@ -27,12 +27,14 @@ namespace Lorrerix.Tests.WelraTo
         public readonly Plc Plc = new Plc();
         public readonly string Folder;
         public readonly List<KeyValuePair<string, string>> Messages = new List<KeyValuePair<string, string>>();
+        public readonly Dictionary<string, string> Variables = new Dictionary<string, string>();
         private readonly string queue = "welrato_" + Guid.NewGuid().ToString("N");
         private readonly IConnection connection;
         private readonly IModel channel;
         private int pid;
 
-        public ServiceRun(Action<ProgramSettings> settings)
+        /// <param name="routingKeys">the keys to collect, when others than RoutingKeys</param>
+        public ServiceRun(Action<ProgramSettings> settings, params string[] routingKeys)
         {
             Folder = Path.GetDirectoryName(Plc.Settings.Tpy);
             foreach (var file in Directory.GetFiles(Plc.Output).Where(x => new[] { ".dll", ".exe", ".config", ".so" }.Contains(Path.GetExtension(x))))
@@ -54,7 +56,7 @@ namespace Lorrerix.Tests.WelraTo
             channel = connection.CreateModel();
             channel.ExchangeDeclare("data_input", ExchangeType.Topic, true);
             channel.QueueDeclare(queue, false, false, true);
-            foreach (var key in RoutingKeys)
+            foreach (var key in routingKeys.Length > 0 ? routingKeys : RoutingKeys)
             {
                 channel.QueueBind(queue, "data_input", key);
             }
@@ -135,6 +137,10 @@ namespace Lorrerix.Tests.WelraTo
         private void Run(string program, params string[] args)
         {
             var start = new ProcessStartInfo(program, string.Join(" ", args)) { UseShellExecute = false, WorkingDirectory = Folder };
+            foreach (var variable in Variables)
+            {
+                start.EnvironmentVariables[variable.Key] = variable.Value;
+            }
             using (var process = Process.Start(start))
             {
                 process.WaitForExit();
