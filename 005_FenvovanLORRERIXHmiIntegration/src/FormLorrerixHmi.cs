@@ -79,6 +79,8 @@ namespace Fenvovan.LORRERIX.HmiIntegration {
             var aBs = new BindingSource {
                 DataSource = DataContext
             };
+            // Mono's BindingSource does not pass on the item's PropertyChanged, so the bound controls are refreshed here.
+            DataContext.PropertyChanged += (sender, args) => aBs.ResetBindings(false);
 
             _tbMxsIp.DataBindings.Add("Text", aBs, "MxsServer");
             _tbMxsIp.DataBindings.Add("Enabled", aBs, "UIEnabled");
@@ -182,9 +184,9 @@ namespace Fenvovan.LORRERIX.HmiIntegration {
                     new MenuItem("Open Diagnostic Tool", (sender, args) =>
                     {
                         var appPath = AppDomain.CurrentDomain.BaseDirectory;
-                        // Matches any file in the base directory whose name contains the text,
+                        // Matches any program in the base directory whose name contains the text,
                         // ignoring case.
-                        var aDiagnostickTool = Directory.GetFiles(appPath).Where(x => x.ToLowerInvariant().Contains("MI_DiagnosticsTool.v".ToLowerInvariant())).ToList();
+                        var aDiagnostickTool = Directory.GetFiles(appPath).Where(x => x.ToLowerInvariant().Contains("MI_DiagnosticsTool.v".ToLowerInvariant()) && x.EndsWith(".exe", StringComparison.OrdinalIgnoreCase)).ToList();
                         if (aDiagnostickTool.Count == 0) {
                             MessageBox.Show("Diagnostics Tool has not been found at location " + appPath, "Unable to start Diagnostic Tool", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             return;
@@ -210,7 +212,7 @@ namespace Fenvovan.LORRERIX.HmiIntegration {
                     })
                 });
 
-            _notifyIcon.ContextMenu.Popup += (sender, args) => { SetTrayIconContextValue(false, true); };
+            _notifyIcon.ContextMenu.Popup += (sender, args) => { SetTrayIconContextValue(Visible, !Visible); };
 
             // The icon is recomputed on every property change of the view model, not only on State
             // changes.
@@ -241,6 +243,18 @@ namespace Fenvovan.LORRERIX.HmiIntegration {
             _notifyIcon.ContextMenu.MenuItems[1].Visible = show;
             _notifyIcon.ContextMenu.MenuItems[2].Visible = true;
             _notifyIcon.ContextMenu.MenuItems[3].Visible = true;
+        }
+
+        /// <summary>
+        /// In tray mode the first show only loads the form: hiding it from OnLoad comes too late for the show that
+        /// is under way, so it is hidden right after, until the tray menu shows it.
+        /// </summary>
+        protected override void SetVisibleCore(bool value) {
+            base.SetVisibleCore(value);
+            if (value && TrayIconHost && !_firstTimeVisible) {
+                _firstTimeVisible = true;
+                base.SetVisibleCore(false);
+            }
         }
 
         /// <summary>

@@ -3,7 +3,8 @@
  * GetSystemTimes, QueryProcessCycleTime) on Linux, for WinApi.CountersNativeMethods. The figures are those of the
  * calling process (/proc/self, getrusage) and of the machine (/proc/stat); the process handle is not looked at,
  * since the callers always ask about their own process. Times are FILETIMEs: 100 ns units, dates since 1601.
- * Also LoadLibrary, for the installers' Native.Kernel32: loads a shared library with dlopen.
+ * Also LoadLibrary, for the installers' Native.Kernel32: loads a shared library with dlopen; and ntdll's
+ * NtQueryInformationProcess, for the HMI integration's ParentProcessUtilities: the parent of the calling process.
  */
 #include <dlfcn.h>
 #include <errno.h>
@@ -153,4 +154,29 @@ void *LoadLibrary(const char *fileName)
         errno = 126;
     }
     return module;
+}
+
+typedef struct {
+    void *Reserved1;
+    void *PebBaseAddress;
+    void *Reserved2[2];
+    uintptr_t UniqueProcessId;
+    uintptr_t InheritedFromUniqueProcessId;
+} PROCESS_BASIC_INFORMATION;
+
+#define STATUS_INVALID_INFO_CLASS 0xC0000003
+
+/* ProcessBasicInformation (class 0) only; like the other entry points, about the calling process. */
+int NtQueryInformationProcess(void *hProcess, int infoClass, PROCESS_BASIC_INFORMATION *info, unsigned int length, unsigned int *returnLength)
+{
+    if (infoClass != 0 || length < sizeof(PROCESS_BASIC_INFORMATION)) {
+        return (int)STATUS_INVALID_INFO_CLASS;
+    }
+    memset(info, 0, sizeof(PROCESS_BASIC_INFORMATION));
+    info->UniqueProcessId = (uintptr_t)getpid();
+    info->InheritedFromUniqueProcessId = (uintptr_t)getppid();
+    if (returnLength) {
+        *returnLength = sizeof(PROCESS_BASIC_INFORMATION);
+    }
+    return 0;
 }
