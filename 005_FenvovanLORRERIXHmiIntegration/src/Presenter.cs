@@ -38,11 +38,6 @@ namespace Fenvovan.LORRERIX.HmiIntegration {
 
         public IView View { get; set; }
 
-        /// <summary>
-        /// Host the service is reached on; the service itself listens on localhost only.
-        /// </summary>
-        public string ServiceHost { get; set; } = "localhost";
-
         public void OnLoad() {
             ViewModel.RestartService = () => Send("Restart");
             ViewModel.ClearData = () => Send("ClearData");
@@ -203,7 +198,7 @@ namespace Fenvovan.LORRERIX.HmiIntegration {
                     try {
                         using (var client = new WebClient()) {
                             client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-                            var answer = client.UploadString("http://" + ServiceHost + ":" + port + "/" + endpoint, body);
+                            var answer = client.UploadString("http://localhost:" + port + "/" + endpoint, body);
                             _port = port;
                             return answer;
                         }
