@@ -158,9 +158,12 @@ namespace Fenvovan.LORRERIX.HmiIntegration {
                 ViewModel.EnableDataCollectionAfterRestart = enabled;
                 ViewModel.ButtonMode = DesignButtonMode.StateColored;
                 ViewModel.UnprocessedMessages = Convert.ToString(mxs["Count"]);
-                ViewModel.MxsInfo = !active ? "Data collection is off"
-                    : (connected ? "Connected to MXS " + hostname : "MXS " + hostname + " is not connected")
-                      + (restartNeeded ? ", service restart required" : "");
+                // While the user has another host typed in, its test result stays.
+                if (ViewModel.MxsServer == hostname || !active) {
+                    ViewModel.MxsInfo = !active ? "Data collection is off"
+                        : (connected ? "Connected to MXS " + hostname : "MXS " + hostname + " is not connected")
+                          + (restartNeeded ? ", service restart required" : "");
+                }
                 if (!active) {
                     ViewModel.State = ControllerStateMachine.Disabled;
                 } else if (!connected || restartNeeded || !(bool)status["AdsActive"]) {

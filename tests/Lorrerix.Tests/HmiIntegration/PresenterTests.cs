@@ -22,12 +22,7 @@ namespace Lorrerix.Tests.HmiIntegration
     /// The HMI window's presenter and view model against the service's HTTP control server on localhost, with an
     /// endpoint that records the requests and answers like the service.
     /// </summary>
-    [CollectionDefinition("Service ports", DisableParallelization = true)]
-    public class ServicePortsCollection
-    {
-    }
-
-    [Collection("Service ports")]
+    [Collection("PLC")]
     public class PresenterTests
     {
         class Endpoint : IStatusEndpoint
