@@ -103,7 +103,8 @@ namespace Lorrerix.Tests.WelraTo
                 using (var events = new Event(database.Connection))
                 {
                     foreach (var e in new[] { Tuple.Create(TypeOfEvent.HmiStarted, "{\"Comment\":\"boot\"}"), Tuple.Create(TypeOfEvent.OperatorLoggedIn, "{\"Operator\":\"operator1\"}"),
-                        Tuple.Create(TypeOfEvent.PartProgramLoaded, "{\"Filename\":\"PART_7.CNC\",\"MetaLines\":[]}") })
+                        Tuple.Create(TypeOfEvent.PartProgramLoaded, "{\"Filename\":\"PART_7.CNC\",\"MetaLines\":[]}"),
+                        Tuple.Create(TypeOfEvent.IdleTimeCaptured, "{\"EndTimeStamp\":\"\\/Date(1797229914284)\\/\",\"ReasonId\":3,\"StartTimeStamp\":\"\\/Date(1797229614284)\\/\"}") })
                     {
                         var record = (EventRecord)EventRecord.NewEventRecord(e.Item1);
                         record.Target = "";
@@ -112,8 +113,13 @@ namespace Lorrerix.Tests.WelraTo
                     }
                 }
 
+                File.WriteAllText(Path.Combine(mic.Service.Folder, @"C:\Fenvovan\Hmi\Web\cfg\GlobalReporterIdleReasons.xml"),
+                    "<global-reporter-idle-reasons><reason id=\"3\">waiting for material</reason></global-reporter-idle-reasons>");
                 mic.Service.Start();
                 ServiceRun.WaitFor(() => Events(file) == 0);
+                // The idle event goes out with the reason's text from the HMI's file.
+                ServiceRun.WaitFor(() => mic.Of("event_idlereason").Any());
+                Assert.Equal(new[] { "waiting for material", "3" }, new[] { "IdleReason", "IdleReasonId" }.Select(x => (string)mic.Of("event_idlereason")[0]["Data"][x]));
                 mic.Service.Plc.Set(".PDC_READ.nProcess=2", ".PDC_READ.sFilename=PART_7.CNC", ".PDC_READ.bCycleStart=TRUE", ".PDC_READ.bProgramInProgress=TRUE");
                 ServiceRun.WaitFor(() => mic.Of("monitoring").Any(x => (string)x["PartProgram"]["Filename"] == "PART_7.CNC"));
                 mic.Service.Plc.Set(".PDC_READ.aMessages[5].nId=16", ".PDC_READ.aMessages[5].nLevel=2", ".PDC_READ.aMessages[5].bValid=TRUE");
