@@ -115,16 +115,17 @@ namespace Fenvovan.LORRERIX.HmiIntegration {
 
         void Poll() {
             try {
-                var status = Request("GetStatus", "");
+                var answer = Request("GetStatus", "");
+                var status = answer == null ? null : Json(answer);
                 if (DateTime.UtcNow - _lastNtpCheck > TimeSpan.FromMilliseconds(NtpIntervalMs)) {
                     _lastNtpCheck = DateTime.UtcNow;
-                    var ntp = ReadNtp(status == null ? null : (string)((Dictionary<string, object>)Json(status)["Mxs"])["Hostname"]);
+                    var ntp = ReadNtp(status == null ? null : (string)((Dictionary<string, object>)status["Mxs"])["Hostname"]);
                     View.ExecuteOnUIThread(() => {
                         ViewModel.NtpServer = ntp.Item1;
                         ViewModel.NtpInfo = ntp.Item2;
                     });
                 }
-                View.ExecuteOnUIThread(() => ShowStatus(status == null ? null : Json(status)));
+                View.ExecuteOnUIThread(() => ShowStatus(status));
             } finally {
                 _pollTimer?.Change(PollIntervalMs, Timeout.Infinite);
             }
