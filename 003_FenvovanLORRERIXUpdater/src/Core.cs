@@ -205,7 +205,7 @@ namespace Fenvovan.LORRERIX.Updater
 
                 // 2. Check for update
 
-                if (installedVersion != null && installedVersion.VersionString != module.LatestVersion.Version)
+                if (installedVersion != null && installedVersion.VersionString != module.LatestVersion.Version.Replace('+', '.'))
                 {
                     this.DebugLogger.Log("[MsiGetCurrentVersion] CHOOSEN");
                     return true;

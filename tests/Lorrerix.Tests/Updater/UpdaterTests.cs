@@ -157,8 +157,10 @@ namespace Lorrerix.Tests.Updater
                 Guid(0xC3) + "\t" + Guid(0xC) + "\t3.0.0\tGamma-3.0.0.msi\tGamma\n", Guid(0xD10) + "\t" + UpdaterCode + "\t1.0.0\tUpdater.msi\tUpdater\n" });
             server.Reply("POST", "/api/v1/sw/U2/", Encoding.UTF8.GetBytes("{}"));
 
-            var folder = Run("U2", "", string.Join(",", Module("Alpha", Guid(0xA), "alpha.msi", "2.0.0"), Module("Beta", Guid(0xB), "beta.zip", "1.5.0"),
-                Module("Gamma", Guid(0xC), "gamma.msi", "3.0.0"), Module("Updater", UpdaterCode, "updater.msi", "1.1.0")), installed);
+            // Alpha's backend version is written with '+' for its ProductVersion 2.0.0.
+            var modules = string.Join(",", Module("Alpha", Guid(0xA), "alpha.msi", "2.0+0"), Module("Beta", Guid(0xB), "beta.zip", "1.5.0"),
+                Module("Gamma", Guid(0xC), "gamma.msi", "3.0.0"), Module("Updater", UpdaterCode, "updater.msi", "1.1.0"));
+            var folder = Run("U2", "", modules, installed);
 
             var products = File.ReadAllLines(Path.Combine(folder, "msi-products.txt")).Select(x => x.Split('\t')).ToList();
             Assert.Equal(new[] { "C3:3.0.0", "D10:1.0.0", "A2:2.0.0", "B15:1.5.0" }, products.Select(x => x[0].Substring(1, 8).TrimStart('0') + ":" + x[2]));
@@ -168,6 +170,10 @@ namespace Lorrerix.Tests.Updater
             Assert.Empty(Errors("U2"));
             Assert.Equal(new[] { "/files/alpha.msi", "/files/beta.zip" }, Requests("GET", "/files/", "U2").Select(x => x.Path));
             Assert.Empty(Directory.GetFileSystemEntries(folder, "setup_*").Concat(Directory.GetFileSystemEntries(folder, "temp")));
+
+            // A second pass finds every module up to date and downloads and installs nothing.
+            Run("U2", "", modules);
+            Assert.Equal(2, Requests("GET", "/files/", "U2").Count);
         }
 
         [Fact]
