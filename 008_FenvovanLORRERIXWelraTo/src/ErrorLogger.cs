@@ -38,6 +38,7 @@ namespace Fenvovan.LORRERIX.WelraTo {
 	public class FileLogger : IErrorLogger {
 		public readonly int MaxFileSize;
 		public readonly int Files = 2;
+		private readonly object _sync = new object();
 
 		public string FileName { get; }
 		public long FileSize { get; private set; }
@@ -79,16 +80,19 @@ namespace Fenvovan.LORRERIX.WelraTo {
 		}
 
 		public void Log(string message, Exception ex, ErrorLevel errorLevel = ErrorLevel.Error) {
-			Rotate();
+			// The read loop's thread logs while Init still does; two appends at once fail with a sharing violation.
+			lock (_sync) {
+				Rotate();
 			
-            var line = $"[{DateTime.Now}] {errorLevel} {message}";
-			// Only the header line's character count is added, not the exception text.
-			FileSize += line.Length;
+				var line = $"[{DateTime.Now}] {errorLevel} {message}";
+				// Only the header line's character count is added, not the exception text.
+				FileSize += line.Length;
 
-			if (ex == null) {
-				System.IO.File.AppendAllLines(FileName, new[] { line });
-			} else {
-				System.IO.File.AppendAllLines(FileName, new[] { line, ex.ToString() });
+				if (ex == null) {
+					System.IO.File.AppendAllLines(FileName, new[] { line });
+				} else {
+					System.IO.File.AppendAllLines(FileName, new[] { line, ex.ToString() });
+				}
 			}
 		}
 	}

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using Fenvovan.LORRERIX.DataAcquiring;
 using Fenvovan.LORRERIX.DataAcquiring.Config;
+using Fenvovan.LORRERIX.WelraTo;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -112,6 +115,17 @@ namespace Lorrerix.Tests.WelraTo
                 Assert.Contains("Error Alarm was invoked", service.Log);
                 Assert.Contains(service.Of("ipc_error"), x => ((string)x["Text"]).Contains("Alarm was invoked"));
             }
+        }
+
+        [Fact]
+        public void FileLoggerTakesEntriesOfSeveralThreadsAtOnce()
+        {
+            // The service's log is written by Init and the read loop at the same time.
+            var file = Path.GetTempFileName();
+            var logger = new FileLogger(file);
+            Parallel.For(0, 400, i => logger.Log("entry " + i, ErrorLevel.Message));
+            Assert.Equal(401, File.ReadAllLines(file).Length);
+            File.Delete(file);
         }
     }
 }
