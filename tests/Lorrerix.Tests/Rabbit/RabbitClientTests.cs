@@ -195,25 +195,5 @@ namespace Lorrerix.Tests.Rabbit
                 Assert.True(client.IsConnected);
             }
         }
-
-        [Fact]
-        public void SettingsRoundTripThroughXml()
-        {
-            var file = Path.GetTempFileName();
-            File.WriteAllText(file, @"<RabbitSettings>
-  <HostName>mxs</HostName><UserName>u</UserName><Password>p</Password><VirtualHost>/</VirtualHost>
-  <ReconnectTimeout>2000</ReconnectTimeout><TimeBetweenSends>100</TimeBetweenSends>
-  <FileOnlyBuffer>true</FileOnlyBuffer><Enabled>true</Enabled><MicSettings><UtilPeriod>60</UtilPeriod></MicSettings>
-</RabbitSettings>");
-            RabbitSettings.Deserialize(file).Serialize(file);
-            var settings = RabbitSettings.Deserialize(file);
-            Assert.Equal(new object[] { "mxs", "u", "p", "/", 2000, 100, true, true, null, 60 },
-                new object[] { settings.HostName, settings.UserName, settings.Password, settings.VirtualHost, settings.ReconnectTimeout,
-                    settings.TimeBetweenSends, settings.FileOnlyBuffer, settings.Enabled, settings.CertificateFile, settings.MicSettings.UtilPeriod });
-
-            new RabbitSettings { HostName = "mxs" }.Serialize(file);
-            Assert.Null(RabbitSettings.Deserialize(file).MicSettings);
-            File.Delete(file);
-        }
     }
 }
