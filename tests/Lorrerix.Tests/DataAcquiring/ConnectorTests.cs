@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Fenvovan.LORRERIX.DataAcquiring;
 using Fenvovan.LORRERIX.DataAcquiring.AdsConnector;
 using Fenvovan.LORRERIX.DataAcquiring.Config;
 using Fenvovan.LORRERIX.DataAcquiring.Monitoring;
+using Lorrerix.Tests.WelraTo;
 using Xunit;
 
 namespace Lorrerix.Tests.DataAcquiring
@@ -100,16 +99,16 @@ namespace Lorrerix.Tests.DataAcquiring
             var reloadNeeded = false;
             pair.Item1.EvaluateInLoop(20, 100, x => { samples++; reloadNeeded = x.ReloadNeeded; });
             Assert.True(pair.Item1.Active);
-            Assert.True(WaitFor(() => samples > 2));
+            ServiceRun.WaitFor(() => samples > 2, 10);
             Assert.False(reloadNeeded);
 
             // An online change moves .PDC_READ behind the other symbols.
             File.WriteAllText(plc.Settings.Tpy, File.ReadAllText(plc.Settings.Tpy).Replace("<IOffset>0</IOffset>", "<IOffset>4096</IOffset>"));
-            Assert.True(WaitFor(() => reloadNeeded));
+            ServiceRun.WaitFor(() => reloadNeeded, 10);
             Assert.True(pair.Item1.ReloadNeeded);
 
             hmiAlarm.Set();
-            Assert.True(WaitFor(() => !pair.Item1.Active));
+            ServiceRun.WaitFor(() => !pair.Item1.Active, 10);
             Assert.Contains(plc.Logger.Lines, x => x.Contains("Alarm was invoked"));
             ((IDisposable)pair.Item1).Dispose();
         }
@@ -127,23 +126,13 @@ namespace Lorrerix.Tests.DataAcquiring
 
             var pair = plc.Pair(alarm);
             pair.Item1.EvaluateInLoop(20, 100, x => { });
-            Assert.True(WaitFor(() => !pair.Item1.Active));
+            ServiceRun.WaitFor(() => !pair.Item1.Active, 10);
             Assert.Contains(plc.Logger.Lines, x => x.Contains("free space left"));
             Assert.Throws<Exception>(() => AlarmFactory.GetAlarms(plc.Logger, new List<XmlAbstractAlarm> { new OtherAlarm() }));
         }
 
         private class OtherAlarm : XmlAbstractAlarm
         {
-        }
-
-        private static bool WaitFor(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                Thread.Sleep(20);
-            }
-            return condition();
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Fenvovan.LORRERIX.DataAcquiring;
 using Fenvovan.LORRERIX.DataAcquiring.Events;
@@ -13,6 +12,7 @@ using Fenvovan.LORRERIX.DataAcquiring.Monitoring;
 using Fenvovan.LORRERIX.DataAcquiring.Status;
 using Fenvovan.LORRERIX.DataAcquiring.Status.Http;
 using Fenvovan.LORRERIX.HmiIntegration;
+using Lorrerix.Tests.WelraTo;
 using PRISABEX.DesignControls.Controls;
 using Xunit;
 
@@ -101,16 +101,6 @@ namespace Lorrerix.Tests.HmiIntegration
             return new ServerHttpController(endpoint, new ConsoleErrorLogger(), Presenter.ServicePorts[0]);
         }
 
-        static void WaitFor(Func<bool> condition)
-        {
-            var until = DateTime.UtcNow.AddSeconds(15);
-            while (!condition() && DateTime.UtcNow < until)
-            {
-                Thread.Sleep(50);
-            }
-            Assert.True(condition());
-        }
-
         static Presenter Start(ViewModel viewModel)
         {
             var presenter = new Presenter { ViewModel = viewModel, View = new InlineView() };
@@ -125,11 +115,11 @@ namespace Lorrerix.Tests.HmiIntegration
             var presenter = Start(viewModel);
             try
             {
-                WaitFor(() => viewModel.State == ControllerStateMachine.Disconnected && !viewModel.SettingsVisible && !viewModel.UIEnabled);
+                ServiceRun.WaitFor(() => viewModel.State == ControllerStateMachine.Disconnected && !viewModel.SettingsVisible && !viewModel.UIEnabled, 15);
                 var endpoint = new Endpoint();
                 using (Serve(endpoint))
                 {
-                    WaitFor(() => viewModel.SettingsVisible);
+                    ServiceRun.WaitFor(() => viewModel.SettingsVisible, 15);
                     Assert.True(viewModel.UIEnabled);
                     Assert.Equal("mxs.one", viewModel.MxsServer);
                     Assert.Equal("5", viewModel.UnprocessedMessages);
@@ -141,10 +131,10 @@ namespace Lorrerix.Tests.HmiIntegration
 
                     // A status change shows at the next poll: collecting, but the MXS is away.
                     endpoint.Connected = false;
-                    WaitFor(() => viewModel.State == ControllerStateMachine.EnabledWithWarnings);
+                    ServiceRun.WaitFor(() => viewModel.State == ControllerStateMachine.EnabledWithWarnings, 15);
                     Assert.Equal("MXS mxs.one is not connected", viewModel.MxsInfo);
                 }
-                WaitFor(() => !viewModel.SettingsVisible && viewModel.State == ControllerStateMachine.Disconnected);
+                ServiceRun.WaitFor(() => !viewModel.SettingsVisible && viewModel.State == ControllerStateMachine.Disconnected, 15);
             }
             finally
             {
@@ -162,29 +152,29 @@ namespace Lorrerix.Tests.HmiIntegration
                 var presenter = Start(viewModel);
                 try
                 {
-                    WaitFor(() => viewModel.UIEnabled);
+                    ServiceRun.WaitFor(() => viewModel.UIEnabled, 15);
                     // A typed host that answers is tested, then applied, keeping "after restart".
                     viewModel.MxsServer = "mxs.two";
-                    WaitFor(() => endpoint.Calls.Contains("ChangeMessageClient mxs.two False True"));
+                    ServiceRun.WaitFor(() => endpoint.Calls.Contains("ChangeMessageClient mxs.two False True"), 15);
                     Assert.Contains("TryMessageClient mxs.two", endpoint.Calls);
-                    WaitFor(() => viewModel.MxsInfo == "Connected to MXS mxs.two");
+                    ServiceRun.WaitFor(() => viewModel.MxsInfo == "Connected to MXS mxs.two", 15);
                     // One that does not answer is only reported.
                     viewModel.MxsServer = "unreachable.example";
-                    WaitFor(() => viewModel.MxsInfo == "MXS unreachable.example can not be reached");
+                    ServiceRun.WaitFor(() => viewModel.MxsInfo == "MXS unreachable.example can not be reached", 15);
 
                     viewModel.DataCollectionEnabled = false;
-                    WaitFor(() => endpoint.Calls.Contains("DisableMessageClient") && viewModel.State == ControllerStateMachine.Disabled);
+                    ServiceRun.WaitFor(() => endpoint.Calls.Contains("DisableMessageClient") && viewModel.State == ControllerStateMachine.Disabled, 15);
                     Assert.False(viewModel.EnableDataCollectionAfterRestart);
                     // Collection on now keeps the change in memory only: orange until it is on after restart too.
                     viewModel.DataCollectionEnabled = true;
-                    WaitFor(() => endpoint.Calls.Contains("ChangeMessageClient unreachable.example True False") && viewModel.State == ControllerStateMachine.Settings);
+                    ServiceRun.WaitFor(() => endpoint.Calls.Contains("ChangeMessageClient unreachable.example True False") && viewModel.State == ControllerStateMachine.Settings, 15);
                     viewModel.EnableDataCollectionAfterRestart = true;
-                    WaitFor(() => endpoint.Calls.Contains("ChangeMessageClient unreachable.example True True") && viewModel.State == ControllerStateMachine.Enabled);
+                    ServiceRun.WaitFor(() => endpoint.Calls.Contains("ChangeMessageClient unreachable.example True True") && viewModel.State == ControllerStateMachine.Enabled, 15);
 
                     viewModel.ClearData();
-                    WaitFor(() => endpoint.Calls.Contains("ClearData") && viewModel.UnprocessedMessages == "0");
+                    ServiceRun.WaitFor(() => endpoint.Calls.Contains("ClearData") && viewModel.UnprocessedMessages == "0", 15);
                     viewModel.RestartService();
-                    WaitFor(() => endpoint.Calls.Contains("Restart"));
+                    ServiceRun.WaitFor(() => endpoint.Calls.Contains("Restart"), 15);
                 }
                 finally
                 {
@@ -208,7 +198,7 @@ namespace Lorrerix.Tests.HmiIntegration
                 Environment.CurrentDirectory = folder;
                 presenter.OnLoad();
                 viewModel.OpenCpl();
-                WaitFor(() => File.Exists(Path.Combine(folder, "opened.txt")));
+                ServiceRun.WaitFor(() => File.Exists(Path.Combine(folder, "opened.txt")), 15);
                 Assert.Equal("timedate.cpl", File.ReadAllText(Path.Combine(folder, "opened.txt")).Trim());
             }
             finally

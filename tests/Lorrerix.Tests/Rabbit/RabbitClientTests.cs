@@ -8,6 +8,7 @@ using System.Threading;
 using Fenvovan.LORRERIX.DataAcquiring;
 using Fenvovan.LORRERIX.Rabbit;
 using Fenvovan.LORRERIX.Rabbit.SendBuffer;
+using Lorrerix.Tests.WelraTo;
 using RabbitMQ.Client;
 using RabbitMQ.Client.Exceptions;
 using Xunit;
@@ -75,16 +76,6 @@ namespace Lorrerix.Tests.Rabbit
             return messages;
         }
 
-        private static void WaitFor(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "timed out");
-                Thread.Sleep(50);
-            }
-        }
-
         private static void RabbitMqCtl(string arguments)
         {
             using (var process = Process.Start(new ProcessStartInfo("rabbitmqctl", "-q " + arguments) { UseShellExecute = false }))
@@ -102,7 +93,7 @@ namespace Lorrerix.Tests.Rabbit
             {
                 client.EnqueueMessage("{\"n\":1}", routingKey);
                 client.EnqueueMessage("{\"n\":2}", routingKey);
-                WaitFor(() => client.IsEmpty);
+                ServiceRun.WaitFor(() => client.IsEmpty);
                 Assert.True(client.IsConnected);
             }
             Assert.Equal(new[] { "{\"n\":1}", "{\"n\":2}" }, ReadQueue("/"));
@@ -116,12 +107,12 @@ namespace Lorrerix.Tests.Rabbit
             BindQueue(DownVirtualHost);
             using (var client = new RabbitClient(Settings(DownVirtualHost), null, new ConsoleErrorLogger()))
             {
-                WaitFor(() => client.IsConnected);
+                ServiceRun.WaitFor(() => client.IsConnected);
                 try
                 {
                     RabbitMqCtl("clear_permissions -p " + DownVirtualHost + " " + User);
                     RabbitMqCtl("close_all_connections --vhost " + DownVirtualHost + " test");
-                    WaitFor(() => !client.IsConnected);
+                    ServiceRun.WaitFor(() => !client.IsConnected);
                     client.EnqueueMessage("kept 1", routingKey);
                     client.EnqueueMessage("kept 2", routingKey);
                     Thread.Sleep(2500);
@@ -132,7 +123,7 @@ namespace Lorrerix.Tests.Rabbit
                 {
                     RabbitMqCtl("set_permissions -p " + DownVirtualHost + " " + User + " .* .* .*");
                 }
-                WaitFor(() => client.IsEmpty);
+                ServiceRun.WaitFor(() => client.IsEmpty);
             }
             Assert.Equal(new[] { "kept 1", "kept 2" }, ReadQueue(DownVirtualHost));
         }
@@ -149,7 +140,7 @@ namespace Lorrerix.Tests.Rabbit
             }
             using (var client = new RabbitClient(Settings(), new FileSendBuffer(folder), new ConsoleErrorLogger()))
             {
-                WaitFor(() => client.IsEmpty);
+                ServiceRun.WaitFor(() => client.IsEmpty);
             }
             Assert.Empty(Directory.GetFiles(folder));
             Directory.Delete(folder);
