@@ -140,9 +140,9 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
         }
 
         /// <summary>
-        /// Tries INSERT first and updates the row with the same EventId when the insert affects no
-        /// rows. Order is not among the written columns. Returns true if either statement touched a
-        /// row.
+        /// Updates the row with the same EventId first and inserts when the update affects no rows,
+        /// as EventId is no key of the table. Order is not among the written columns. Returns true if
+        /// either statement touched a row.
         /// </summary>
         public bool Write(IEventsRecord eventsRecord, SqlCeTransaction transaction = null)
         {
@@ -159,24 +159,24 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                 command.Connection  = connection;
                 command.Transaction = transaction;
 
-                command.CommandText = "INSERT INTO [Events] (EventId, CreationDate, Originator, Target, TypeId) VALUES ( @value1, @value2, @value3, @value4, @value5 )";
-                command.Parameters.AddWithValue("@value1", eventsRecord.EventId);
-                command.Parameters.AddWithValue("@value2", eventsRecord.CreationDate);
-                command.Parameters.AddWithValue("@value3", eventsRecord.Originator);
-                command.Parameters.AddWithValue("@value4", eventsRecord.Target);
-                command.Parameters.AddWithValue("@value5", eventsRecord.TypeId);
+                // The two statements map the parameter names differently: @value1 is CreationDate
+                // here and @value5 is the EventId.
+                command.CommandText = "UPDATE [Events] SET CreationDate = @value1, Originator = @value2, Target = @value3, TypeId = @value4 WHERE EventId = @value5";
+                command.Parameters.AddWithValue("@value1", eventsRecord.CreationDate);
+                command.Parameters.AddWithValue("@value2", eventsRecord.Originator);
+                command.Parameters.AddWithValue("@value3", eventsRecord.Target);
+                command.Parameters.AddWithValue("@value4", eventsRecord.TypeId);
+                command.Parameters.AddWithValue("@value5", eventsRecord.EventId);
                 rowsAffected = command.ExecuteNonQuery();
                 if (rowsAffected == 0)
                 {
-                    // Parameter names are reused with a different mapping: @value1 is CreationDate
-                    // here and @value5 is the EventId.
-                    command.CommandText = "UPDATE [Events] SET CreationDate = @value1, Originator = @value2, Target = @value3, TypeId = @value4 WHERE EventId = @value5";
+                    command.CommandText = "INSERT INTO [Events] (EventId, CreationDate, Originator, Target, TypeId) VALUES ( @value1, @value2, @value3, @value4, @value5 )";
                     command.Parameters.Clear();
-                    command.Parameters.AddWithValue("@value1", eventsRecord.CreationDate);
-                    command.Parameters.AddWithValue("@value2", eventsRecord.Originator);
-                    command.Parameters.AddWithValue("@value3", eventsRecord.Target);
-                    command.Parameters.AddWithValue("@value4", eventsRecord.TypeId);
-                    command.Parameters.AddWithValue("@value5", eventsRecord.EventId);
+                    command.Parameters.AddWithValue("@value1", eventsRecord.EventId);
+                    command.Parameters.AddWithValue("@value2", eventsRecord.CreationDate);
+                    command.Parameters.AddWithValue("@value3", eventsRecord.Originator);
+                    command.Parameters.AddWithValue("@value4", eventsRecord.Target);
+                    command.Parameters.AddWithValue("@value5", eventsRecord.TypeId);
                     rowsAffected = command.ExecuteNonQuery();
                 }
             }

@@ -109,6 +109,22 @@ namespace Lorrerix.Tests.EventDatabase
         }
 
         [Fact]
+        public void WritingAStoredEventAgainUpdatesItsRow()
+        {
+            using (var database = new EventDatabase(NewDatabase(path)))
+            using (var events = new Event(database.Connection))
+            {
+                var record = NewEvent(TypeOfEvent.HmiStarted, "", "boot");
+                Assert.True(events.Write(record));
+                record.Target = "someone\\else";
+                Assert.True(events.Write(record));
+
+                Assert.Equal("someone\\else", new Events(database.Connection).Read(record.EventId.Value).Target);
+                Assert.Null(events.ReadNext());
+            }
+        }
+
+        [Fact]
         public void ReadNextOnEmptyQueueReturnsNull()
         {
             using (var database = new EventDatabase(NewDatabase(path)))
