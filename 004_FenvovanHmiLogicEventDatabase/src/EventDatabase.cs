@@ -57,14 +57,23 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
         // Destructor
         ~EventDatabase()
         {
-            // CloseDatabase sets Connection to null, so a finalizer run after an explicit Dispose
-            // does nothing.
-            Dispose();
+            // The connection is a managed object with its own finalizer, which may already have
+            // run, so only an explicit Dispose closes it.
+            Dispose(false);
         }
 
         public void Dispose()
         {
-            CloseDatabase();
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        private void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                CloseDatabase();
+            }
         }
 
         /// <summary>

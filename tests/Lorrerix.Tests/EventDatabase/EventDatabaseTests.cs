@@ -125,6 +125,18 @@ namespace Lorrerix.Tests.EventDatabase
         }
 
         [Fact]
+        public void FinalizerLeavesTheConnectionToItsOwner()
+        {
+            Func<SqlCeConnection> open = () => new EventDatabase(NewDatabase(path)).Connection;
+            using (var connection = open())
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Equal(System.Data.ConnectionState.Open, connection.State);
+            }
+        }
+
+        [Fact]
         public void ReadNextOnEmptyQueueReturnsNull()
         {
             using (var database = new EventDatabase(NewDatabase(path)))
