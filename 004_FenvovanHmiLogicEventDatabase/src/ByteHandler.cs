@@ -38,7 +38,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                 int size = Marshal.SizeOf(str);
                 arr = new byte[size];
                 ptr = Marshal.AllocHGlobal(size);
-                Marshal.StructureToPtr(str, ptr, true);
+                Marshal.StructureToPtr(str, ptr, false);
                 Marshal.Copy(ptr, arr, 0, size);
             }
             catch
