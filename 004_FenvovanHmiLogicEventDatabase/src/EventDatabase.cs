@@ -47,7 +47,10 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                 // as they are.
                 if (properties.VersionDB > CurrentVersionDB)
                 {
-                    throw new Exception(string.Format("Events database version {0} is not compatible (>) with the interface version {1}", properties.VersionDB, CurrentVersionDB));
+                    // The caller gets no instance to dispose, so the connection is closed here.
+                    var exception = new Exception(string.Format("Events database version {0} is not compatible (>) with the interface version {1}", properties.VersionDB, CurrentVersionDB));
+                    CloseDatabase();
+                    throw exception;
                 }
             }
 

@@ -59,7 +59,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                     {
                         // Columns are read by position: 2 CreationDate, 3 Originator, 4 Target, 5
                         // TypeId, 6 Order. Reordering the table's columns breaks these reads.
-                        eventsRecord.CreationDate                           = reader.GetDateTime(2);
+                        eventsRecord.CreationDate                           = reader.IsDBNull(2) ? (DateTime?)null : (DateTime?)reader.GetDateTime(2);
                         eventsRecord.Originator                             = reader.GetString(3);
                         eventsRecord.Target                                 = reader.GetString(4);
                         eventsRecord.TypeId                                 = (TypeOfEvent)reader.GetInt32(5);

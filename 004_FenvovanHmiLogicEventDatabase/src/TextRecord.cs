@@ -32,7 +32,11 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
         /// </summary>
         public void Dispose()
         {
-            Payload.Clear();
+            if (Payload != null)
+            {
+                Payload.Clear();
+            }
+
             Payload = null;
             EventId = null;
         }
