@@ -47,7 +47,10 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                 // as they are.
                 if (properties.VersionDB > CurrentVersionDB)
                 {
-                    throw new Exception(string.Format("Events database version {0} is not compatible (>) with the interface version {1}", properties.VersionDB, CurrentVersionDB));
+                    // The caller gets no instance to dispose, so the connection is closed here.
+                    var exception = new Exception(string.Format("Events database version {0} is not compatible (>) with the interface version {1}", properties.VersionDB, CurrentVersionDB));
+                    CloseDatabase();
+                    throw exception;
                 }
             }
 
@@ -57,14 +60,23 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
         // Destructor
         ~EventDatabase()
         {
-            // CloseDatabase sets Connection to null, so a finalizer run after an explicit Dispose
-            // does nothing.
-            Dispose();
+            // The connection is a managed object with its own finalizer, which may already have
+            // run, so only an explicit Dispose closes it.
+            Dispose(false);
         }
 
         public void Dispose()
         {
-            CloseDatabase();
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        private void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                CloseDatabase();
+            }
         }
 
         /// <summary>
