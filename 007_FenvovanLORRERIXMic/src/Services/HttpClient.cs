@@ -69,9 +69,11 @@ namespace Fenvovan.LORRERIX.Mic.Services
                     stream.Write(data, 0, data.Length);
                 }
 
-                // The response is not disposed; a non-success status surfaces as a WebException
-                // caught below.
-                request.GetResponse();
+                // The response is disposed so its connection is free for the next post; a
+                // non-success status surfaces as a WebException caught below.
+                using (request.GetResponse())
+                {
+                }
             }
             catch (WebException ex)
             {

@@ -1,7 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using Fenvovan.LORRERIX.Installers.Common;
 using Fenvovan.LORRERIX.Mic;
 using Fenvovan.LORRERIX.Mic.Processors;
+using Fenvovan.LORRERIX.Mic.Services;
+using Lorrerix.Tests.Installers;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using static Lorrerix.Tests.Mic.MicRun;
@@ -133,6 +140,26 @@ namespace Lorrerix.Tests.Mic
                 Assert.Equal(1714989660.0, (double)report["payload"]["mic"]["last_monitoring"]["created"]);
                 Assert.Equal(1714989700.0, (double)report["timestamp"][0]["time"]);
                 Assert.Empty((JObject)mic.Posted[2]["payload"]["tcc"]["4711"]["interval_data"]["send_statistics"]);
+            }
+        }
+
+        [Fact]
+        public void ReportsGoOutOneAfterAnotherWithoutWaitingForTheTimeout()
+        {
+            using (var cloud = new HttpsStandIn())
+            using (var mic = new MicRun())
+            {
+                cloud.Reply("POST", "/support/api/v1/input/", Encoding.UTF8.GetBytes("{}"));
+                // The stand-in's root is the one the installers' certificate check takes.
+                HttpHelpers.SetupCustomSslValidation();
+                var client = new HttpClient(mic, new X509Certificate2(Path.Combine(cloud.Certificates, "root.cer")), "localhost:" + cloud.Port, "support/api/v1/input");
+
+                // A failed post (timeout) reaches MicRun's logger, which throws.
+                for (var i = 0; i < 3; i++)
+                {
+                    client.Post(new Dictionary<string, object> { { "report", i } });
+                }
+                Assert.Equal(3, cloud.Requests().Length);
             }
         }
     }
