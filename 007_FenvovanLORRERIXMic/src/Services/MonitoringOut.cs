@@ -10,7 +10,7 @@ namespace Fenvovan.LORRERIX.Mic.Services
 {
     public class MonitoringOut
     {
-        public readonly Dictionary<string, double> Counters;
+        public Dictionary<string, double> Counters { get; private set; }
 
         public readonly String CustomerCode;
 
@@ -66,8 +66,10 @@ namespace Fenvovan.LORRERIX.Mic.Services
 
         public MonitoringOut Split(DateTime startTime)
         {
-            // Shallow copy, so the clone shares the Counters dictionary with the original.
+            // Shallow copy with its own Counters dictionary, so sums into the clone leave the
+            // original as it was.
             var cloned = this.MemberwiseClone() as MonitoringOut;
+            cloned.Counters = new Dictionary<string, double>(Counters);
             cloned.EventTimestampStart = startTime;
             return cloned;
         }
@@ -77,8 +79,8 @@ namespace Fenvovan.LORRERIX.Mic.Services
             var cloned = this.MemberwiseClone() as MonitoringOut;
             cloned.TimestampCurrent = endTime;
 
-            // Counters is shared with the source and every other clone, so writing Duration here
-            // changes it on all of them.
+            // The clone gets its own Counters, so each message keeps its own Duration.
+            cloned.Counters = new Dictionary<string, double>(Counters);
             cloned.Counters["Duration"] = cloned.GetDuration().TotalSeconds;
             cloned.State = messageState;
             cloned.EventId = eventId;
@@ -87,8 +89,8 @@ namespace Fenvovan.LORRERIX.Mic.Services
         }
 
         /// <summary>
-        /// Fields are readonly and the timestamps, state and id are set privately; changed copies
-        /// are made only through Split and ForSending.
+        /// Fields are readonly and the counters, timestamps, state and id are set privately;
+        /// changed copies are made only through Split and ForSending.
         /// </summary>
         public MonitoringOut(string messageType, string messageVersion, string machineId, string customerCode, MessageState state, string eventId, DateTime eventTimestampStart, DateTime timestampCurrent, MachineStatus? machineStatus, PartProgramOut partProgram, Dictionary<string, double> counters, OperatorLoggedInData operatorLoggedin, double timeSinceLastSync, bool locked, bool programInProgres, bool inchActive, bool lorrerixReloadNeeded)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Fenvovan.LORRERIX.Mic.Dto;
 using Fenvovan.LORRERIX.Mic.Processors;
 using Fenvovan.LORRERIX.Mic.Services;
 using Xunit;
@@ -33,6 +34,20 @@ namespace Lorrerix.Tests.Mic
                 Assert.Equal(9.0, (double)monitoring[1]["Counters"]["CuttingLength"]);
                 Assert.Equal(30.0, (double)monitoring[2]["Counters"]["Duration"]);
                 Assert.Equal(3, monitoring.Select(x => (string)x["EventId"]).Distinct().Count());
+            }
+        }
+
+        [Fact]
+        public void MonitoringMessagesPreparedForSendingKeepTheirOwnDuration()
+        {
+            using (var mic = new MicRun())
+            {
+                mic.Measure(1, 0, 10, Cut);
+                var open = ((MonitoringProcessor)mic.Dispatcher._monitoringProcessor).State.MonitoringParsed.Public;
+
+                var active = open.ForSending(T0.AddSeconds(10), MessageState.ACTIVE, "e");
+                var end = open.ForSending(T0.AddSeconds(30), MessageState.END, "e");
+                Assert.Equal(new[] { 10.0, 30.0 }, new[] { active.Counters["Duration"], end.Counters["Duration"] });
             }
         }
 
