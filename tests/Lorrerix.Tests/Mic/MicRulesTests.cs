@@ -105,6 +105,20 @@ namespace Lorrerix.Tests.Mic
         }
 
         [Fact]
+        public void PointMarkingCountsAsMarkingLikeTheOtherMarkingStates()
+        {
+            using (var mic = new MicRun())
+            {
+                const string marker = "'Process':6,'OpMode':2,'OpModeState':2,'CycleStart':true,'ProgramInProgress':true";
+                mic.Measure(1, 0, 10, marker + ",'ProcessStatus':4");
+                mic.Measure(2, 10, 5, marker + ",'ProcessStatus':52");
+                mic.Measure(3, 15, 5, Idle + ",'ProgramEnd':true");
+
+                Assert.Equal("MARKING:15", string.Join(",", mic.Of("job").Single()["States"].Select(x => x["Status"]["StatusType"] + ":" + x["Duration"])));
+            }
+        }
+
+        [Fact]
         public void UtilizationSplitsMeasurementsAtSlotEndsAndSkipsEmptySlots()
         {
             using (var mic = new MicRun())
