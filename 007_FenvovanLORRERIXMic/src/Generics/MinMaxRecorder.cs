@@ -13,6 +13,8 @@ namespace Fenvovan.LORRERIX.Mic.Generics
 
         public bool SkipZero;
 
+        private bool _isSet;
+
         public TimeSpan TotalDuration = TimeSpan.Zero;
 
         public double WeightedSum;
@@ -29,14 +31,15 @@ namespace Fenvovan.LORRERIX.Mic.Generics
             TotalDuration += duration;
             WeightedSum += (Convert.ToDouble(value) * duration.TotalSeconds);
 
-            // Initialize min max if not defined
-            if (EqualityComparer<T>.Default.Equals(Min, default(T)))
+            if ((value.CompareTo(default(T)) <= 0) && (SkipZero)) { return; }
+
+            // Initialize min max with the first recorded sample
+            if (!_isSet)
             {
                 Min = value;
                 Max = value;
+                _isSet = true;
             }
-
-            if ((value.CompareTo(default(T)) <= 0) && (SkipZero)) { return; }
 
             if (value.CompareTo(Min) < 0)
             {
