@@ -36,10 +36,9 @@ namespace Fenvovan.LORRERIX.Mic.Services
             }
             else
             {
-                // The stored maximum is compared against the start value, not the previous
-                // maximum, so it follows the latest reading unless it falls below start. Example:
-                // start 100, readings 150 then 120 give a length of 20.
-                _maxCuttingLength = Math.Max(_startCuttingLength, cuttingLength);
+                // The stored maximum keeps the highest reading so far. Example: start 100,
+                // readings 150 then 120 give a length of 50.
+                _maxCuttingLength = Math.Max(_maxCuttingLength, cuttingLength);
             }
         }
     }
