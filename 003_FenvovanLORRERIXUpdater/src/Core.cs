@@ -187,7 +187,8 @@ namespace Fenvovan.LORRERIX.Updater
         }
 
         /// <summary>
-        /// A module that is not installed is chosen only when the server offers a latest version.
+        /// A module that is not installed is chosen only when the server offers a latest version;
+        /// an installed one for which it offers none is left as it is.
         /// </summary>
         public List<SwModule> GetModulesForUpdate(Sw software)
         {
@@ -205,7 +206,7 @@ namespace Fenvovan.LORRERIX.Updater
 
                 // 2. Check for update
 
-                if (installedVersion != null && installedVersion.VersionString != module.LatestVersion.Version.Replace('+', '.'))
+                if (installedVersion != null && module.LatestVersion != null && installedVersion.VersionString != module.LatestVersion.Version.Replace('+', '.'))
                 {
                     this.DebugLogger.Log("[MsiGetCurrentVersion] CHOOSEN");
                     return true;

@@ -174,6 +174,13 @@ namespace Lorrerix.Tests.Updater
             // A second pass finds every module up to date and downloads and installs nothing.
             Run("U2", "", modules);
             Assert.Equal(2, Requests("GET", "/files/", "U2").Count);
+
+            // A pass whose backend offers no latest version for the installed Gamma leaves it and still reports it.
+            var before = Requests("POST", "/api/v1/sw/U2/").Count;
+            Run("U2", "", "{\"module\":{\"name\":\"Gamma\",\"product_name\":\"Gamma\",\"uuid\":\"" + Guid(0xC) + "\"}}");
+            Assert.Contains("\"version\":\"3.0.0\"", Requests("POST", "/api/v1/sw/U2/").Skip(before).Single().Body);
+            Assert.Equal(2, Requests("GET", "/files/", "U2").Count);
+            Assert.Empty(Errors("U2"));
         }
 
         [Fact]
