@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Fenvovan.LORRERIX.Updater.UpdaterClient
 {
@@ -10,7 +11,7 @@ namespace Fenvovan.LORRERIX.Updater.UpdaterClient
         /// </summary>
         public static string GetIsoTime( DateTime utcTime )
         {
-            return utcTime.ToString("yyyy-MM-ddTHH:mm:ss") + "Z";
+            return utcTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "Z";
         }
     }
 }

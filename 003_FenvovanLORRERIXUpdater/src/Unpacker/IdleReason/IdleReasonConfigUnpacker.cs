@@ -99,6 +99,7 @@ namespace Fenvovan.LORRERIX.Updater.Unpacker.IdleReason
                 {
                     Log($"Timeout during waiting for result!");
                 }
+                process.Dispose();
             }
 
 
