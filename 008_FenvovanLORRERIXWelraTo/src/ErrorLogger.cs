@@ -116,6 +116,9 @@ namespace Fenvovan.LORRERIX.WelraTo {
 			if (errorLevel < _minErrorLevel) {
 				return;
 			}
+			if (ex != null) {
+				message += Environment.NewLine + ex;
+			}
 
 			switch (errorLevel) {
 				case ErrorLevel.Warning:
@@ -157,7 +160,7 @@ namespace Fenvovan.LORRERIX.WelraTo {
 			_eventLogger.Log(message, ex, errorLevel);
 			try {
 				// MachineId is read inside the try, so a failure there is caught too.
-				_messageService.MessageClient.EnqueueMessage(AppendTime(message, errorLevel), @"ipc_error");
+				_messageService.MessageClient.EnqueueMessage(AppendTime(ex == null ? message : message + Environment.NewLine + ex, errorLevel), @"ipc_error");
 			} catch (Exception ex2) {
 				_eventLogger.Log($"Can not send content of previous error to MXS ipc_error stream. {ex2}", ErrorLevel.Warning);
 			}

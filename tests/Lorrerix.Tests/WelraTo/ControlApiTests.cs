@@ -22,6 +22,8 @@ namespace Lorrerix.Tests.WelraTo
                 Assert.True(JToken.DeepEquals(new JObject { { "Temperature", "21.5" }, { "Door", "open" } }, service.Status()["Properties"]));
 
                 Assert.Equal("500 Unknown endpoint: [Nope]", service.Post("Nope"));
+                // The failure's exception goes with its log line, also into ipc_error.
+                ServiceRun.WaitFor(() => service.Of("ipc_error").Any(x => ((string)x["Text"]).Contains("System.Exception: Unknown endpoint: [Nope]")));
                 Assert.StartsWith("500 ", service.Post("ChangeMessageClient", "host=localhost"));
 
                 Assert.Equal("Ok", service.Post("SetAlarm"));
