@@ -161,6 +161,21 @@ namespace Lorrerix.Tests.WelraTo
         }
 
         [Fact]
+        public void WithoutTheMachineCertificateNothingIsSentAndNothingFails()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "mic-" + Guid.NewGuid().ToString("N") + ".xml");
+            MicService.WriteSettings(file, "missing.pfx");
+            var logger = new ListLogger();
+            using (var helper = new HelperServices(file, logger))
+            {
+                Assert.True(helper.MessageClient.IsFake);
+                helper.ClearData();
+            }
+            Assert.Contains(logger.Lines, x => x.StartsWith("Error Cannot load MicToCloudDispacther."));
+            File.Delete(file);
+        }
+
+        [Fact]
         public void ABrokerChangeKeepsTheCloudModeAndItsSettings()
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mic-" + Guid.NewGuid().ToString("N"))).FullName;
