@@ -7,6 +7,7 @@ using Xunit;
 namespace Lorrerix.Tests.WelraTo
 {
     using Fenvovan.Hmi.Logic.EventDatabase;
+    using Fenvovan.LORRERIX.WelraTo.Events.Parser;
 
     /// <summary>
     /// The events the HMI writes into the service's event database (C:\Fenvovan\Bde\Events.sdf in its folder, made
@@ -108,6 +109,15 @@ namespace Lorrerix.Tests.WelraTo
                 Assert.Equal(new[] { "Log", "FileSystemWatcher", "PART_9.CNC" }, new[] { (string)sent["EventType"], (string)sent["Implementation"], (string)sent["Data"]["Filename"] });
                 Assert.Equal("(%%META MATERIAL=S235)", (string)sent["Data"]["MetaLines"].Single());
             }
+        }
+
+        [Fact]
+        public void MetaParserRefusesLinesWithoutPrefixOrClosingParenthesis()
+        {
+            var parser = new MetaParser();
+            Assert.Equal("MATERIAL=S235", string.Join(";", parser.Parse("(%%META MATERIAL=S235)").ParsedRows.Select(x => x.Key + "=" + x.Value)));
+            Assert.Throws<MetaParserException>(() => parser.Parse("(%%META MATERIAL=S235"));
+            Assert.Throws<MetaParserException>(() => parser.Parse("MATERIAL=S235"));
         }
     }
 }

@@ -7,7 +7,8 @@ namespace Fenvovan.LORRERIX.WelraTo.Events.Parser
     public interface IMetaParser
     {
         /// <summary>
-        /// Implementations throw MetaParserException for a bad prefix or an empty key.
+        /// Implementations throw MetaParserException for a bad prefix or end, an empty key or a key
+        /// without '='.
         /// </summary>
         MetaDataRow Parse(string raw);
     }

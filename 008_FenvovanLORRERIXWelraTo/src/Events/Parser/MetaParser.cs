@@ -13,7 +13,7 @@ namespace Fenvovan.LORRERIX.WelraTo.Events.Parser
         {
             StringBuilder strEridict = new StringBuilder(), strEritem = new StringBuilder();
             List<KeyValuePair<string, string>> keyValueList = new List<KeyValuePair<string, string>>();
-            if (!temp.StartsWith("(%%META ") && temp.EndsWith(")"))
+            if (!temp.StartsWith("(%%META ") || !temp.EndsWith(")"))
             {
                 throw new MetaParserException("Each line should at least match regex: (%%META [.]+)");
             }
@@ -35,6 +35,10 @@ namespace Fenvovan.LORRERIX.WelraTo.Events.Parser
                 if (strEridict.Length == 0)
                 {
                     throw new MetaParserException("Key of key=value pair must be non empty!");
+                }
+                if (i == k)
+                {
+                    throw new MetaParserException("Key of key=value pair must be followed by '='!");
                 }
                 // Skips the '=' so i points at the first value character.
                 i++;
