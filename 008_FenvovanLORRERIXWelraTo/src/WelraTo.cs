@@ -72,37 +72,49 @@ namespace Fenvovan.LORRERIX.WelraTo
 
         private void ReleaseAllResources()
         {
-            // One try covers every step, so an exception in any step skips all later releases and
-            // leaves their fields set.
+            // Each step runs through Release, so a step that fails or has nothing to release (a
+            // failed Init) skips none of the later ones.
             try
             {
                 _errorLogger.Log("Releasing Status service.", ErrorLevel.Message);
                 // Status refresh is stopped first because its endpoint holds the ADS connector,
                 // event client and helper services released below.
-                _periodicStatus.Dispose();
+                Release(() => _periodicStatus?.Dispose());
                 _periodicStatus = null;
 
                 _errorLogger.Log("Closing connection to ADS service.", ErrorLevel.Message);
-                _adsConnector.Stop();
+                Release(() => _adsConnector?.Stop());
                 _adsConnector = null;
 
                 _errorLogger.Log("Releasing idle reason updating service.", ErrorLevel.Message);
-                _idleReasonLookup.Dispose();
+                Release(() => _idleReasonLookup?.Dispose());
                 _idleReasonLookup = null;
 
                 _errorLogger.Log("Closing connection to EventDb.sdf.", ErrorLevel.Message);
-                _eventClient.Dispose();
+                Release(() => _eventClient?.Dispose());
                 _eventClient = null;
 
                 _errorLogger.Log("Closing connection to RabbitMq.", ErrorLevel.Message);
                 // Released after the event client, which was constructed with these helper
                 // services.
-                _helperServices.Dispose();
+                Release(() => _helperServices?.Dispose());
                 _helperServices = null;
 
                 _errorLogger.Log("Closing connection with HMI integration.", ErrorLevel.Message);
-                _rpcController.Dispose();
+                Release(() => _rpcController?.Dispose());
                 _rpcController = null;
+            }
+            catch (Exception ex)
+            {
+                _errorLogger.Log(ex.ToString(), ErrorLevel.Error);
+            }
+        }
+
+        private void Release(Action release)
+        {
+            try
+            {
+                release();
             }
             catch (Exception ex)
             {
@@ -136,6 +148,11 @@ namespace Fenvovan.LORRERIX.WelraTo
             catch (Exception ex)
             {
                 fileLogger.Log(ex.ToString(), ErrorLevel.CriticalError);
+                // What Init built before it failed is released; without the logger it built nothing.
+                if (_errorLogger != null)
+                {
+                    ReleaseAllResources();
+                }
                 // Rethrown so OnStart fails and the service does not run half-initialized.
                 throw;
             }
@@ -178,6 +195,8 @@ namespace Fenvovan.LORRERIX.WelraTo
 
             fileLogger.Log("Creating lookup for idle reasons.", ErrorLevel.Message);
             IUpdatableLookup<int, KeyValuePair<int, string>> idleReasonLookup = new IdleReasonFileWatcher(_errorLogger, @"C:\Fenvovan\Hmi\Web\cfg\", "GlobalReporterIdleReasons.xml");
+            // Each component goes into its field once built, so a failing later step can release it.
+            _idleReasonLookup = idleReasonLookup;
 
             fileLogger.Log("Creating event client.", ErrorLevel.Message);
             IEventClient eventClient = null;
@@ -199,6 +218,7 @@ namespace Fenvovan.LORRERIX.WelraTo
                 // is still created and stored for release.
                 eventClient = new EventClientAsFileWatcher(_helperServices, _errorLogger, @"C:\Fenvovan\Target", "target.txt");
             }
+            _eventClient = eventClient;
 
             fileLogger.Log("Creating PLC objects.", ErrorLevel.Message);
             List<Settings> specificSettings = Settings.FromResources();
@@ -234,14 +254,12 @@ namespace Fenvovan.LORRERIX.WelraTo
                 machineAssemblyInfoGetter, _helperServices, _errorLogger, splitDuration, null);
 
             fileLogger.Log("Stating background thread for reading data", ErrorLevel.Message);
-            // The read loop starts here, before the fields below are assigned and before the
+            // The read loop starts here, before the field below is assigned and before the
             // status components exist.
             adsConnector.EvaluateInLoop(programSettings.StepTime, programSettings.StepTimeAdsError, callbackPerform.LoopCallback);
 
             // Must precede the ServiceStatusEndpoint constructor, which receives this field.
             _adsConnector = adsConnector;
-            _eventClient = eventClient;
-            _idleReasonLookup = idleReasonLookup;
 
             fileLogger.Log("Creating LORRERIX monitoring components.", ErrorLevel.Message);
 

@@ -83,14 +83,14 @@ namespace Lorrerix.Tests.WelraTo
         }
 
         /// <summary>
-        /// Starts the service and waits until its Init is done.
+        /// Starts the service and waits until its Init is done (or the log shows the given text).
         /// </summary>
-        public void Start()
+        public void Start(string done = "Initialization done")
         {
             Run("mono-service", "-l:" + Lock, "Fenvovan.LORRERIX.WelraTo.exe");
             WaitFor(() => File.Exists(Lock) && File.ReadAllText(Lock).Trim() != "");
             pid = int.Parse(File.ReadAllText(Lock).Trim());
-            WaitFor(() => Log.Contains("Initialization done"));
+            WaitFor(() => Log.Contains(done));
         }
 
         /// <summary>

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using Fenvovan.LORRERIX.DataAcquiring;
 using Fenvovan.LORRERIX.DataAcquiring.Config;
@@ -45,6 +48,30 @@ namespace Lorrerix.Tests.WelraTo
                 service.Stop();
                 Assert.Contains("Message OnStop", service.Log);
                 Assert.All(ReleaseSteps, x => Assert.Equal(2, Count(service.Log, x)));
+            }
+        }
+
+        [Fact]
+        public void AFailedStartReleasesWhatItBuilt()
+        {
+            using (var service = new ServiceRun(x => { }))
+            {
+                // The control port taken fails the start after the PLC loop, the broker and the event client run.
+                var taken = new TcpListener(IPAddress.Any, 8765);
+                taken.Start();
+                try
+                {
+                    service.Start("Address already in use");
+                }
+                finally
+                {
+                    taken.Stop();
+                }
+                // Nothing it built runs on in the process mono-service keeps.
+                Thread.Sleep(1000);
+                var sent = service.Of("measurement").Count;
+                Thread.Sleep(1500);
+                Assert.Equal(sent, service.Of("measurement").Count);
             }
         }
 
