@@ -142,13 +142,14 @@ namespace Fenvovan.LORRERIX.WelraTo
 
                 var rabbitDevice = this.HelperService.MessageClient;
 
-                // Only periodic reports are upgraded. While _adsRestartNeeded is false, a pending
-                // ADS reload turns the message into RestartNeeded.
+                // Only periodic reports are upgraded. The first one after the ADS connector asks for
+                // a reload becomes RestartNeeded; later ones stay Periodic.
                 if (messageType == MonitoringMessageType.Periodic)
                 {
                     if (!_adsRestartNeeded && this.AdsConnector.ReloadNeeded)
                     {
                         messageType = MonitoringMessageType.RestartNeeded;
+                        _adsRestartNeeded = true;
                     }
                 }
 

@@ -175,14 +175,15 @@ namespace Fenvovan.LORRERIX.WelraTo.Events
 
         public void Dispose()
         {
-            if (this.eventDatabase != null)
-            {
-                this.eventDatabase.Dispose();
-            }
-
+            // The thread stops first, so no step reads the database after it is closed.
             if (this._thread != null)
             {
                 this._thread.Dispose();
+            }
+
+            if (this.eventDatabase != null)
+            {
+                this.eventDatabase.Dispose();
             }
         }
 
