@@ -106,7 +106,8 @@ namespace PRISABEX.DesignControls.Controls
 		#region Load Bitmap
 
 		/// <summary>
-		/// Picks the border bitmap from style and effect, then scales it to the current size.
+		/// Picks the border bitmap from style and effect, scales it to the current size and cuts the
+		/// panel's shape from it.
 		/// </summary>
 		private void LoadBitmap()
 		{
@@ -146,6 +147,9 @@ namespace PRISABEX.DesignControls.Controls
                     break;
             }
             _objBitmap = Common.ScaleBitmap(_objBitmap, Width, Height);
+            // The shape is rebuilt with each new bitmap, not on paint: setting Region redraws the
+            // window. Magenta pixels are cut out of the control.
+            this.Region = Common.BitmapToRegion(_objBitmap, Color.FromArgb(255, 0, 255), TransparencyMode.ColorKeyTransparent);
 		}
 		#endregion
 
@@ -187,8 +191,6 @@ namespace PRISABEX.DesignControls.Controls
 					e.Graphics.DrawImage((Image)_objBitmap,_BitmapSpecs,0,0,_objBitmap.Width,_objBitmap.Height,GraphicsUnit.Pixel);
 				else
 					ControlPaint.DrawImageDisabled( e.Graphics,(Image)_objBitmap, 0, 0, Color.FromArgb(240,242,243) );
-                // The shape is rebuilt on every paint. Magenta pixels are cut out of the control.
-                this.Region = Common.BitmapToRegion(_objBitmap, Color.FromArgb(255, 0, 255), TransparencyMode.ColorKeyTransparent);
 			}
 			catch
 			{
