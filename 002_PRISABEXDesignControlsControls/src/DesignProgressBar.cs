@@ -22,33 +22,32 @@ namespace PRISABEX.DesignControls.Controls
 
         //Implements the Style of the Foreground
 
-        struct ForegroundStyle
+        class ForegroundStyle
         {
             /// <summary>
-            /// These fields are static, so every DesignProgressBar instance shares one colour.
-            /// Alpha is always 255 after ForeColor is set.
+            /// One per DesignProgressBar instance, so each bar has its own colour. Alpha is always
+            /// 255 after ForeColor is set.
             /// </summary>
-            public static Color color = Color.FromArgb(255, 1, 53, 129);
-            public static Image image = null;
-            public static Size OffSet = new Size(0, 0);
-            public static BorderStyle border = BorderStyle.None;
+            public Color color = Color.FromArgb(255, 1, 53, 129);
+            public Image image = null;
+            public Size OffSet = new Size(0, 0);
+            public BorderStyle border = BorderStyle.None;
         }
 
         //Implements the Style of the Progressbar
 
-        struct ProgressBarStyle
+        class ProgressBarStyle
         {
             /// <summary>
-            /// Static as well: range, value, step and border are shared by all instances of the
-            /// control.
+            /// One per instance as well: range, value, step and border of this control.
             /// </summary>
-            public static Image image = null;
-            public static SpecialBorderStyle Border = SpecialBorderStyle.Sunken;
-            public static Region region = null;
-            public static int Minimum = 0;
-            public static int Maximum = 100;
-            public static int Step = 10;
-            public static int Value = 0;
+            public Image image = null;
+            public SpecialBorderStyle Border = SpecialBorderStyle.Sunken;
+            public Region region = null;
+            public int Minimum = 0;
+            public int Maximum = 100;
+            public int Step = 10;
+            public int Value = 0;
         }
 
         public enum SpecialBorderStyle
@@ -63,6 +62,8 @@ namespace PRISABEX.DesignControls.Controls
 
         //Foreground Object
         private Panel Foreground;
+        private ForegroundStyle _foregroundStyle = new ForegroundStyle();
+        private ProgressBarStyle _progressBarStyle = new ProgressBarStyle();
         private Bitmap _objBitmap;
         private Bitmap _objOrgBitmap;
         private Size _oldSize;
@@ -135,10 +136,10 @@ namespace PRISABEX.DesignControls.Controls
         [Category("Appearance"), Description("Specifies the control style")]
         public SpecialBorderStyle BorderStyle3D
         {
-            get { return ProgressBarStyle.Border; }
+            get { return _progressBarStyle.Border; }
             set
             {
-                ProgressBarStyle.Border = value;
+                _progressBarStyle.Border = value;
                 //Load the Bitmap
                 LoadBitmap();
                 //Invalidate the image
@@ -151,10 +152,10 @@ namespace PRISABEX.DesignControls.Controls
         [Category("Behavior"), Description("Maximum value of the progressbar")]
         public int Maximum
         {
-            get { return ProgressBarStyle.Maximum; }
+            get { return _progressBarStyle.Maximum; }
             set
             {
-                if (value != ProgressBarStyle.Maximum)
+                if (value != _progressBarStyle.Maximum)
                 {
                     // Maximum is at least 0. Minimum and Value are pulled down to keep Minimum <=
                     // Value <= Maximum. Example: Minimum 20, Value 50, new Maximum 10 makes all
@@ -165,13 +166,13 @@ namespace PRISABEX.DesignControls.Controls
                     }
                     if (value < Minimum)
                     {
-                        ProgressBarStyle.Minimum = value;
+                        _progressBarStyle.Minimum = value;
                     }
                     if (value < Value)
                     {
-                        ProgressBarStyle.Value = value;
+                        _progressBarStyle.Value = value;
                     }
-                    ProgressBarStyle.Maximum = value;
+                    _progressBarStyle.Maximum = value;
                     SetBar();
                 }
                 else
@@ -186,10 +187,10 @@ namespace PRISABEX.DesignControls.Controls
         [Category("Behavior"), Description("Minimum value of the progressbar")]
         public int Minimum
         {
-            get { return ProgressBarStyle.Minimum; }
+            get { return _progressBarStyle.Minimum; }
             set
             {
-                if (value != ProgressBarStyle.Minimum)
+                if (value != _progressBarStyle.Minimum)
                 {
                     // Mirrors Maximum. Example: Maximum 100 and new Minimum 150 make Maximum and
                     // Value 150.
@@ -199,13 +200,13 @@ namespace PRISABEX.DesignControls.Controls
                     }
                     if (value > Maximum)
                     {
-                        ProgressBarStyle.Maximum = value;
+                        _progressBarStyle.Maximum = value;
                     }
                     if (value > Value)
                     {
-                        ProgressBarStyle.Value = value;
+                        _progressBarStyle.Value = value;
                     }
-                    ProgressBarStyle.Minimum = value;
+                    _progressBarStyle.Minimum = value;
                     SetBar();
                 }
                 else
@@ -220,10 +221,10 @@ namespace PRISABEX.DesignControls.Controls
         [Category("Behavior"), Description("Value of the progressbar")]
         public int Value
         {
-            get { return ProgressBarStyle.Value; }
+            get { return _progressBarStyle.Value; }
             set
             {
-                if (value != ProgressBarStyle.Value)
+                if (value != _progressBarStyle.Value)
                 {
                     // Out-of-range values are clamped, so Increment never passes Maximum or drops
                     // below Minimum.
@@ -235,7 +236,7 @@ namespace PRISABEX.DesignControls.Controls
                     {
                         value = Minimum;
                     }
-                    ProgressBarStyle.Value = value;
+                    _progressBarStyle.Value = value;
                     //Set foreground
                     SetBar();
                     if (value == Minimum)
@@ -257,7 +258,7 @@ namespace PRISABEX.DesignControls.Controls
         [Category("Behavior"), Description("Step value of the progressbar")]
         public int Step
         {
-            get { return ProgressBarStyle.Step; }
+            get { return _progressBarStyle.Step; }
             set
             {
                 // A negative step becomes 0, so PerformStep never lowers Value.
@@ -265,7 +266,7 @@ namespace PRISABEX.DesignControls.Controls
                 {
                     value = 0;
                 }
-                ProgressBarStyle.Step = value;
+                _progressBarStyle.Step = value;
             }
         }
 
@@ -274,15 +275,19 @@ namespace PRISABEX.DesignControls.Controls
         [Category("Appearance"), Description("Foreground color of the progressbar")]
         public new Color ForeColor
         {
-            get { return ForegroundStyle.color; }
-            set { ForegroundStyle.color = Color.FromArgb(255, value); }
+            get { return _foregroundStyle.color; }
+            set
+            {
+                _foregroundStyle.color = Color.FromArgb(255, value);
+                Foreground.BackColor = _foregroundStyle.color;
+            }
         }
 
         [Category("Appearance"), Description("Foreground image of the progressbar")]
         private Image ForeImage
         {
-            get { return ForegroundStyle.image; }
-            set { ForegroundStyle.image = value; }
+            get { return _foregroundStyle.image; }
+            set { _foregroundStyle.image = value; }
         }
         #endregion
 
@@ -293,10 +298,10 @@ namespace PRISABEX.DesignControls.Controls
             switch (BorderStyle3D)
             {
                 case SpecialBorderStyle.Raised:
-                    _objOrgBitmap = (Bitmap)Image.FromStream(this.GetType().Assembly.GetManifestResourceStream("label_2.bmp"));
+                    _objOrgBitmap = (Bitmap)Image.FromStream(typeof(DesignProgressBar).Assembly.GetManifestResourceStream("label_2.bmp"));
                     break;
                 case SpecialBorderStyle.Sunken:
-                    _objOrgBitmap = (Bitmap)Image.FromStream(this.GetType().Assembly.GetManifestResourceStream("label_1.bmp"));
+                    _objOrgBitmap = (Bitmap)Image.FromStream(typeof(DesignProgressBar).Assembly.GetManifestResourceStream("label_1.bmp"));
                     break;
             }
             // The bitmap is only scaled once both sides reach the source size. Raising Width or
@@ -367,7 +372,7 @@ namespace PRISABEX.DesignControls.Controls
 
         private void InitializeForeground()
         {
-            Foreground.BackColor = ForegroundStyle.color;
+            Foreground.BackColor = _foregroundStyle.color;
             Foreground.BorderStyle = BorderStyle.None;
         }
 
@@ -412,7 +417,7 @@ namespace PRISABEX.DesignControls.Controls
         {
             // Leaves 4 pixels plus the offset height. With Foreground at y=2, a 17-pixel bar gives
             // a 13-pixel fill.
-            Foreground.Height = Height - (4 + ForegroundStyle.OffSet.Height);
+            Foreground.Height = Height - (4 + _foregroundStyle.OffSet.Height);
 
             //Set position
 

@@ -20,6 +20,10 @@ namespace Lorrerix.Tests.DesignControls
                 // The corner key colour is cut out of the panel.
                 Assert.False(panel.Region.IsVisible(0, 0));
                 Assert.True(panel.Region.IsVisible(50, 30));
+                // The shape is cut once per bitmap: a new Region on each paint redraws the window again.
+                Region shape = panel.Region;
+                Paint(panel);
+                Assert.Same(shape, panel.Region);
 
                 panel.BorderStyle3D = DesignPanelSpecialBorderStyle.Raised;
                 panel.Size = new Size(160, 90);
@@ -49,6 +53,23 @@ namespace Lorrerix.Tests.DesignControls
                 Assert.Equal(200, fill.Width);
                 bar.Value = 0;
                 Assert.Equal(0, fill.Width);
+            }
+        }
+
+        [Fact]
+        public void EachProgressBarKeepsItsValueAndColour()
+        {
+            // The second bar is a derived class: it loads its border from this library too.
+            using (var first = new DesignProgressBar { Size = new Size(202, 17) })
+            using (var second = new DerivedProgressBar { Size = new Size(202, 17) })
+            {
+                first.Value = 50;
+                first.ForeColor = Color.Green;
+                Assert.Equal(100, first.Controls[0].Width);
+                Assert.Equal(Color.Green.ToArgb(), first.Controls[0].BackColor.ToArgb());
+                Assert.Equal(0, second.Value);
+                Assert.Equal(0, second.Controls[0].Width);
+                Assert.NotEqual(Color.Green.ToArgb(), second.ForeColor.ToArgb());
             }
         }
 
@@ -114,6 +135,10 @@ namespace Lorrerix.Tests.DesignControls
         public class Holder
         {
             public bool On { get; set; }
+        }
+
+        public class DerivedProgressBar : DesignProgressBar
+        {
         }
 
         private static Bitmap Paint(Control control)
