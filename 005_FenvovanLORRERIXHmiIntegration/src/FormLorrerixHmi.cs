@@ -128,8 +128,9 @@ namespace Fenvovan.LORRERIX.HmiIntegration {
             return !aParent.ProcessName.ToLowerInvariant().Equals("bin2f32.dll");
         }
         /// <summary>
-        /// With a tray icon, closing only cancels, and the presenter is unloaded only when there is
-        /// no tray icon. The tray menu's Exit item does the unload instead.
+        /// With a tray icon, closing only cancels here, and the presenter is unloaded only when there
+        /// is no tray icon. The tray menu's Exit item, or OnFormClosing for a close the user did not
+        /// ask for, does the unload instead.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e) {
             if (!TrayIconHost) {
@@ -258,13 +259,20 @@ namespace Fenvovan.LORRERIX.HmiIntegration {
         }
 
         /// <summary>
-        /// Works together with OnClosing: under a tray icon the window is hidden rather than
-        /// closed, so the process keeps running.
+        /// Works together with OnClosing: under a tray icon the user's close hides the window
+        /// rather than closing it, so the process keeps running. A logoff, shutdown or
+        /// application exit closes it (OnClosing cancelled without knowing the reason) and
+        /// unloads the presenter, as a close without a tray icon does.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e) {
             if (TrayIconHost) {
-                e.Cancel = true;
-                Hide();
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
+                if (e.Cancel) {
+                    Hide();
+                }
+                else {
+                    _presenter.OnUnload();
+                }
             }
             base.OnFormClosing(e);
         }

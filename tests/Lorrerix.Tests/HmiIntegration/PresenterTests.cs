@@ -239,5 +239,33 @@ namespace Lorrerix.Tests.HmiIntegration
                 icon.Dispose();
             }
         }
+
+        [Fact]
+        public void ApplicationExitClosesTheTrayWindowThatTheUsersCloseHides()
+        {
+            FormLorrerixHmi form = null;
+            bool hiddenOnClose = false;
+            var thread = new System.Threading.Thread(() =>
+            {
+                form = new FormLorrerixHmi { TrayIconHost = true };
+                var timer = new Timer { Interval = 500 };
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    form.Show();
+                    form.Close();
+                    hiddenOnClose = !form.IsDisposed && !form.Visible;
+                    Application.Exit();
+                };
+                timer.Start();
+                Application.Run(form);
+            }) { IsBackground = true };
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(15000));
+            Assert.True(hiddenOnClose);
+            Assert.True(form.IsDisposed);
+            ((NotifyIcon)typeof(FormLorrerixHmi).GetField("_notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Dispose();
+        }
     }
 }
