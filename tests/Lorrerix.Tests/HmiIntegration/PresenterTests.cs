@@ -241,6 +241,32 @@ namespace Lorrerix.Tests.HmiIntegration
         }
 
         [Fact]
+        public void DiagnosticToolStartsTheProgramNotItsConfig()
+        {
+            var tool = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MI_DiagnosticsTool.v1.exe");
+            var started = tool + ".started";
+            File.WriteAllText(tool, "#!/bin/sh\ntouch \"$0.started\"\n");
+            File.WriteAllText(tool + ".config", "<configuration />");
+            Process.Start("chmod", "+x " + tool).WaitForExit();
+            try
+            {
+                using (var form = new FormLorrerixHmi { TrayIconHost = true })
+                {
+                    var icon = (NotifyIcon)typeof(FormLorrerixHmi).GetField("_notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    icon.ContextMenu.MenuItems[2].PerformClick();
+                    ServiceRun.WaitFor(() => File.Exists(started), 15);
+                    icon.Dispose();
+                }
+            }
+            finally
+            {
+                File.Delete(tool);
+                File.Delete(tool + ".config");
+                File.Delete(started);
+            }
+        }
+
+        [Fact]
         public void ApplicationExitClosesTheTrayWindowThatTheUsersCloseHides()
         {
             FormLorrerixHmi form = null;
