@@ -239,5 +239,59 @@ namespace Lorrerix.Tests.HmiIntegration
                 icon.Dispose();
             }
         }
+
+        [Fact]
+        public void DiagnosticToolStartsTheProgramNotItsConfig()
+        {
+            var tool = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MI_DiagnosticsTool.v1.exe");
+            var started = tool + ".started";
+            File.WriteAllText(tool, "#!/bin/sh\ntouch \"$0.started\"\n");
+            File.WriteAllText(tool + ".config", "<configuration />");
+            Process.Start("chmod", "+x " + tool).WaitForExit();
+            try
+            {
+                using (var form = new FormLorrerixHmi { TrayIconHost = true })
+                {
+                    var icon = (NotifyIcon)typeof(FormLorrerixHmi).GetField("_notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    icon.ContextMenu.MenuItems[2].PerformClick();
+                    ServiceRun.WaitFor(() => File.Exists(started), 15);
+                    icon.Dispose();
+                }
+            }
+            finally
+            {
+                File.Delete(tool);
+                File.Delete(tool + ".config");
+                File.Delete(started);
+            }
+        }
+
+        [Fact]
+        public void ApplicationExitClosesTheTrayWindowThatTheUsersCloseHides()
+        {
+            FormLorrerixHmi form = null;
+            bool hiddenOnClose = false;
+            var thread = new System.Threading.Thread(() =>
+            {
+                form = new FormLorrerixHmi { TrayIconHost = true };
+                var timer = new Timer { Interval = 500 };
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    form.Show();
+                    form.Close();
+                    hiddenOnClose = !form.IsDisposed && !form.Visible;
+                    Application.Exit();
+                };
+                timer.Start();
+                Application.Run(form);
+            }) { IsBackground = true };
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(15000));
+            Assert.True(hiddenOnClose);
+            Assert.True(form.IsDisposed);
+            ((NotifyIcon)typeof(FormLorrerixHmi).GetField("_notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Dispose();
+        }
     }
 }
