@@ -31,12 +31,11 @@ namespace Fenvovan.LORRERIX.DataAcquiring
         public string PlcSpecial { get; set; }
 
         /// <summary>
-        /// FileMode.Open throws if the file is missing. The result is null when the deserialized
-        /// object is not a T.
+        /// FileMode.Open throws if the file is missing.
         /// </summary>
         public static T Deserialize<T>(string filename) where T : class
         {
-            var ser = new XmlSerializer(typeof(HmiVersion));
+            var ser = new XmlSerializer(typeof(T));
 
             using (FileStream fs = new FileStream(filename, FileMode.Open))
             {

@@ -86,18 +86,27 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
             this.client = new TcAdsClient();
             // The connection must exist before the symbol loader is created from this client.
             this.client.Connect(this.ip, port);
-            this.symbolLoader = this.client.CreateSymbolInfoLoader();
+            try
+            {
+                this.symbolLoader = this.client.CreateSymbolInfoLoader();
 
-            var symbs = GetAdsSymbols(this.symbolLoader, symbols.ToArray(), errorAction).Where(x => x != null).ToArray();
-            var sum = new AdsSumSymbol(client, symbs);
-            this.PdcRead = sum;
+                var symbs = GetAdsSymbols(this.symbolLoader, symbols.ToArray(), errorAction).Where(x => x != null).ToArray();
+                var sum = new AdsSumSymbol(client, symbs);
+                this.PdcRead = sum;
 
-            this.Init(settings.BufferCount);
-            _procDataConnector = procDataDescription == null ? null : new AdsProcDataConnector(this.client, procDataDescription);
-            // At least one symbol must resolve, or this index throws. This first symbol is the
-            // probe that SymbolsInfoChanged uses.
-            _checkSymbolInfo = symbs[0];
-            symbs = null;
+                this.Init(settings.BufferCount);
+                _procDataConnector = procDataDescription == null ? null : new AdsProcDataConnector(this.client, procDataDescription);
+                // At least one symbol must resolve, or this index throws. This first symbol is the
+                // probe that SymbolsInfoChanged uses.
+                _checkSymbolInfo = symbs[0];
+                symbs = null;
+            }
+            catch
+            {
+                // The caller never gets this connector to dispose, so the connection is closed here.
+                this.client.Dispose();
+                throw;
+            }
         }
 
         /// <summary>

@@ -298,6 +298,11 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Counters
                 needsErrorSpecification = this.Errors.ErrorCharCount.Any(x => x is DummyPlcProperty);
             }
 
+            if (needsErrorSpecification)
+            {
+                return false;
+            }
+
             // OpModeState is required from here on. ProgramEnd is not listed, but GetVersion has
             // already required it through 0.9.8.
             var variablesToCheck = new[]
