@@ -31,7 +31,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring
 		public static Tuple<IAdsConnector, IFenvovanConnector, Func<List<MachineAssemblyInfo>>> GetBestConnectorPair(ProgramSettings programSettings, string counterFolder,
 			ProcDataDescriptor procDataDescriptor, IAlarm[] alarms, IErrorLogger errorLogger, Dictionary<ProcessWithModeNumber, string> processNames)
 		{
-			var all = new DirectoryInfo("./Config/Counters/").GetFiles().Select(x => x.FullName).Select(x => Settings.Deserialize(x)).ToList()
+			var all = new DirectoryInfo(counterFolder).GetFiles().Select(x => x.FullName).Select(x => Settings.Deserialize(x)).ToList()
 						.Select(x => LoadConnectorSafe(x, programSettings, procDataDescriptor, alarms, errorLogger, processNames)).ToList();
 			var best = all.Where(x => x != null).OrderByDescending(x => x.Item2, new VersionComparer()).First();
 			if (best == null || best.Item4 != null)
@@ -43,7 +43,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring
 
 		public static IFenvovanConnector GetBestConnector(IAdsConnector connector, string countersFolder, Dictionary<ProcessWithModeNumber, string> processNames)
 		{
-			var all = new DirectoryInfo("./Config/Counters/").GetFiles().Select(x => x.FullName).Select(x => LoadConnectorSafe(connector, x, processNames)).ToList();
+			var all = new DirectoryInfo(countersFolder).GetFiles().Select(x => x.FullName).Select(x => LoadConnectorSafe(connector, x, processNames)).ToList();
 			var best = all.Where(x => x != null).OrderByDescending(x => x, new VersionComparer()).First();
 			return best;
 		}

@@ -108,7 +108,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
                             symbol = new Symbol
                             {
                                 IndexOffset = symbol.IndexOffset + subItem.BitOffs + lastbound * objSize,
-                                BitSize = subItem.BitSize,
+                                BitSize = objSize,
                                 Name = symbol.Name + "." + subItem.Name + "[" + idx + "]",
                                 Type = innerArray.Type
                             };
@@ -116,9 +116,9 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
                         else
                         {
                             // Sparse mode expands every index from LBound over Elements. It joins
-                            // each index with the final path part and resolves each path
+                            // each index with the path parts after this one and resolves each path
                             // non-sparsely, returning the combined list at once.
-                            var postfix = parts[parts.Length - 1];
+                            var postfix = string.Join(".", parts.Skip(Array.IndexOf(parts, part, 1) + 1));
                             return
                                 Enumerable.Range(innerArray.ArrayInfo.LBound, innerArray.ArrayInfo.Elements)
                                     .SelectMany(x => TraverseType(info, string.Format("{0}.{1}[{2}].{3}", symbol.Name, subItem.Name, x, postfix), false)).ToList();

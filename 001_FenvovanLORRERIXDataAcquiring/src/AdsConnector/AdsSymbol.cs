@@ -73,9 +73,9 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
             }
 
             var reverseIndex = placeholders.Concat(subSymbols.SelectMany(x => x.ReverseIndex)).ToArray();
-            // The placeholder length is added once per sub-symbol. For example, 2 sub-symbols of
-            // size 10 with 8 placeholders give 36.
-            var size = subSymbols.Sum(x => x.Size + placeholdersLength);
+            // The placeholders come once, ahead of the sub-symbols. For example, 2 sub-symbols of
+            // size 10 with 8 placeholders give 28, the length of the reverse index.
+            var size = subSymbols.Sum(x => x.Size) + placeholdersLength;
             return new AdsSymbolDebug(reverseIndex, size);
 
         }

@@ -150,7 +150,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
 
         public virtual int GetInt32Value(byte[] data)
         {
-            return BitConverter.ToInt16(data, Offset);
+            return BitConverter.ToInt32(data, Offset);
         }
 
         public virtual bool GetBoolValue(byte[] data)

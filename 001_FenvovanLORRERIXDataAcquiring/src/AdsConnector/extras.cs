@@ -74,10 +74,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
             // without copying.
             Buffer = GetBuffer();
             _copy = new byte[SampleSize];
+            // Starts on the last slot, so the first rotation writes slot 0.
+            currentIndex = Buffer.Length - SampleSize;
         }
         /// <summary>
         /// index counts rotations from -1. currentIndex steps one sample and wraps: 0, 8, 16, 24, 0
-        /// for 8-byte samples in 32 bytes.
+        /// for 8-byte samples in 32 bytes, so rotation index writes slot index % size.
         /// </summary>
         public void RotateIndex()
         {
@@ -97,8 +99,8 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
 
         /// <summary>
         /// Before the first rotation this returns an empty array. Until the ring fills, it returns
-        /// the first index + 1 slots in order. After that it returns every slot, starting at index
-        /// % size and wrapping: size 4 and index 5 give slots 1, 2, 3, 0.
+        /// the first index + 1 slots in order. After that it returns every slot, oldest first,
+        /// starting at (index + 1) % size and wrapping: size 4 and index 5 give slots 2, 3, 0, 1.
         /// </summary>
         public byte[] GetTotalData()
         {
@@ -113,7 +115,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
             }
             if (index >= size)
             {
-                var offset = index % size;
+                var offset = (index + 1) % size;
                 var result = new byte[size * SampleSize];
                 Array.Copy(Buffer, offset * SampleSize, result, 0, Buffer.Length - offset * SampleSize);
                 Array.Copy(Buffer, 0, result, Buffer.Length - offset * SampleSize, offset * SampleSize);

@@ -100,7 +100,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
             PlcProperty[] reverseIndex, Settings settings)
         {
             var errorId = settings.ErrorSettings.Id;
-            // A blank Id gives a zero-length range, so the loop never runs and Errors holds nine
+            // A missing or blank Id gives a zero-length range, so the loop never runs and Errors holds nine
             // empty arrays.
             var errInfo = !string.IsNullOrWhiteSpace(errorId)
                 ? reverseIndex.GetArrayInfo(errorId)
@@ -118,12 +118,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
             var errorFlags = new PlcProperty[errInfo.Length];
             var errorLevels = new PlcProperty[errInfo.Length];
 
-            var varId = settings.ErrorSettings.Id.Replace("@", "{0}");
+            var varId = settings.ErrorSettings.Id?.Replace("@", "{0}");
             var varErrorClass = settings.ErrorSettings.Class?.Replace("@", "{0}");
             var varCharcounter = settings.ErrorSettings.CharCount?.Replace("@", "{0}");
-            var varFirst = settings.ErrorSettings.First.Replace("@", "{0}");
-            var varSecond = settings.ErrorSettings.Second.Replace("@", "{0}");
-            var varMessageString = settings.ErrorSettings.MsgString.Replace("@", "{0}");
+            var varFirst = settings.ErrorSettings.First?.Replace("@", "{0}");
+            var varSecond = settings.ErrorSettings.Second?.Replace("@", "{0}");
+            var varMessageString = settings.ErrorSettings.MsgString?.Replace("@", "{0}");
             var varValid = settings.ErrorSettings.Valid?.Replace("@", "{0}");
             var varFlags = settings.ErrorSettings.Flags?.Replace("@", "{0}");
             var varLevel = settings.ErrorSettings.Level?.Replace("@", "{0}");
@@ -400,6 +400,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
             foreach (var property in Errors.ErrorMsgString)
                 items.Add(property);
             foreach (var property in Errors.ErrorSecond)
+                items.Add(property);
+            foreach (var property in Errors.ErrorValid)
+                items.Add(property);
+            foreach (var property in Errors.ErrorFlags)
+                items.Add(property);
+            foreach (var property in Errors.ErrorLevel)
                 items.Add(property);
 
             foreach (var counter in counters.Values.OfType<PlcVariable>())

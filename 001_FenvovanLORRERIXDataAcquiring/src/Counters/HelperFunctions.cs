@@ -204,16 +204,17 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Counters
                     { "ManualOverrideFromRaw",  ManualOverrideFromRaw }
                 };
             }
+            // Dropping the table on every call makes the next call rebuild it, so the lambdas
+            // capture that call's errors, plcVersion, head definitions and fresh stateful counters.
+            // Without this, every later counter would run on an earlier call's arguments and share
+            // one CurrentMachineStatusDuration state.
+            var functions = _functions;
+            _functions = null;
             // Names that are not in the table fall through to the factory branches, and an
             // unmatched name throws below.
-            if (_functions.ContainsKey(function))
+            if (functions.ContainsKey(function))
             {
-                Custom c = new Custom(name, typeof(Object), _functions[function]);
-                // Dropping the table makes the next call rebuild it, so the lambdas capture that
-                // call's errors, plcVersion, head definitions and fresh stateful counters. Without
-                // this, every later counter would run on the first call's arguments and share one
-                // CurrentMachineStatusDuration state.
-                _functions = null;
+                Custom c = new Custom(name, typeof(Object), functions[function]);
                 return c;
             }
             else if (function == "ActiveProcesses")

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 
 using Fenvovan.LORRERIX.DataAcquiring.AdsConnector;
 using System.Globalization;
@@ -248,12 +249,13 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Json
                 return;
             }
 
-            // Backslashes must be doubled first, or the backslashes added for tabs and quotes
-            // would be doubled again. Other control characters such as newlines are left
-            // unescaped.
+            // Backslashes must be doubled first, or the backslashes added for tabs, quotes and
+            // the other control characters would be doubled again. Those others, such as
+            // newlines, become \u escapes.
             var safeStr = value.Replace("\\", "\\\\");
             safeStr = safeStr.Replace("\t", "\\t");
             safeStr = safeStr.Replace("\"", "\\\"");
+            safeStr = Regex.Replace(safeStr, "[\\x00-\\x1f]", x => "\\u" + ((int)x.Value[0]).ToString("x4"));
             sb.Append("\"");
             sb.Append(safeStr);
             sb.Append("\"");

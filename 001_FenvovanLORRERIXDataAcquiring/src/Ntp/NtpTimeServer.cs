@@ -46,8 +46,8 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Ntp
             string referenceIdentifier;
             try
             {
-                // Only the first resolved address is tried.
-                var address = Dns.GetHostAddresses(ServerUrl)[0];
+                // Only the first resolved IPv4 address is tried, as the socket below is IPv4.
+                var address = Dns.GetHostAddresses(ServerUrl).First(x => x.AddressFamily == AddressFamily.InterNetwork);
                 var ep = new IPEndPoint(address, 123);
 
                 using (var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))

@@ -124,7 +124,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector.CounterTypes
                 var res = Variable.Evaluate(counter, step);
                 // With no earlier value collected, the delta is zero of the current type, or true
                 // for bool.
-                if (!step.Collected.Data.ContainsKey(Name))
+                if (!step.Collected.Data.ContainsKey(Variable.Name))
                 {
                     if (res is int)
                     {

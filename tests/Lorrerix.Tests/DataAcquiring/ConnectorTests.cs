@@ -22,6 +22,9 @@ namespace Lorrerix.Tests.DataAcquiring
                 ".sAdr2Com.asLifterAssembly[2].asProcOnLifter[1].bytTorchNumber=3");
             var pair = plc.Pair();
             Assert.Equal(new short[] { 1, 4, 2 }, pair.Item2.Version);
+            Assert.Contains(pair.Item2.LiveVariables, x => x.Name == ".PDC_READ.AMESSAGES[1].BVALID");
+            Assert.Contains(pair.Item2.LiveVariables, x => x.Name == ".PDC_READ.AMESSAGES[1].NFLAGS");
+            Assert.Contains(pair.Item2.LiveVariables, x => x.Name == ".PDC_READ.AMESSAGES[1].NLEVEL");
             // Until the HMI has transferred the setup, no process counts as mounted.
             Assert.Empty(pair.Item3());
             plc.Set(".sHmi2Com.sMacSetup.bSetupTransferDone=TRUE");
@@ -73,6 +76,7 @@ namespace Lorrerix.Tests.DataAcquiring
             var plc = new Plc(debug: true);
             var pair = plc.Pair();
             Assert.True(pair.Item1.IsDebug);
+            Assert.Equal(pair.Item1.PdcRead.ReverseIndex.Length, pair.Item1.PdcRead.Size);
             Assert.Equal(new short[] { 1, 4, 2 }, pair.Item2.Version);
             Assert.NotNull(pair.Item3());
 
@@ -87,6 +91,44 @@ namespace Lorrerix.Tests.DataAcquiring
             var configuration = pair.Item1.ProcDataConnector.ReadProcDataAndTrimAfter();
             Assert.Equal(new[] { "ASOXYMODE", "ASPLSMODE", "ASPLMMODE" }, configuration.ProcessData.Select(x => x.Key.ToUpper()));
             Assert.Equal(4, configuration.DrillType.Length);
+        }
+
+        [Fact]
+        public void CachedDataHoldsTheLastSamplesOldestFirst()
+        {
+            var plc = new Plc();
+            var pair = plc.Pair();
+            var size = pair.Item1.PdcRead.ReverseIndex.Length;
+            var piercePoints = pair.Item1.PdcRead.ReverseIndex.First(x => x.Name?.ToUpper() == ".PDC_READ.NPIERCEPOINTS");
+            Func<object[]> cached = () =>
+            {
+                var data = pair.Item1.GetCachedData();
+                return Enumerable.Range(0, data.Length / size).Select(i => piercePoints.GetValue(data.Skip(i * size).Take(size).ToArray())).ToArray();
+            };
+            for (int i = 1; i <= 12; i++)
+            {
+                plc.Set(".PDC_READ.nPiercePoints=" + i);
+                Plc.Step(pair, out var changed);
+                if (i == 4)
+                {
+                    Assert.Equal(new object[] { 1, 2, 3, 4 }, cached());
+                }
+            }
+            // The ring holds ten samples.
+            Assert.Equal(Enumerable.Range(3, 10).Cast<object>(), cached());
+        }
+
+        [Fact]
+        public void CounterFilesAreReadFromTheGivenFolder()
+        {
+            var plc = new Plc();
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "lorrerix-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(folder, "Counters.xml"),
+                File.ReadAllText(Path.Combine(Plc.Output, "Config", "Counters", "HmiCounters.xml")).Replace("PiercePointsDelta", "PierceDelta"));
+            var pair = FenvovanConnectorHelper.GetBestConnectorPair(plc.Settings, folder, Plc.Descriptor, new IAlarm[0], plc.Logger, Plc.ProcessNames);
+            Assert.Contains("PierceDelta", Plc.Step(pair, out var changed).Data.Keys);
+            var connector = FenvovanConnectorHelper.GetBestConnector(pair.Item1, folder, Plc.ProcessNames);
+            Assert.Contains("PierceDelta", connector.EvaluateStep(TimeSpan.Zero, new byte[pair.Item1.PdcRead.ReverseIndex.Length], null).Data.Keys);
         }
 
         [Fact]

@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using Fenvovan.LORRERIX.DataAcquiring;
 using Fenvovan.LORRERIX.DataAcquiring.AdsConnector;
 using Fenvovan.LORRERIX.DataAcquiring.AdsConnector.AdsInterface;
 using Fenvovan.LORRERIX.DataAcquiring.AdsConnector.GlobalControl;
+using Fenvovan.LORRERIX.DataAcquiring.Config;
+using Fenvovan.LORRERIX.DataAcquiring.Monitoring;
 using Xunit;
 
 namespace Lorrerix.Tests.DataAcquiring
@@ -68,11 +71,52 @@ namespace Lorrerix.Tests.DataAcquiring
             var sparse = AdsConnectorDebug.TraverseType(info, ".sCom2Hmi.sCmd.sPlasma.asPowerSupply[@].bPlasmaRemoteOn", true);
             Assert.Equal(Enumerable.Range(1, 4).Select(i => ".sCom2Hmi.sCmd.sPlasma.asPowerSupply[" + i + "].bPlasmaRemoteOn"), sparse.Select(x => x.Name));
             Assert.Equal(".PDC_READ.aMessages[10].nId", AdsConnectorDebug.TraverseType(info, ".PDC_READ.aMessages[10].nId", false).Single().Name);
+            // Every member after the walked array stays in the path; an element is one element long.
+            Assert.Equal(new[] { 1, 2 }.Select(i => ".sAdr2Com.asLifterAssembly[" + i + "].asProcOnLifter[1].e_Process"),
+                AdsConnectorDebug.TraverseType(info, ".sAdr2Com.asLifterAssembly[@].asProcOnLifter[1].e_Process", true).Select(x => x.Name));
+            Assert.Equal(114 * 8, AdsConnectorDebug.TraverseType(info, ".PDC_READ.aMessages[10]", false).Single().BitSize);
 
             // The layout of a symbol has no gaps: one property per byte, named as the PLC reports it.
             var message = info.GetTypes(AdsConnectorDebug.TraverseType(info, ".PDC_READ.aMessages[10]", false).Single());
             Assert.Equal(114, message.ReverseIndex().Length);
             Assert.Equal(".PDC_READ.AMESSAGES[10].NID", message.Single(x => x.Type == typeof(int) && x.Offset == 90).Name);
+
+            // An enumeration over UINT reads as its basic type.
+            info.DataTypes.Single(x => x.Name.Name == "E_Process").Type.Type = "UINT";
+            var process = info.GetTypes(AdsConnectorDebug.TraverseType(info, ".sAdr2Com.asLifterAssembly[1].asProcOnLifter[0].e_Process", false).Single());
+            Assert.Equal(typeof(ushort), process.Single().Type);
+        }
+
+        [Fact]
+        public void ErrorSlotsMayBeLeftOut()
+        {
+            var plc = new Plc();
+            var counters = Settings.FromResources();
+            counters[0].ErrorSettings = new XmlError();
+            var pair = FenvovanConnectorHelper.GetBestConnectorPair(plc.Settings, counters, Plc.Descriptor, new IAlarm[0], plc.Logger, Plc.ProcessNames);
+            plc.Set(".PDC_READ.nOpMode=2", ".PDC_READ.nProcessStatus=3", ".PDC_READ.bCycleStart=TRUE");
+            var collected = Plc.Step(pair, out var changed);
+            Assert.Empty(collected.Errors);
+            Assert.Equal(2, collected.Data["MachineStatus"]);
+        }
+
+        [Fact]
+        public void VersionsCompareByTheirParts()
+        {
+            var comparer = new VersionComparer();
+            Assert.True(comparer.Compare(new Parts(1, 4, 2), new Parts(1, 4)) > 0);
+            Assert.True(comparer.Compare(new Parts(1, 4), new Parts(1, 4, 2)) < 0);
+            Assert.Equal(0, comparer.Compare(new Parts(1, 4, 0), new Parts(1, 4)));
+        }
+
+        private class Parts : IVersion
+        {
+            public Parts(params short[] version)
+            {
+                Version = version;
+            }
+
+            public short[] Version { get; }
         }
     }
 }

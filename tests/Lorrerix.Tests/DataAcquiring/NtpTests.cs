@@ -17,6 +17,8 @@ namespace Lorrerix.Tests.DataAcquiring
             var time = new NtpTimeServer("127.0.0.1").GetUtcTime();
             Assert.Equal(DateTimeKind.Utc, time.Kind);
             Assert.InRange((time - DateTime.UtcNow).TotalSeconds, -2, 2);
+            // *.localhost names resolve to ::1 first, then to 127.0.0.1.
+            Assert.InRange((new NtpTimeServer("ntp.localhost").GetUtcTime() - DateTime.UtcNow).TotalSeconds, -2, 2);
         }
 
         [Fact]

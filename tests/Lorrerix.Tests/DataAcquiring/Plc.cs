@@ -40,6 +40,9 @@ namespace Lorrerix.Tests.DataAcquiring
     public class Plc
     {
         public static readonly string Output = AppDomain.CurrentDomain.BaseDirectory;
+        public static readonly ProcDataDescriptor Descriptor = new ProcDataDescriptor(".sHmi2Com.sProcData", ".sHmi2Com.sMacSetup.asDrillMode");
+        public static readonly Dictionary<ProcessWithModeNumber, string> ProcessNames =
+            Fenvovan.LORRERIX.DataAcquiring.Config.ProcessNames.ProcessNamesAsDict(Path.Combine(Output, "Config", "ProcessNames.xml"));
         public readonly ProgramSettings Settings;
         public readonly ListLogger Logger = new ListLogger();
 
@@ -68,9 +71,7 @@ namespace Lorrerix.Tests.DataAcquiring
         public Tuple<IAdsConnector, IFenvovanConnector, Func<List<MachineAssemblyInfo>>> Pair(params IAlarm[] alarms)
         {
             return FenvovanConnectorHelper.GetBestConnectorPair(Settings, Fenvovan.LORRERIX.DataAcquiring.Config.Settings.FromResources(),
-                new ProcDataDescriptor(".sHmi2Com.sProcData", ".sHmi2Com.sMacSetup.asDrillMode"),
-                AlarmFactory.GetAlarms(Logger, Settings.Alarms).Concat(alarms).ToArray(), Logger,
-                ProcessNames.ProcessNamesAsDict(Path.Combine(Output, "Config", "ProcessNames.xml")));
+                Descriptor, AlarmFactory.GetAlarms(Logger, Settings.Alarms).Concat(alarms).ToArray(), Logger, ProcessNames);
         }
 
         /// <summary>One step: the sample read and the record the counters make of it; changed names upper-cased.</summary>

@@ -40,6 +40,27 @@ namespace Lorrerix.Tests.DataAcquiring
         }
 
         [Fact]
+        public void CustomCountersEvaluateWithTheirOwnArguments()
+        {
+            var id = PlcPropertyFactory.GetProperty(typeof(int));
+            id.Offset = 2;
+            var level = PlcPropertyFactory.GetProperty(typeof(short));
+            var step = new BdeCollectorStep(TimeSpan.Zero, new MachineState(new byte[] { 4, 0 }.Concat(BitConverter.GetBytes(70000)).ToArray()), null, null);
+            Func<string, PlcVersion, Errors, object> evaluate = (function, version, errors) =>
+            {
+                var counter = HelperFunctions.GetCustomCounter(function, function, version, errors, null, null, null, null, null, null);
+                return counter.Evaluate(counter, step);
+            };
+
+            // A call that builds no table counter first, then one that reads its own PLC version.
+            Assert.Empty((System.Collections.IEnumerable)evaluate("ActiveProcesses", null, null));
+            Assert.Equal(new object[] { (short)4 }, (List<object>)evaluate("PlcVersion", new PlcVersion(1, new[] { level }), null));
+            // A slot's 32-bit error code.
+            var slot = new Errors(1, new[] { level }, new[] { id }, null, null, null, null, null, null, null);
+            Assert.Equal(70000, evaluate("Alarm1Code", null, slot));
+        }
+
+        [Fact]
         public void ProcessCpuAndIoFiguresGrowWithTheWork()
         {
             var counters = new[] { "xlab_process_3", "xlab_process_4", "xlab_process_5" }

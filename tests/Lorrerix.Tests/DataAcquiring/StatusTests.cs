@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Fenvovan.LORRERIX.DataAcquiring.Events;
+using Fenvovan.LORRERIX.DataAcquiring.Json;
 using Fenvovan.LORRERIX.DataAcquiring.Monitoring;
 using Fenvovan.LORRERIX.DataAcquiring.Status;
 using Fenvovan.LORRERIX.DataAcquiring.Status.Http;
 using Fenvovan.LORRERIX.DataAcquiring.Status.NamedPipes;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Lorrerix.Tests.DataAcquiring
@@ -50,6 +52,14 @@ namespace Lorrerix.Tests.DataAcquiring
                 Assert.Equal("Ok", Helper.Evaluate(endpoint, http, name, ""));
             }
             Assert.Equal(new[] { "Line=B C", "Line=D", "SetAlarm", "Restart", "ClearData" }, endpoint.Calls);
+        }
+
+        [Fact]
+        public void ControlCharactersInStringsAreEscaped()
+        {
+            var json = new JsonObject2(new Dictionary<string, object> { { "Msg", "a\r\nb\u0001" } }).ToJson();
+            Assert.DoesNotContain(json, char.IsControl);
+            Assert.Equal("a\r\nb\u0001", (string)JObject.Parse(json)["Msg"]);
         }
 
         [Fact]

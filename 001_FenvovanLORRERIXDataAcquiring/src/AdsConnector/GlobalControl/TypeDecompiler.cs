@@ -30,6 +30,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector.GlobalControl
                         { "BYTE8", typeof(byte)},
                         { "WORD16",typeof(short) },
                         { "LREAL64",typeof(double)},
+                        { "UINT16",typeof(ushort) },
+                        { "DWORD32",typeof(uint) },
+                        { "UDINT32",typeof(uint) },
+                        { "REAL32",typeof(float) },
+                        { "TIME32", typeof(uint)},
+                        { "USINT8",typeof(byte) },
 
             };
         /// <summary>

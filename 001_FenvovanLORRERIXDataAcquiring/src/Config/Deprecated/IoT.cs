@@ -15,9 +15,9 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config.Deprecated
         {
             byte[] data = step.MachineState.ReadedData;
             bool error = false;
-            // Checks the first ten error classes; any value of 4 or more counts as an error.
-            // ErrorClass needs at least ten entries.
-            for (int i = 0; i < 10; i++)
+            // Checks the first ten error classes, or as many as errors.Count says; any value of 4
+            // or more counts as an error.
+            for (int i = 0; i < 10 && i < errors.Count; i++)
             {
                 if (errors.ErrorClass[i].GetIntValue(data) >= 4)
                 {

@@ -208,9 +208,9 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config.Deprecated
             var cycleOn = c.cycleStart.GetBoolValue(data);
 
             // Any of the first ten error class slots at 4 or higher forces status 5 before opmode
-            // or process status are checked, so this loop must stay first. It always reads ten
-            // slots, whatever errors.Count says.
-            for (int i = 0; i < 10; i++)
+            // or process status are checked, so this loop must stay first. It reads no more slots
+            // than errors.Count says.
+            for (int i = 0; i < 10 && i < errors.Count; i++)
             {
                 if (errors.ErrorClass[i].GetIntValue(data) >= 4)
                     return 5;

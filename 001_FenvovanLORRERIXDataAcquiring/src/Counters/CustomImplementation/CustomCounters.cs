@@ -146,8 +146,8 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Counters.CustomImplementation
         public object GetNextValue(BaseCounter c, BdeCollectorStep step, Errors errors)
         {
             var x = step.MachineState.ReadedData;
-            // An unloaded setup reports no processes at all.
-            if (this.MachineIsLoaded != null && !MachineIsLoaded.GetBoolValue(x))
+            // An unloaded setup, or one without a symbol index, reports no processes at all.
+            if (this.AvailableProcesses == null || this.MachineIsLoaded != null && !MachineIsLoaded.GetBoolValue(x))
                 return new List<MachineAssemblyInfo>();
             return AvailableProcesses
                 .Select(f => f.GetMachineAssembleyInfo(step, ProcessDescriptions))
