@@ -100,8 +100,8 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
             PlcProperty[] reverseIndex, Settings settings)
         {
             var errorId = settings.ErrorSettings.Id;
-            // A missing or blank Id gives a zero-length range, so the loop never runs and Errors holds nine
-            // empty arrays.
+            // A missing or blank Id gives a zero-length range, so the loop never runs and Errors
+            // holds nine empty arrays.
             var errInfo = !string.IsNullOrWhiteSpace(errorId)
                 ? reverseIndex.GetArrayInfo(errorId)
                 : new ArrayInfo(0, 0);
