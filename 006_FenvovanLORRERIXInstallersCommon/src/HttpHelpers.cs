@@ -192,22 +192,12 @@ namespace Fenvovan.LORRERIX.Installers.Common
                     return false;
                 }
 
-                if ((sslPolicyErrors & SslPolicyErrors.RemoteCertificateChainErrors) != 0 &&
-                    chain.ChainStatus.Length == 1 &&
-                    chain.ChainStatus[0].Status == X509ChainStatusFlags.UntrustedRoot)
-                {
-                    return true;
-                }
-
+                // Only a chain that the system trusts, for the host asked: a root with the same serial that is not
+                // trusted, or a certificate for another host, fails.
                 if (sslPolicyErrors == SslPolicyErrors.None)
                 {
                     return true;
                 }
-
-                if (sslPolicyErrors == SslPolicyErrors.RemoteCertificateNameMismatch)
-                {
-                    return true;
-                }   
             }
       
             return false;

@@ -104,7 +104,8 @@ namespace Lorrerix.Tests.Installers
         [Fact]
         public void UpdaterCnIsCheckedAgainstTheGivenRootCa()
         {
-            // The Windows path trusts only the maker's root serial; this one trusts the root CA it is given.
+            // The Windows path trusts only a root that the system trusts and that has the maker's root serial; this one
+            // trusts the root CA it is given.
             Assert.Equal("updater.example", HttpHelpers.GetCnFromRequest(foreign.Url, TwoHttpsStandIns.RootCa(foreign)));
             Assert.Throws<OpenSslCertException>(() => HttpHelpers.GetCnFromRequest(foreign.Url, TwoHttpsStandIns.RootCa(server)));
         }

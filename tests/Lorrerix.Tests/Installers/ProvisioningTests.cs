@@ -96,6 +96,20 @@ namespace Lorrerix.Tests.Installers
                 Assert.Contains("[OTHER]", other.Message);
                 server.Reply("GET", "/api/v1/wellknown/", Encoding.UTF8.GetBytes("{\"name\":\"IPC_UPDATER\"}"));
             }
+            // A root that only carries the maker's serial is not the maker's root CA.
+            using (var forged = HttpsStandIn.WithRootSerial("0xD32E4FEEF4A2B093"))
+            {
+                forged.Reply("GET", "/api/v1/wellknown/", Encoding.UTF8.GetBytes("{\"name\":\"IPC_UPDATER\"}"));
+                Assert.Equal(WebExceptionStatus.TrustFailure, Assert.Throws<WebException>(() => HttpHelpers.GetCnFromRequest(forged.Url, null)).Status);
+            }
+        }
+
+        [Fact]
+        public void ACertificateForAnotherHostIsRefused()
+        {
+            // The server's certificate names localhost, not the address 127.0.0.1.
+            var refused = Assert.Throws<WebException>(() => HttpHelpers.GetCnFromRequest("https://127.0.0.1:" + server.Port, null));
+            Assert.Equal(WebExceptionStatus.TrustFailure, refused.Status);
         }
 
         [Fact]

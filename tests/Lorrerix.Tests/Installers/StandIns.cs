@@ -11,22 +11,30 @@ namespace Lorrerix.Tests.Installers
 {
     /// <summary>
     /// The HTTPS stand-in (stubs/HttpsStandIn) on a free port, with a root certificate and a server certificate for
-    /// updater.example, localhost and the provisioning hosts made for this run.
+    /// updater.example, localhost and the provisioning hosts. The stand-ins running at a time share one root with the
+    /// maker's root serial, trusted in the user's Mono certificate store (the file that Mono's TLS looks up by the
+    /// root's subject hash) until the last of them stops; a root that WithRootSerial makes is the stand-in's own and
+    /// not trusted.
     /// </summary>
     public sealed class HttpsStandIn : IDisposable
     {
         private static readonly string Scripts = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HttpsStandIn");
+        private static readonly object Trusted = new object();
+        private static int trustedStandIns;
+        private static string trustedCertificates;
+        private static string trustedRoot;
         private readonly Process process;
 
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "https-" + Guid.NewGuid().ToString("N"));
         public readonly int Port;
+        public readonly string Certificates;
 
         public HttpsStandIn()
             : this(null)
         {
         }
 
-        /// <param name="rootSerial">another serial than the maker's root CA has, e.g. 0x1234</param>
+        /// <param name="rootSerial">the serial of the untrusted root, e.g. 0x1234 (not the maker's) or the maker's</param>
         public static HttpsStandIn WithRootSerial(string rootSerial)
         {
             return new HttpsStandIn(rootSerial);
@@ -40,9 +48,7 @@ namespace Lorrerix.Tests.Installers
 
         private HttpsStandIn(string rootSerial, string clientCa = null)
         {
-            Programs.Run("sh", new[] { Path.Combine(Scripts, "make-certs.sh"), Certificates, "updater.example", "localhost",
-                "provisioning.production.example", "provisioning.staging.example", "provisioning.localhost" }, null,
-                new Dictionary<string, string> { { "ROOT_SERIAL", rootSerial ?? "0xD32E4FEEF4A2B093" } });
+            Certificates = rootSerial == null ? TrustRoot() : MakeCertificates(Path.Combine(Folder, "certs"), rootSerial);
             Directory.CreateDirectory(Path.Combine(Folder, "data"));
             process = Process.Start(new ProcessStartInfo("python3", string.Join(" ", Path.Combine(Scripts, "https_standin.py"),
                 "--data", Path.Combine(Folder, "data"), "--cert", Path.Combine(Certificates, "chain.pem"), "--key", Path.Combine(Certificates, "server.key"))
@@ -54,7 +60,30 @@ namespace Lorrerix.Tests.Installers
             Port = int.Parse(process.StandardOutput.ReadLine().Split(' ').Last());
         }
 
-        public string Certificates => Path.Combine(Folder, "certs");
+        private static string MakeCertificates(string folder, string rootSerial)
+        {
+            Programs.Run("sh", new[] { Path.Combine(Scripts, "make-certs.sh"), folder, "updater.example", "localhost",
+                "provisioning.production.example", "provisioning.staging.example", "provisioning.localhost" }, null,
+                new Dictionary<string, string> { { "ROOT_SERIAL", rootSerial ?? "0xD32E4FEEF4A2B093" } });
+            return folder;
+        }
+
+        /// <summary>The trusted root's certificates, made and trusted when the first stand-in that uses them starts.</summary>
+        private static string TrustRoot()
+        {
+            lock (Trusted)
+            {
+                if (trustedStandIns++ == 0)
+                {
+                    trustedCertificates = MakeCertificates(Path.Combine(Path.GetTempPath(), "https-root-" + Guid.NewGuid().ToString("N")), null);
+                    var root = Path.Combine(trustedCertificates, "root.pem");
+                    var store = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "new-certs", "Trust"));
+                    trustedRoot = Path.Combine(store.FullName, Programs.Run("openssl", new[] { "x509", "-noout", "-subject_hash", "-in", root }).Trim() + ".0");
+                    File.Copy(root, trustedRoot, true);
+                }
+                return trustedCertificates;
+            }
+        }
 
         public string Url => "https://localhost:" + Port;
 
@@ -78,6 +107,14 @@ namespace Lorrerix.Tests.Installers
             process.Kill();
             process.WaitForExit();
             Directory.Delete(Folder, true);
+            lock (Trusted)
+            {
+                if (Certificates == trustedCertificates && --trustedStandIns == 0)
+                {
+                    File.Delete(trustedRoot);
+                    Directory.Delete(trustedCertificates, true);
+                }
+            }
         }
     }
 
