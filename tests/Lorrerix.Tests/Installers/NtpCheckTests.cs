@@ -119,5 +119,12 @@ namespace Lorrerix.Tests.Installers
             Assert.Equal(9, (int)fixedMachine.Parameters.NtpServerConfig);
             Assert.Equal(3600, fixedMachine.NtpClient.SpecialPollInterval);
         }
+
+        [Fact]
+        public void FixWritesTheSettingsWhenTheMxsDoesNotAnswer()
+        {
+            tester.FixNtpSettings(Machine(ServiceStartupType.Disabled, "time.example,0x8", 7200), "127.0.0.3");
+            Assert.Empty(tester.ValidateNtpSettings(W32Time.FromRegistry(), "127.0.0.3"));
+        }
     }
 }

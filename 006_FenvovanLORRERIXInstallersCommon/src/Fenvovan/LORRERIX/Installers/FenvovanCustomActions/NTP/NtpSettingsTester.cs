@@ -96,8 +96,9 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
                 ser.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, 10));
             }
             var respone = GetNtpResponse(new NtpTimeServer(mxsUrl), TimeServerType.GLOBAL);
-            var offset = respone.GetOffset().Value;
-            if (Math.Abs(offset.TotalSeconds) > 1)
+            // No offset when the MXS does not answer: then there is nothing to resync with.
+            var offset = respone.GetOffset();
+            if (offset.HasValue && Math.Abs(offset.Value.TotalSeconds) > 1)
             {
                 using (var proc = new Process())
                 {
