@@ -4,7 +4,7 @@
 Answers from files under a data folder and records every request:
 - the reply to METHOD on /a/b/ is the file <data>/a/b/METHOD (GET also serves a plain file <data>/a/b),
   else 404; a reply starting with { or [ goes out as application/json;
-- each request is appended as one JSON line (method, path, headers, body) to <data>/requests.jsonl;
+- each request is appended as one JSON line (method, path, query, headers, body) to <data>/requests.jsonl;
   with --client-ca it asks for a client certificate issued by those CAs and records its common name (client).
 TLS with the given certificate chain and key. It also takes CONNECT, so a client whose proxy setting
 (http_proxy) names this server reaches it under any host name and port; plain TLS works on the same port.
@@ -40,14 +40,14 @@ class Handler(BaseHTTPRequestHandler):
     def answer(self):
         length = int(self.headers.get("Content-Length") or 0)
         body = self.rfile.read(length) if length else b""
-        path = self.path.split("?")[0]
+        path, _, query = self.path.partition("?")
         peer = self.connection.getpeercert() if isinstance(self.connection, ssl.SSLSocket) else None
         with self.server.lock_log() as log:
             try:
                 text = body.decode("utf-8")
             except UnicodeDecodeError:
                 text = body.hex()
-            entry = {"method": self.command, "path": path, "headers": dict(self.headers.items()), "body": text}
+            entry = {"method": self.command, "path": path, "query": query, "headers": dict(self.headers.items()), "body": text}
             if peer:
                 entry["client"] = dict(x[0] for x in peer["subject"]).get("commonName")
             log.write(json.dumps(entry) + "\n")

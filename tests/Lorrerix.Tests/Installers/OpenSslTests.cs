@@ -71,7 +71,7 @@ namespace Lorrerix.Tests.Installers
         }
 
         [Fact]
-        public void RestClientGetsAndPostsThroughOpenSsl()
+        public void RestClientGetsPostsAndPatchesThroughOpenSsl()
         {
             var url = server.Url + "/api/v1/sw/m1/";
             server.Reply("GET", "/api/v1/sw/m1/", Encoding.UTF8.GetBytes("{\"name\":\"sw\",\"version\":\"1.0\"}"));
@@ -85,6 +85,11 @@ namespace Lorrerix.Tests.Installers
             Assert.Contains("\"Cookie\": \"mid=m1\"", post);
             Assert.Contains("\"Content-Type\": \"application/json\"", post);
             Assert.Contains("\\\"version\\\":\\\"1.1\\\"", post);
+            client.Get<WhoIsServer>(url + "?since=1");
+            Assert.Contains(server.Requests(), x => x.Contains("\"query\": \"since=1\""));
+            server.Reply("PATCH", "/api/v1/sw/m1/", new byte[] { 1 });
+            client.Patch<WhoIsServer>(url, null);
+            Assert.Contains("\"Cookie\": \"mid=m1\"", server.Requests().Last(x => x.Contains("\"PATCH\"")));
         }
 
         [Fact]

@@ -53,8 +53,8 @@ namespace Fenvovan.LORRERIX.Installers.Common.RestClient.WebRequestFactory
                 var proto = uri.Scheme;
                 var host = uri.Host;
                 var port = uri.Port.ToString();
-                // AbsolutePath excludes the query string and fragment.
-                var endpoint = uri.AbsolutePath;
+                // PathAndQuery keeps the query string and excludes the fragment.
+                var endpoint = uri.PathAndQuery;
                 // Precondition: the request stream must be a MemoryStream already holding the
                 // body. Otherwise the cast yields null and this line throws.
                 var bytes = (request.GetRequestStream() as MemoryStream).ToArray();
