@@ -144,12 +144,12 @@ namespace Fenvovan.LORRERIX.Installers.Common.Provision
             var request = RequestFactory.Create(url);
             request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             request.Method = "POST";
+            request.ContentType = "application/json";
 
             if (MidCookie.HasValue)
             {
                 request.Headers.Set(HttpRequestHeader.Cookie,
                     MidCookie.Value.Key + "=" + MidCookie.Value.Value);
-                request.ContentType = "application/json";
                 var container = new CookieContainer();
                 container.Add(new Cookie(MidCookie.Value.Key, MidCookie.Value.Value, "/", new Uri(url).Host));
                 request.CookieContainer = container;

@@ -138,6 +138,14 @@ namespace Lorrerix.Tests.Installers
         }
 
         [Fact]
+        public void RestClientPostsJsonAlsoWithoutACookie()
+        {
+            server.Reply("POST", "/api/v1/anonymous/", Encoding.UTF8.GetBytes("{\"name\":\"sw\"}"));
+            new RestClient(server.Url, null).Post<WhoIsServer, WhoIsServer>(server.Url + "/api/v1/anonymous/", new WhoIsServer { name = "sw" });
+            Assert.Contains("\"Content-Type\": \"application/json\"", server.Requests().Last(x => x.Contains("/api/v1/anonymous/")));
+        }
+
+        [Fact]
         public void RestClientTurnsHttpAndConnectionErrorsIntoErrorResponses()
         {
             var client = new RestClient(server.Url, null);
