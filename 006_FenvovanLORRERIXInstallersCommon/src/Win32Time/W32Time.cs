@@ -49,7 +49,7 @@ namespace Fenvovan.LORRERIX.Installers.Common.Win32Time
 
         private static string GetCmdProcessOutput(string filename, string arguments)
         {
-            var proc = new Process
+            using (var proc = new Process
             {
                 StartInfo = new ProcessStartInfo
                 {
@@ -60,27 +60,28 @@ namespace Fenvovan.LORRERIX.Installers.Common.Win32Time
                     RedirectStandardError = true,
                     CreateNoWindow = true,
                 }
-            };
-
-            proc.Start();
-
-            // Output is echoed to the console before the error check, so it is logged even when
-            // the call throws.
-            var output = proc.StandardOutput.ReadToEnd();
-            Console.WriteLine(output);
-            var error = proc.StandardError.ReadToEnd();
-            Console.WriteLine(error);
-            proc.WaitForExit();
-
-            // Any non-whitespace text on standard error counts as failure. The exit code is not
-            // checked.
-            if (!String.IsNullOrWhiteSpace(error))
+            })
             {
-                throw new Exception(error);
+                proc.Start();
+
+                // Output is echoed to the console before the error check, so it is logged even when
+                // the call throws.
+                var output = proc.StandardOutput.ReadToEnd();
+                Console.WriteLine(output);
+                var error = proc.StandardError.ReadToEnd();
+                Console.WriteLine(error);
+                proc.WaitForExit();
+
+                // Any non-whitespace text on standard error counts as failure. The exit code is not
+                // checked.
+                if (!String.IsNullOrWhiteSpace(error))
+                {
+                    throw new Exception(error);
+                }
+
+
+                return output;
             }
-
-
-            return output;
         }
 
         /// <summary>
