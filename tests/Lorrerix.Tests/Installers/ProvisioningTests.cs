@@ -96,6 +96,20 @@ namespace Lorrerix.Tests.Installers
                 Assert.Contains("[OTHER]", other.Message);
                 server.Reply("GET", "/api/v1/wellknown/", Encoding.UTF8.GetBytes("{\"name\":\"IPC_UPDATER\"}"));
             }
+            // A root that only carries the maker's serial is not the maker's root CA.
+            using (var forged = HttpsStandIn.WithRootSerial("0xD32E4FEEF4A2B093"))
+            {
+                forged.Reply("GET", "/api/v1/wellknown/", Encoding.UTF8.GetBytes("{\"name\":\"IPC_UPDATER\"}"));
+                Assert.Equal(WebExceptionStatus.TrustFailure, Assert.Throws<WebException>(() => HttpHelpers.GetCnFromRequest(forged.Url, null)).Status);
+            }
+        }
+
+        [Fact]
+        public void ACertificateForAnotherHostIsRefused()
+        {
+            // The server's certificate names localhost, not the address 127.0.0.1.
+            var refused = Assert.Throws<WebException>(() => HttpHelpers.GetCnFromRequest("https://127.0.0.1:" + server.Port, null));
+            Assert.Equal(WebExceptionStatus.TrustFailure, refused.Status);
         }
 
         [Fact]
@@ -121,6 +135,14 @@ namespace Lorrerix.Tests.Installers
             Assert.Contains("\"Content-Type\": \"application/json\"", post);
             Assert.Contains("1.1", post);
             Assert.Contains("\"Cookie\": \"mid=m1\"", server.Requests().Last(x => x.Contains("setup_sw._msi")));
+        }
+
+        [Fact]
+        public void RestClientPostsJsonAlsoWithoutACookie()
+        {
+            server.Reply("POST", "/api/v1/anonymous/", Encoding.UTF8.GetBytes("{\"name\":\"sw\"}"));
+            new RestClient(server.Url, null).Post<WhoIsServer, WhoIsServer>(server.Url + "/api/v1/anonymous/", new WhoIsServer { name = "sw" });
+            Assert.Contains("\"Content-Type\": \"application/json\"", server.Requests().Last(x => x.Contains("/api/v1/anonymous/")));
         }
 
         [Fact]
