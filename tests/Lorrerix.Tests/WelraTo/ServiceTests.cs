@@ -140,7 +140,8 @@ namespace Lorrerix.Tests.WelraTo
                 ServiceRun.WaitFor(() => !(bool)service.Status()["AdsActive"]);
                 Assert.Contains("Fatal Disk [", service.Log);
                 Assert.Contains("Error Alarm was invoked", service.Log);
-                Assert.Contains(service.Of("ipc_error"), x => ((string)x["Text"]).Contains("Alarm was invoked"));
+                // The client publishes in its own thread, so the message may come after the loop stopped.
+                ServiceRun.WaitFor(() => service.Of("ipc_error").Any(x => ((string)x["Text"]).Contains("Alarm was invoked")));
             }
         }
 
