@@ -15,7 +15,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
     public class EventDatabaseService : MarshalByRefObject
     {
         private EventDatabase eventDatabase;
-        private Event eventi;
+        private Event eventQueue;
         private const string MetaKeyOrigin = "(%%META";
         private const string MetaKeyModified = "(::META";
 
@@ -56,9 +56,9 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                 eventDatabase = new EventDatabase(path: EventDatabase.DatabasePath);
             }
 
-            if (eventi == null)
+            if (eventQueue == null)
             {
-                eventi = new Event(eventDatabase.Connection);
+                eventQueue = new Event(eventDatabase.Connection);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                 // Start must have succeeded. Every event method throws when this is false.
                 return (eventDatabase != null &&
                         eventDatabase.Connection.State == ConnectionState.Open &&
-                        eventi != null);
+                        eventQueue != null);
             }
         }
 
@@ -179,7 +179,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
 
                         // Write returns false without storing anything if the connection closed
                         // after the Enabled check.
-                        this.eventi.Write(eventRecord);
+                        this.eventQueue.Write(eventRecord);
                     }
                 }
                 catch (Exception ex)
@@ -235,7 +235,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                         eventRecord.Payload.Add(sr.ReadToEnd());
 
                         // Store the record into the database
-                        this.eventi.Write(eventRecord);
+                        this.eventQueue.Write(eventRecord);
                     }
                 }
                 catch (Exception ex)
@@ -296,7 +296,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                         eventRecord.Payload.Add(sr.ReadToEnd());
 
                         // Store the record into the database
-                        eventi.Write(eventRecord);
+                        eventQueue.Write(eventRecord);
                     }
                 }
                 catch (Exception ex)
@@ -348,7 +348,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                         eventRecord.Payload.Add(sr.ReadToEnd());
 
                         // Store the record into the database
-                        eventi.Write(eventRecord);
+                        eventQueue.Write(eventRecord);
                     }
                 }
                 catch (Exception ex)
