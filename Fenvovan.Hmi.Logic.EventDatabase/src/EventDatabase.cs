@@ -88,16 +88,15 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
             try
             {
                 // verify the file exists
-                string databasePath = path;
                 // The file must already exist; this class never creates it. Any failure here,
                 // including this one, is rethrown with the original as the inner exception.
-                if (!File.Exists(databasePath))
+                if (!File.Exists(path))
                 {
                     throw new Exception(@"EventDatabase C:\Fenvovan\Bde\Events.sdf does not exist");
                 }
 
                 // open the database connection
-                this.Connection = new SqlCeConnection(string.Format(EventDatabase.DatabaseConnectionStringTemplate, databasePath));
+                this.Connection = new SqlCeConnection(string.Format(EventDatabase.DatabaseConnectionStringTemplate, path));
                 this.Connection.Open();
             }
             catch (Exception ex)
