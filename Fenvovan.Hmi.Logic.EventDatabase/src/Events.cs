@@ -101,7 +101,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                     // Two steps: first find the minimum Order, then fetch the row carrying that
                     // Order.
                     command.CommandText     = "SELECT MIN([Order]) FROM [Events] WHERE (Target = @originator OR Target = '')";
-                    command.Parameters.AddWithValue("@originator", (object)eventRecord.Originator ?? string.Empty);
+                    command.Parameters.AddWithValue("@originator", eventRecord.Originator ?? string.Empty);
                     var order = command.ExecuteScalar();
                     // MIN over no matching rows gives DBNull, which means the queue is empty for
                     // this originator.

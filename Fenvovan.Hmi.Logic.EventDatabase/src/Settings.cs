@@ -129,8 +129,8 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
                 command.Connection  = connection;
 
                 command.CommandText = "UPDATE [Settings] SET Value = @value WHERE Name = @name";
-                command.Parameters.AddWithValue("@value", (object)settingsRecord.Value ?? string.Empty);
-                command.Parameters.AddWithValue("@name", (object)settingsRecord.Name ?? string.Empty);
+                command.Parameters.AddWithValue("@value", settingsRecord.Value ?? string.Empty);
+                command.Parameters.AddWithValue("@name", settingsRecord.Name ?? string.Empty);
                 rowsAffected        = command.ExecuteNonQuery();
                 if (rowsAffected == 0)
                 {
