@@ -7,6 +7,6 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
     public interface IEvent
 	{
         IEventRecord ReadNext           ();
-        bool Write                      (IEventRecord eventsRecord);
+        bool Write                      (IEventRecord eventRecord);
     }
 }
