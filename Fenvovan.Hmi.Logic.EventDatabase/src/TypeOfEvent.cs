@@ -11,7 +11,7 @@ namespace Fenvovan.Hmi.Logic.EventDatabase
         IdleTimeCaptured,
         MaintenanceManagerCalculation,
         HmiStarted,
-        // The kind the service's fallback forwarding (target.txt) sends; 004 writes none of it.
+        // The kind the service's fallback forwarding (target.txt) sends; this library writes none of it.
         Log,
     };
 }
