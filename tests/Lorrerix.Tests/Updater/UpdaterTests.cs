@@ -119,7 +119,7 @@ namespace Lorrerix.Tests.Updater
         [Fact]
         public void ConfigPassStoresTheIdleReasonsRunsPlcInitAndWritesTheHmiFile()
         {
-            var folder = Run("U1", Config("3", 90, "{\"Id\":\"a1\",\"Text\":\"Break\"},{\"Id\":\"a2\",\"Text\":\"Material missing\"}")
+            var folder = Run("ConfigPass", Config("3", 90, "{\"Id\":\"a1\",\"Text\":\"Break\"},{\"Id\":\"a2\",\"Text\":\"Material missing\"}")
                 + ",{\"preferred_version\":{\"version\":\"1\",\"config\":\"{}\"},\"config_type\":{\"name\":\"OTHER\",\"uuid\":\"c2\"}}", "");
 
             Assert.Equal("IdleTimeDelay=90", File.ReadAllText(Path.Combine(folder, "PlcInit.txt")).Trim());
@@ -129,7 +129,7 @@ namespace Lorrerix.Tests.Updater
 
             // A later version: a reason keeps its number, a new one gets the next, a dropped one leaves the file.
             File.Delete(Path.Combine(folder, "PlcInit.txt"));
-            Run("U1", Config("4", 0, "{\"Id\":\"a3\",\"Text\":\"Maintenance\"},{\"Id\":\"a1\",\"Text\":\"Lunch\"}"), "");
+            Run("ConfigPass", Config("4", 0, "{\"Id\":\"a3\",\"Text\":\"Maintenance\"},{\"Id\":\"a1\",\"Text\":\"Lunch\"}"), "");
 
             xml = File.ReadAllText(Path.Combine(folder, Hmi));
             Assert.Contains("<reason id=\"3\">Maintenance</reason>", xml);
@@ -155,32 +155,32 @@ namespace Lorrerix.Tests.Updater
             Package("updater.msi", Guid(0xD11), UpdaterCode, "1.1.0");
             var installed = string.Join("", new[] { Guid(0xB10) + "\t" + Guid(0xB) + "\t1.0.0\tBeta-1.0.0.msi\tBeta\n",
                 Guid(0xC3) + "\t" + Guid(0xC) + "\t3.0.0\tGamma-3.0.0.msi\tGamma\n", Guid(0xD10) + "\t" + UpdaterCode + "\t1.0.0\tUpdater.msi\tUpdater\n" });
-            server.Reply("POST", "/api/v1/sw/U2/", Encoding.UTF8.GetBytes("{}"));
+            server.Reply("POST", "/api/v1/sw/SoftwarePass/", Encoding.UTF8.GetBytes("{}"));
 
             // Alpha's backend version is written with '+' for its ProductVersion 2.0.0.
             var modules = string.Join(",", Module("Alpha", Guid(0xA), "alpha.msi", "2.0+0"), Module("Beta", Guid(0xB), "beta.zip", "1.5.0"),
                 Module("Gamma", Guid(0xC), "gamma.msi", "3.0.0"), Module("Updater", UpdaterCode, "updater.msi", "1.1.0"));
-            var folder = Run("U2", "", modules, installed);
+            var folder = Run("SoftwarePass", "", modules, installed);
 
             var products = File.ReadAllLines(Path.Combine(folder, "msi-products.txt")).Select(x => x.Split('\t')).ToList();
             Assert.Equal(new[] { "C3:3.0.0", "D10:1.0.0", "A2:2.0.0", "B15:1.5.0" }, products.Select(x => x[0].Substring(1, 8).TrimStart('0') + ":" + x[2]));
-            var reported = Requests("POST", "/api/v1/sw/U2/").Select(x => x.Body).ToList();
+            var reported = Requests("POST", "/api/v1/sw/SoftwarePass/").Select(x => x.Body).ToList();
             Assert.Contains(reported, x => x.Contains(Guid(0xA)) && x.Contains("\"version\":\"2.0.0\""));
             Assert.Contains(reported, x => x.Contains(Guid(0xB)) && x.Contains("\"version\":\"1.5.0\""));
-            Assert.Empty(Errors("U2"));
-            Assert.Equal(new[] { "/files/alpha.msi", "/files/beta.zip" }, Requests("GET", "/files/", "U2").Select(x => x.Path));
+            Assert.Empty(Errors("SoftwarePass"));
+            Assert.Equal(new[] { "/files/alpha.msi", "/files/beta.zip" }, Requests("GET", "/files/", "SoftwarePass").Select(x => x.Path));
             Assert.Empty(Directory.GetFileSystemEntries(folder, "setup_*").Concat(Directory.GetFileSystemEntries(folder, "temp")));
 
             // A second pass finds every module up to date and downloads and installs nothing.
-            Run("U2", "", modules);
-            Assert.Equal(2, Requests("GET", "/files/", "U2").Count);
+            Run("SoftwarePass", "", modules);
+            Assert.Equal(2, Requests("GET", "/files/", "SoftwarePass").Count);
 
             // A pass whose backend offers no latest version for the installed Gamma leaves it and still reports it.
-            var before = Requests("POST", "/api/v1/sw/U2/").Count;
-            Run("U2", "", "{\"module\":{\"name\":\"Gamma\",\"product_name\":\"Gamma\",\"uuid\":\"" + Guid(0xC) + "\"}}");
-            Assert.Contains("\"version\":\"3.0.0\"", Requests("POST", "/api/v1/sw/U2/").Skip(before).Single().Body);
-            Assert.Equal(2, Requests("GET", "/files/", "U2").Count);
-            Assert.Empty(Errors("U2"));
+            var before = Requests("POST", "/api/v1/sw/SoftwarePass/").Count;
+            Run("SoftwarePass", "", "{\"module\":{\"name\":\"Gamma\",\"product_name\":\"Gamma\",\"uuid\":\"" + Guid(0xC) + "\"}}");
+            Assert.Contains("\"version\":\"3.0.0\"", Requests("POST", "/api/v1/sw/SoftwarePass/").Skip(before).Single().Body);
+            Assert.Equal(2, Requests("GET", "/files/", "SoftwarePass").Count);
+            Assert.Empty(Errors("SoftwarePass"));
         }
 
         [Fact]
@@ -200,13 +200,13 @@ namespace Lorrerix.Tests.Updater
             var modules = string.Join(",", Module("Unsigned", Guid(0xE1), "unsigned.msi", "1.0"), Module("OtherCode", Guid(0xE2), "othercode.msi", "1.0"),
                 Module("OtherVersion", Guid(0xE3), "otherversion.msi", "2.0"), Module("Text", Guid(0xE6), "text.msi", "1.0"),
                 Module("NoMsi", Guid(0xE7), "nomsi.zip", "1.0"), Module("NotAllowed", Guid(0xE8), "notallowed.msi", "1.0", false));
-            server.Reply("POST", "/api/v1/sw/U3/", Encoding.UTF8.GetBytes("{}"));
+            server.Reply("POST", "/api/v1/sw/RefusedPackages/", Encoding.UTF8.GetBytes("{}"));
 
             for (var run = 1; run <= 2; run++)
             {
-                Run("U3", "", modules);
+                Run("RefusedPackages", "", modules);
 
-                var errors = Errors("U3").Skip(6 * (run - 1)).ToList();
+                var errors = Errors("RefusedPackages").Skip(6 * (run - 1)).ToList();
                 Assert.Equal(new[] { 1, 4, 6, 9, 10, 8 }, errors.Select(x => x.ErrorCode));
                 Assert.Equal(new[] { Guid(0xE1), Guid(0xE2), Guid(0xE3), Guid(0xE6), Guid(0xE7), Guid(0xE8) }, errors.Select(x => x.Uuid));
                 Assert.All(errors, x => Assert.Equal("UPDATER", x.Source));
@@ -220,16 +220,16 @@ namespace Lorrerix.Tests.Updater
             // Clash: 2.0 comes with the product code of the installed 1.0, which a major upgrade may not reuse.
             Package("clash.msi", Guid(0x103), Guid(0xE3), "2.0");
             Package("first.msi", Guid(0x104), Guid(0xE4), "1.0");
-            server.Reply("POST", "/api/v1/sw/U4/", Encoding.UTF8.GetBytes("{}"));
-            Run("U4", "", Module("Clash", Guid(0xE3), "clash.msi", "2.0"), Guid(0x103) + "\t" + Guid(0xE3) + "\t1.0\tClash-1.0.msi\tClash\n");
+            server.Reply("POST", "/api/v1/sw/FailedInstalls/", Encoding.UTF8.GetBytes("{}"));
+            Run("FailedInstalls", "", Module("Clash", Guid(0xE3), "clash.msi", "2.0"), Guid(0x103) + "\t" + Guid(0xE3) + "\t1.0\tClash-1.0.msi\tClash\n");
 
             // A first install fails when the installer cannot record the product (its file is a folder here).
-            var folder = Path.Combine(server.Folder, "U4");
+            var folder = Path.Combine(server.Folder, "FailedInstalls");
             Directory.CreateDirectory(Path.Combine(folder, "unwritable"));
-            Run("U4", "", Module("First", Guid(0xE4), "first.msi", "1.0"), null,
+            Run("FailedInstalls", "", Module("First", Guid(0xE4), "first.msi", "1.0"), null,
                 new Dictionary<string, string> { { "MSI_STANDIN_PRODUCTS", Path.Combine(folder, "unwritable") } });
 
-            var errors = Errors("U4");
+            var errors = Errors("FailedInstalls");
             Assert.Equal(new[] { 1638, 1603 }, errors.Select(x => x.ErrorCode));
             Assert.Equal(new[] { "MSI", "MSI" }, errors.Select(x => x.Source));
             Assert.Equal("1.0", errors[0].VersionCurrent);
@@ -241,13 +241,13 @@ namespace Lorrerix.Tests.Updater
         [Fact]
         public void RestErrorsAreReportedWithTheUrlAndStep()
         {
-            Run("U5", "", Module("Missing", Guid(0xE5), "missing.msi", "1.0"));
+            Run("RestErrors", "", Module("Missing", Guid(0xE5), "missing.msi", "1.0"));
 
-            var errors = Errors("U5");
+            var errors = Errors("RestErrors");
             Assert.Equal(new[] { 100, 100 }, errors.Select(x => x.ErrorCode));
             Assert.All(errors, x => Assert.Equal("REST", x.Source));
             Assert.Contains("/files/missing.msi" + Environment.NewLine + "HttpCode: NotFound", errors[0].Message);
-            Assert.Contains("/api/v1/sw/U5/" + Environment.NewLine + "HttpCode: NotFound", errors[1].Message);
+            Assert.Contains("/api/v1/sw/RestErrors/" + Environment.NewLine + "HttpCode: NotFound", errors[1].Message);
             Assert.Contains("Additional info: UPDATER(Missing)", errors[1].Message);
         }
     }
