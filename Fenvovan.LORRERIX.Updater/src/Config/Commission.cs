@@ -19,8 +19,7 @@ namespace Fenvovan.LORRERIX.Updater.Config
             XmlSerializer serializer = new XmlSerializer(typeof(Commission));
             using (var reader = new StreamReader(fileName))
             {
-                var settingsObj = (Commission)serializer.Deserialize(reader);
-                return settingsObj;
+                return (Commission)serializer.Deserialize(reader);
             }
         }
     }

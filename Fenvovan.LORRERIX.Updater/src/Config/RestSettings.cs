@@ -24,8 +24,7 @@ namespace Fenvovan.LORRERIX.Updater.Config
             XmlSerializer serializer = new XmlSerializer(typeof(RestSettings));
             using (var reader = new StreamReader(fileName))
             {
-                var settingsObj = (RestSettings) serializer.Deserialize(reader);
-                return settingsObj;
+                return (RestSettings) serializer.Deserialize(reader);
             }
         }
     }
