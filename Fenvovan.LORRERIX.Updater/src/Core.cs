@@ -39,7 +39,7 @@ namespace Fenvovan.LORRERIX.Updater
             // make ToDictionary throw.
             this.ConfigUnpackers = new List<IConfigUnpacker>()
             {
-                new IdleReasonConfigUnpacker("IdleReasons.db"),
+                new IdleReasonConfigUnpacker(IdleReasonConfigUnpacker.DB),
             }.ToDictionary(x => x.GetUniqueIdentifier(), x => x);
         }
 
