@@ -476,7 +476,7 @@ namespace Fenvovan.LORRERIX.Updater
         /// </summary>
         public NativeMethods.MsiExecResponses MsiUpdateProduct(string fileName, bool firstInstall = false)
         {
-            string managedDeploymentKind = "REINSTALLMODE=vamus";
+            string upgradeCommandLine = "REINSTALLMODE=vamus";
 
             // The UI is suppressed for the silent install and the previous level is restored in
             // the finally block.
@@ -490,7 +490,7 @@ namespace Fenvovan.LORRERIX.Updater
                 }
                 else
                 {
-                    response = NativeMethods.MsiInstallProduct(fileName, managedDeploymentKind);
+                    response = NativeMethods.MsiInstallProduct(fileName, upgradeCommandLine);
 
                 }
             }
