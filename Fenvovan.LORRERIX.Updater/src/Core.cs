@@ -172,16 +172,16 @@ namespace Fenvovan.LORRERIX.Updater
         /// The regular updater never handles its own module, and the updater-updater handles only
         /// that module. new Guid throws on a malformed Uuid.
         /// </summary>
-        public List<SwModule> FilterByUpdaterType(IEnumerable<SwModule> appInfos)
+        public List<SwModule> FilterByUpdaterType(IEnumerable<SwModule> modules)
         {
             if (this.IsUpdaterUpdater)
             {
-                return appInfos
+                return modules
                     .Where(x => new Guid(x.Module.Uuid) == this.UpdaterGuid)
                     .ToList();
             }
 
-            return appInfos
+            return modules
                 .Where(x => new Guid(x.Module.Uuid) != this.UpdaterGuid)
                 .ToList();
         }
