@@ -425,9 +425,9 @@ namespace Fenvovan.LORRERIX.Updater
 
 
             // Replace '+' to '.' for .Net compatibility
-            var actualModuleStr = module.LatestVersion.Version.Replace('+', '.');
-            var backendPackageStr = package.VersionString;
-            if (actualModuleStr != backendPackageStr)
+            var moduleVersion = module.LatestVersion.Version.Replace('+', '.');
+            var packageVersion = package.VersionString;
+            if (moduleVersion != packageVersion)
             {
                 var details = module.LatestVersion.Version + " != " + package.VersionString;
                 throw new UpdaterException(ErrorCode.FENVOVAN_VERSION_STRING_DOES_NOT_MATCH, module, details);
