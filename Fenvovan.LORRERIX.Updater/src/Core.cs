@@ -39,7 +39,7 @@ namespace Fenvovan.LORRERIX.Updater
             // make ToDictionary throw.
             this.ConfigUnpackers = new List<IConfigUnpacker>()
             {
-                new IdleReasonConfigUnpacker("IdleReasons.db"),
+                new IdleReasonConfigUnpacker(IdleReasonConfigUnpacker.DB),
             }.ToDictionary(x => x.GetUniqueIdentifier(), x => x);
         }
 
@@ -172,16 +172,16 @@ namespace Fenvovan.LORRERIX.Updater
         /// The regular updater never handles its own module, and the updater-updater handles only
         /// that module. new Guid throws on a malformed Uuid.
         /// </summary>
-        public List<SwModule> FilterByUpdaterType(IEnumerable<SwModule> appInfos)
+        public List<SwModule> FilterByUpdaterType(IEnumerable<SwModule> modules)
         {
             if (this.IsUpdaterUpdater)
             {
-                return appInfos
+                return modules
                     .Where(x => new Guid(x.Module.Uuid) == this.UpdaterGuid)
                     .ToList();
             }
 
-            return appInfos
+            return modules
                 .Where(x => new Guid(x.Module.Uuid) != this.UpdaterGuid)
                 .ToList();
         }
@@ -425,9 +425,9 @@ namespace Fenvovan.LORRERIX.Updater
 
 
             // Replace '+' to '.' for .Net compatibility
-            var actualModuleStr = module.LatestVersion.Version.Replace('+', '.');
-            var backendPackageStr = package.VersionString;
-            if (actualModuleStr != backendPackageStr)
+            var moduleVersion = module.LatestVersion.Version.Replace('+', '.');
+            var packageVersion = package.VersionString;
+            if (moduleVersion != packageVersion)
             {
                 var details = module.LatestVersion.Version + " != " + package.VersionString;
                 throw new UpdaterException(ErrorCode.FENVOVAN_VERSION_STRING_DOES_NOT_MATCH, module, details);
@@ -476,7 +476,7 @@ namespace Fenvovan.LORRERIX.Updater
         /// </summary>
         public NativeMethods.MsiExecResponses MsiUpdateProduct(string fileName, bool firstInstall = false)
         {
-            string managedDeploymentKind = "REINSTALLMODE=vamus";
+            string upgradeCommandLine = "REINSTALLMODE=vamus";
 
             // The UI is suppressed for the silent install and the previous level is restored in
             // the finally block.
@@ -490,7 +490,7 @@ namespace Fenvovan.LORRERIX.Updater
                 }
                 else
                 {
-                    response = NativeMethods.MsiInstallProduct(fileName, managedDeploymentKind);
+                    response = NativeMethods.MsiInstallProduct(fileName, upgradeCommandLine);
 
                 }
             }
