@@ -182,15 +182,15 @@ namespace PRISABEX.DesignControls.Controls
 			try
 			{			
 				GraphicsUnit _units = GraphicsUnit.Pixel;		
-                System.Drawing.Graphics _objGraphics = System.Drawing.Graphics.FromImage((Image)_objBitmap);
+                System.Drawing.Graphics _objGraphics = System.Drawing.Graphics.FromImage(_objBitmap);
 				Rectangle _BitmapSpecs = Rectangle.Truncate(_objBitmap.GetBounds(ref _units));			
 				// Changes the cached bitmap itself, so the gray key stays transparent on every
 				// later paint.
 				_objBitmap.MakeTransparent(Color.FromArgb(211,211,211));	//Gray
 				if(this.Enabled)
-					e.Graphics.DrawImage((Image)_objBitmap,_BitmapSpecs,0,0,_objBitmap.Width,_objBitmap.Height,GraphicsUnit.Pixel);
+					e.Graphics.DrawImage(_objBitmap,_BitmapSpecs,0,0,_objBitmap.Width,_objBitmap.Height,GraphicsUnit.Pixel);
 				else
-					ControlPaint.DrawImageDisabled( e.Graphics,(Image)_objBitmap, 0, 0, Color.FromArgb(240,242,243) );
+					ControlPaint.DrawImageDisabled( e.Graphics,_objBitmap, 0, 0, Color.FromArgb(240,242,243) );
 			}
 			catch
 			{
