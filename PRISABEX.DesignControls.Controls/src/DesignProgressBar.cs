@@ -350,21 +350,21 @@ namespace PRISABEX.DesignControls.Controls
         {
             //Starting and Ending values
 
-            double _objM = Maximum - Minimum;
-            double _objV = Value - Minimum;
+            double range = Maximum - Minimum;
+            double progress = Value - Minimum;
             // If Maximum equals Minimum, Value is clamped to Minimum. This return therefore
             // prevents 0/0. This path does not invalidate.
-            if (_objV == 0)
+            if (progress == 0)
             {
                 Foreground.Width = 0;
                 return;
             }
 
             //So what is the percentage now 
-            double _objP = (_objV / _objM) * 100;
+            double percent = (progress / range) * 100;
 
             //width
-            Foreground.Width = (int)(((Width - 2) * _objP) / 100);
+            Foreground.Width = (int)(((Width - 2) * percent) / 100);
 
             //Invalidate
             Invalidate(false);
@@ -431,13 +431,13 @@ namespace PRISABEX.DesignControls.Controls
 
             // The region above is built after LoadBitmap so it matches the new size. These 2-pixel
             // strips along the old bottom and right edges are repainted to erase the old frame.
-            Rectangle _objRect = new Rectangle(0, _oldSize.Height - 2, _oldSize.Width, 2);
-            Rectangle _objRect2 = new Rectangle(_oldSize.Width - 2, 0, 2, _oldSize.Height);
+            Rectangle bottomEdge = new Rectangle(0, _oldSize.Height - 2, _oldSize.Width, 2);
+            Rectangle rightEdge = new Rectangle(_oldSize.Width - 2, 0, 2, _oldSize.Height);
 
             //Invalidate the previous position , so that the back image is erased properly 
 
-            Invalidate(_objRect, false);
-            Invalidate(_objRect2, false);
+            Invalidate(bottomEdge, false);
+            Invalidate(rightEdge, false);
             // Updated last so the next resize invalidates this size's edges.
             _oldSize = Size;
         }
