@@ -14,7 +14,7 @@ namespace Fenvovan.LORRERIX.Mic.Services
 	{
 		public readonly MonitoringOut Public;
 		public readonly MonitoringStatus Status;
-		public readonly MonitoringInteral Internal;
+		public readonly MonitoringInternal Internal;
 		public readonly List<Error> Errors;
 
 		/// <summary>
@@ -105,7 +105,7 @@ namespace Fenvovan.LORRERIX.Mic.Services
 
 						Status = new MonitoringStatus(uuidGenerator, machineStatus, manual, technology, locked, isHoming, limitTo20Perc, process, processMode, reloadNeeded);
 
-			Internal = new MonitoringInteral(measurement, inchActive, plasmaCurrent, manualOverride, programEnd);
+			Internal = new MonitoringInternal(measurement, inchActive, plasmaCurrent, manualOverride, programEnd);
 
 			// The end time is the start plus Duration seconds, e.g. 12:00:00 plus 30 gives
 			// 12:00:30.

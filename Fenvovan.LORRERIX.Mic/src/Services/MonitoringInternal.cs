@@ -6,7 +6,7 @@ namespace Fenvovan.LORRERIX.Mic.Services
 	/// Values read from one measurement that are used internally and are not part of the outgoing
 	/// monitoring message.
 	/// </summary>
-	public class MonitoringInteral
+	public class MonitoringInternal
 	{
 		public int MessageId;
 		public bool InchActive;
@@ -14,7 +14,7 @@ namespace Fenvovan.LORRERIX.Mic.Services
 		public long ManualOverride;
 		public bool ProgramEnd;
 
-		public MonitoringInteral(Measurement measurement, bool inchActive, long plasmaCurrent, long manualOverride, bool programEnd)
+		public MonitoringInternal(Measurement measurement, bool inchActive, long plasmaCurrent, long manualOverride, bool programEnd)
 		{
 			MessageId = measurement.MessageId;
 			InchActive = inchActive;
