@@ -59,7 +59,7 @@ namespace Fenvovan.LORRERIX.Mic
         /// <summary>
         /// True if the machine is error state.
         /// </summary>
-        public static bool IsErrorState(List<Error> errors, int minClass = 4)
+        public static bool IsErrorState(List<Error> errors, int minClass = StatusCode.Error)
         {
             // Any error of class minClass or higher counts; an empty list is never an error state.
             return errors.Any(x => x.Class >= minClass);
