@@ -12,19 +12,17 @@ namespace Fenvovan.LORRERIX.Mic.Dto
         {
             foreach (var type in drillTypes)
             {
-                // Case labels are raw integers mirroring DrillType values, so a change to
-                // DrillType numbering must be repeated here.
                 switch (type)
                 {
-                    case 1://PneumaticDrill
-                    case 2://DeSouterAFDE710_950_A1_T2
-                    case 3://HypneumatDQ46EHB
-                    case 5://HypneumatDQ36EHB
-                    case 6://PElectricDrill
-                    case 7://SuhnerServoChanger
-                    case 11://SomexChangerRev2
-                    case 12://WMT_CAT50_24Changer
-                    case 16://SuhnerEconoMaster
+                    case (int)DrillType.PneumaticDrill:
+                    case (int)DrillType.DeSouterAFDE710_950_A1_T2:
+                    case (int)DrillType.HypneumatDQ46EHB:
+                    case (int)DrillType.HypneumatDQ36EHB:
+                    case (int)DrillType.PElectricDrill:
+                    case (int)DrillType.SuhnerServoChanger:
+                    case (int)DrillType.SomexChangerRev2:
+                    case (int)DrillType.WMT_CAT50_24Changer:
+                    case (int)DrillType.SuhnerEconoMaster:
                         return true;
                 }
 
