@@ -1,3 +1,4 @@
+using Fenvovan.LORRERIX.Mic.Constants;
 using System;
 using Fenvovan.LORRERIX.Mic.Dto;
 
@@ -27,7 +28,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
 	{
 		public string MessageType => "EventIdleReason";
 
-		public string MessageVersion => "2.0.0";
+		public string MessageVersion => MessageVersions.EventIdleReason;
 
 		public string MachineId { get; }
 		public EventIdleReasonData Data { get; }

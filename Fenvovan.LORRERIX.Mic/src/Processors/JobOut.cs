@@ -1,3 +1,4 @@
+using Fenvovan.LORRERIX.Mic.Constants;
 using Fenvovan.LORRERIX.Mic.DtoOut;
 using System;
 using System.Collections.Generic;
@@ -23,7 +24,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
         /// ActualAmperage.
         /// </summary>
         public int PlasmaAmperageActual = 0;
-        public string MessageVersion = "3.5.0";
+        public string MessageVersion = MessageVersions.JobLatest;
         public double PlannedTime = 0;
         public Dictionary<string, object> Metadata;
         public List<EventData> Metadatas;
@@ -42,6 +43,6 @@ namespace Fenvovan.LORRERIX.Mic.Processors
         public DateTime LastActiveTime;
         public DateTime Timestamp;
         public String Status;
-        public string Version = "3.5.0";
+        public string Version = MessageVersions.JobLatest;
     }
 }

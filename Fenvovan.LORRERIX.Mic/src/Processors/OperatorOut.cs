@@ -1,3 +1,4 @@
+using Fenvovan.LORRERIX.Mic.Constants;
 using System;
 using Fenvovan.LORRERIX.Mic.Dto;
 using Fenvovan.LORRERIX.Mic.DtoOut;
@@ -12,7 +13,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
 	{
 		public string MessageType => "OperatorLoggedIn";
 
-		public string MessageVersion => "1.1.1";
+		public string MessageVersion => MessageVersions.EventOperatorLogin;
 
 		public string CustomerCode { get; }
 

@@ -1,3 +1,4 @@
+using Fenvovan.LORRERIX.Mic.Constants;
 using Fenvovan.LORRERIX.Mic.Dto;
 using System;
 
@@ -10,7 +11,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
 	{
 		public string MessageType => "PartProgramLoaded";
 
-		public string MessageVersion => "1.1.1";
+		public string MessageVersion => MessageVersions.EventPartProgram;
 
 		public string MachineId { get; }
 		public DateTime Timestamp { get; }

@@ -1,3 +1,4 @@
+using Fenvovan.LORRERIX.Mic.Constants;
 using Fenvovan.LORRERIX.Mic.Dto;
 using Fenvovan.LORRERIX.Mic.DtoOut;
 using System;
@@ -110,7 +111,7 @@ namespace Fenvovan.LORRERIX.Mic.Services
 			// The end time is the start plus Duration seconds, e.g. 12:00:00 plus 30 gives
 			// 12:00:30.
 			Public = new MonitoringOut("machine_status",
-				"3.2.0",
+				MessageVersions.Monitoring,
 				measurement.MachineId,
 				customerCode,
 				MessageState.START,
