@@ -11,7 +11,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
     /// </summary>
     public class JobOut
     {
-        public string MessageType = "cutting_job";
+        public string MessageType = MessageTypes.CuttingJob;
         public string MachineId;
         public string JobNumber;
         public string PartProgramName;

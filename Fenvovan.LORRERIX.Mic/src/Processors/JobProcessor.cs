@@ -1,3 +1,4 @@
+using Fenvovan.LORRERIX.Mic.Constants;
 using Fenvovan.LORRERIX.Mic.DtoOut;
 using Fenvovan.LORRERIX.Mic.Services;
 using Newtonsoft.Json;
@@ -108,14 +109,14 @@ namespace Fenvovan.LORRERIX.Mic.Processors
         {
             if (isJobInProgress)
             {
-                return "IN_PROGRESS";
+                return JobStatus.JobStatusInProgress;
             }
 
             if (lastMessage.Internal.ProgramEnd)
             {
-                return "COMPLETED";
+                return JobStatus.JobStatusCompleted;
             }
-            return "FAILED";
+            return JobStatus.JobStatusFailed;
         }
       }
 }
