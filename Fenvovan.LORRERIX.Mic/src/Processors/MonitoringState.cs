@@ -33,8 +33,8 @@ namespace Fenvovan.LORRERIX.Mic.Processors
 		/// </summary>
 		public SplitReason ShouldSplitMessage(MonitoringParsed current)
 		{
-			var lastParsed = MonitoringParsed;
-			if (lastParsed == null)
+			var firstParsed = MonitoringParsed;
+			if (firstParsed == null)
 			{
 				return SplitReason.None;
 				
@@ -45,29 +45,29 @@ namespace Fenvovan.LORRERIX.Mic.Processors
 			{
 				return SplitReason.Gap;
 			}
-			if (lastParsed.Public.MachineStatus != current.Public.MachineStatus)
+			if (firstParsed.Public.MachineStatus != current.Public.MachineStatus)
 			{
 				return SplitReason.Change;
 			}
-			if (lastParsed.Public.PartProgram.PartName != current.Public.PartProgram.PartName)
+			if (firstParsed.Public.PartProgram.PartName != current.Public.PartProgram.PartName)
 			{
 				return SplitReason.Change;
 			}
-			if (lastParsed.Public.PartProgram.Filename != current.Public.PartProgram.Filename)
+			if (firstParsed.Public.PartProgram.Filename != current.Public.PartProgram.Filename)
 			{
 				return SplitReason.Change;
 			}
-			if (lastParsed.Public.Locked != current.Public.Locked)
+			if (firstParsed.Public.Locked != current.Public.Locked)
 			{
 				return SplitReason.Change;
 			}
-			if (lastParsed.Public.LorrerixReloadNeeded != current.Public.LorrerixReloadNeeded)
+			if (firstParsed.Public.LorrerixReloadNeeded != current.Public.LorrerixReloadNeeded)
 			{
 				return SplitReason.Change;
 			}
 			// A null operator compares as a null name, so a login or logout also counts as a
 			// change.
-			if (lastParsed.Public.Operator?.Name != current.Public.Operator?.Name)
+			if (firstParsed.Public.Operator?.Name != current.Public.Operator?.Name)
 			{
 				return SplitReason.Change;
 			}
