@@ -7,6 +7,6 @@ namespace Fenvovan.LORRERIX.Mic
     /// </summary>
     public interface IMessageProcessor<T>
     {
-        void ProcessMessage(T measurementMessage);
+        void ProcessMessage(T message);
     }
 }
