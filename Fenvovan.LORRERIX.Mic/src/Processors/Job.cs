@@ -111,8 +111,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
                 LastActiveTime = _timeSlotInfo.End
             };
 
-            var statesList = _fullStatus.States().Select(x => StateJobOut.FromStateOut(x));
-            jobOut.States = statesList.ToList();
+            jobOut.States = _fullStatus.States().Select(x => StateJobOut.FromStateOut(x)).ToList();
 
             // ActualTime is the time slot length in seconds, e.g. a 90.5 s slot gives 90.5.
             jobOut.ActualTime = (decimal) _timeSlotInfo.TimeSlotDuration.TotalSeconds;
@@ -129,8 +128,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
             jobOut.PlanIds = new List<string>();
             jobOut.Plans = new List<string>();
             jobOut.AuxiliaryFunctions = new List<string>();
-            var tempEventData = new EventData();
-            jobOut.Metadata = tempEventData.GetEventDataOut();
+            jobOut.Metadata = new EventData().GetEventDataOut();
 
             return jobOut;
         }
