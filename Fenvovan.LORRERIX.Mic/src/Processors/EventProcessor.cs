@@ -35,8 +35,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
 
 		public void ProcessMessage(Event eventMessage)
 		{
-			// Event types without a case, including ConsumablesReset if its handler is in another
-			// part of this class, are otherwise ignored.
+			// Event types without a case are ignored.
 			switch (eventMessage.EventType)
 			{
 				case EventType.ConsumablesReset:

@@ -20,8 +20,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
         public decimal ActualTime;
         public double PiercePoints = 0;
         /// <summary>
-        /// Never assigned in the shown code. The amperage maximum is published through
-        /// ActualAmperage.
+        /// Never assigned. The amperage maximum is published through ActualAmperage.
         /// </summary>
         public int PlasmaAmperageActual = 0;
         public string MessageVersion = MessageVersions.JobLatest;
