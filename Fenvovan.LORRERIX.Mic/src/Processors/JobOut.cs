@@ -1,3 +1,4 @@
+using Fenvovan.LORRERIX.Mic.Constants;
 using Fenvovan.LORRERIX.Mic.DtoOut;
 using System;
 using System.Collections.Generic;
@@ -10,7 +11,7 @@ namespace Fenvovan.LORRERIX.Mic.Processors
     /// </summary>
     public class JobOut
     {
-        public string MessageType = "cutting_job";
+        public string MessageType = MessageTypes.CuttingJob;
         public string MachineId;
         public string JobNumber;
         public string PartProgramName;
@@ -19,11 +20,10 @@ namespace Fenvovan.LORRERIX.Mic.Processors
         public decimal ActualTime;
         public double PiercePoints = 0;
         /// <summary>
-        /// Never assigned in the shown code. The amperage maximum is published through
-        /// ActualAmperage.
+        /// Never assigned. The amperage maximum is published through ActualAmperage.
         /// </summary>
         public int PlasmaAmperageActual = 0;
-        public string MessageVersion = "3.5.0";
+        public string MessageVersion = MessageVersions.JobLatest;
         public double PlannedTime = 0;
         public Dictionary<string, object> Metadata;
         public List<EventData> Metadatas;
@@ -42,6 +42,6 @@ namespace Fenvovan.LORRERIX.Mic.Processors
         public DateTime LastActiveTime;
         public DateTime Timestamp;
         public String Status;
-        public string Version = "3.5.0";
+        public string Version = MessageVersions.JobLatest;
     }
 }
