@@ -237,7 +237,7 @@ namespace Fenvovan.LORRERIX.WelraTo
             // assembly info getter, in that order.
             IAdsConnector adsConnector = connectors.Item1;
             fileLogger.Log("Creating PLC objects 4.", ErrorLevel.Message);
-            IFenvovanConnector fenvovanConnector2 = connectors.Item2;
+            IFenvovanConnector fenvovanConnector = connectors.Item2;
             fileLogger.Log("Creating PLC objects 5.", ErrorLevel.Message);
             var machineAssemblyInfoGetter = connectors.Item3;
 
@@ -250,7 +250,7 @@ namespace Fenvovan.LORRERIX.WelraTo
             // SplitDuration is read as milliseconds: 60000 gives one minute.
             TimeSpan splitDuration = new TimeSpan(0, 0, 0, 0, programSettings.SplitDuration);
 
-            DefaultCallback callbackPerform = new DefaultCallback(snapshotFileDb.GetFileDb(SnapshotTestCase.ProductionFiles, false), adsConnector, fenvovanConnector2,
+            DefaultCallback callbackPerform = new DefaultCallback(snapshotFileDb.GetFileDb(SnapshotTestCase.ProductionFiles, false), adsConnector, fenvovanConnector,
                 machineAssemblyInfoGetter, _helperServices, _errorLogger, splitDuration, null);
 
             fileLogger.Log("Stating background thread for reading data", ErrorLevel.Message);
@@ -264,10 +264,10 @@ namespace Fenvovan.LORRERIX.WelraTo
             fileLogger.Log("Creating LORRERIX monitoring components.", ErrorLevel.Message);
 
             // periodic sending status to hmi
-            MessageClientHelper messageClientHelper = new MessageClientHelper(fenvovanConnector2);
+            MessageClientHelper messageClientHelper = new MessageClientHelper(fenvovanConnector);
 
             Dictionary<string, object> AdditionalInfo = new Dictionary<string, object>();
-            _statusEndpoint = new ServiceStatusEndpoint(_errorLogger, callbackPerform, _adsConnector, fenvovanConnector2, eventClient,
+            _statusEndpoint = new ServiceStatusEndpoint(_errorLogger, callbackPerform, _adsConnector, fenvovanConnector, eventClient,
                 _helperServices, hmiConnectedAlarm, AdditionalInfo, callbackPerform.MachineAssemblyInfoJson);
             _statusEndpoint.ServiceControl = this;
 
