@@ -28,7 +28,7 @@ namespace Fenvovan.LORRERIX.WelraTo.Events
 
         public readonly HMIInfo HMIInfo = new HMIInfo();
 
-        public readonly Event eventi;
+        public readonly Event events;
 
         public readonly EventDatabase eventDatabase;
 
@@ -61,7 +61,7 @@ namespace Fenvovan.LORRERIX.WelraTo.Events
                 }
 
                 this.eventDatabase = new EventDatabase(path);
-                this.eventi = new Event(this.eventDatabase.Connection);
+                this.events = new Event(this.eventDatabase.Connection);
 
                 // Seconds from the database settings converted to milliseconds, e.g. 5 s becomes
                 // 5000.
@@ -106,7 +106,7 @@ namespace Fenvovan.LORRERIX.WelraTo.Events
         {
             try
             {
-                var @event = (EventRecord)this.eventi.ReadNext();
+                var @event = (EventRecord)this.events.ReadNext();
                 if (@event != null)
                 {
                     var now = DateTime.UtcNow;
