@@ -9,30 +9,30 @@ namespace Fenvovan.LORRERIX.WelraTo.Events.Parser
     /// </summary>
     public class MetaParser : IMetaParser
     {
-        public MetaDataRow Parse(string temp)
+        public MetaDataRow Parse(string raw)
         {
-            StringBuilder strEridict = new StringBuilder(), strEritem = new StringBuilder();
+            StringBuilder key = new StringBuilder(), value = new StringBuilder();
             List<KeyValuePair<string, string>> keyValueList = new List<KeyValuePair<string, string>>();
-            if (!temp.StartsWith("(%%META ") || !temp.EndsWith(")"))
+            if (!raw.StartsWith("(%%META ") || !raw.EndsWith(")"))
             {
                 throw new MetaParserException("Each line should at least match regex: (%%META [.]+)");
             }
             // Index 8 is the first character after the eight-character "(%%META " prefix.
             int i = 8;
             // k points at the closing parenthesis, so it is never read into a key or value.
-            int k = temp.Length - 1;
+            int k = raw.Length - 1;
             while (i < k)
             {
                 //clear
-                strEridict.Clear();
-                strEritem.Clear();
+                key.Clear();
+                value.Clear();
                 //white spaces
-                while (i < k && temp[i] == ' ')
+                while (i < k && raw[i] == ' ')
                     i++;
                 // The key is everything up to '='; a key that runs to the end leaves i at k.
-                while (i < k && temp[i] != '=')
-                    strEridict.Append(temp[i++]);
-                if (strEridict.Length == 0)
+                while (i < k && raw[i] != '=')
+                    key.Append(raw[i++]);
+                if (key.Length == 0)
                 {
                     throw new MetaParserException("Key of key=value pair must be non empty!");
                 }
@@ -42,31 +42,31 @@ namespace Fenvovan.LORRERIX.WelraTo.Events.Parser
                 }
                 // Skips the '=' so i points at the first value character.
                 i++;
-                if (temp[i] == '"' && temp[i - 1] != '\\')
+                if (raw[i] == '"' && raw[i - 1] != '\\')
                 {
                     i++;
-                    while (temp[i] != '"')
+                    while (raw[i] != '"')
                     {
                         // A backslash before a quote is dropped and the quote kept, so a\"b yields
                         // a"b.
-                        if (temp[i] == '\\' && temp[i + 1] == '"')
+                        if (raw[i] == '\\' && raw[i + 1] == '"')
                             i++;
-                        strEritem.Append(temp[i++]);
+                        value.Append(raw[i++]);
                     }
                     i++;
                 }
                 else
                 {
                     // Unquoted values end at the next space or at the closing parenthesis.
-                    while (i < k && temp[i] != ' ')
-                        strEritem.Append(temp[i++]);
+                    while (i < k && raw[i] != ' ')
+                        value.Append(raw[i++]);
                 }
                 // Steps over the space that separates pairs.
                 i++;
                 //fill list struct
                 keyValueList
                     .Add(
-                        new KeyValuePair<string, string>(strEridict.ToString(), strEritem.ToString())
+                        new KeyValuePair<string, string>(key.ToString(), value.ToString())
                     );
             }
             return new MetaDataRow(keyValueList);
