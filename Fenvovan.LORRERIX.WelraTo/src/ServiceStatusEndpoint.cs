@@ -170,11 +170,11 @@ namespace Fenvovan.LORRERIX.WelraTo
                 // current then.
                 rabbitDevice.EnqueueMessage(otherFields.ToJson(), "ipc_monitoring");
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
                 // Any failure, including building the data, is logged and swallowed so callers
                 // such as the constructor never throw.
-                this.ErrorLogger.Log(ex3.ToString(), ErrorLevel.critical);
+                this.ErrorLogger.Log(ex.ToString(), ErrorLevel.critical);
             }
         }
     }
