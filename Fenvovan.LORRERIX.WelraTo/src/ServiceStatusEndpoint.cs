@@ -138,8 +138,6 @@ namespace Fenvovan.LORRERIX.WelraTo
         {
             try
             {
-                var version = this.MachineCapabilities;
-
                 var rabbitDevice = this.HelperService.MessageClient;
 
                 // Only periodic reports are upgraded. The first one after the ADS connector asks for
@@ -158,7 +156,7 @@ namespace Fenvovan.LORRERIX.WelraTo
                     new Dictionary<string, object>
                         {
                             { "MessageType", messageType.ToString() },
-                            { "Version", version.Version },
+                            { "Version", this.MachineCapabilities.Version },
                             { "MachineId", rabbitDevice.MachineId },
                             { "ComputerName", rabbitDevice.ComputerName },
                             { "Timestamp", DateTime.UtcNow },
