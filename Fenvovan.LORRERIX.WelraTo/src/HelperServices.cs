@@ -108,8 +108,7 @@ namespace Fenvovan.LORRERIX.WelraTo {
 				RabbitSettings.Serialize(RabbitSettingsFileName);
 			}
 
-			var messageClient = RabbitSettings.MicSettings == null ? new RabbitClient(RabbitSettings, null, LocalErrorLoger) : MicToCloudDispacther(RabbitSettings, LocalErrorLoger);
-			MessageClient = messageClient;
+			MessageClient = RabbitSettings.MicSettings == null ? new RabbitClient(RabbitSettings, null, LocalErrorLoger) : MicToCloudDispacther(RabbitSettings, LocalErrorLoger);
 			return status;
 		}
 
