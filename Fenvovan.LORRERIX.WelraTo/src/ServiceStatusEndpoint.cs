@@ -119,14 +119,14 @@ namespace Fenvovan.LORRERIX.WelraTo
 
         public MxsStatus ChangeMessageClient(string hostName, bool force, bool permanent)
         {
-            var resultantMessageClient = HelperService.ExchangeMessageClient(hostName, force, permanent);
+            var status = HelperService.ExchangeMessageClient(hostName, force, permanent);
             // The change event is sent only when the client that results carries the requested
             // host name, so a refused change emits nothing.
             if (HelperService.MessageClient.Hostname == hostName)
             {
                 this.OnEvent(MonitoringMessageType.MxsUrlChanged);
             }
-            return resultantMessageClient;
+            return status;
         }
 
         public MxsStatus TryMessageClient(string hostName)
