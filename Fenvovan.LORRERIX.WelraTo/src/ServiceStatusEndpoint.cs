@@ -119,14 +119,14 @@ namespace Fenvovan.LORRERIX.WelraTo
 
         public MxsStatus ChangeMessageClient(string hostName, bool force, bool permanent)
         {
-            var resultantMessageClient = HelperService.ExchangeMessageClient(hostName, force, permanent);
+            var status = HelperService.ExchangeMessageClient(hostName, force, permanent);
             // The change event is sent only when the client that results carries the requested
             // host name, so a refused change emits nothing.
             if (HelperService.MessageClient.Hostname == hostName)
             {
                 this.OnEvent(MonitoringMessageType.MxsUrlChanged);
             }
-            return resultantMessageClient;
+            return status;
         }
 
         public MxsStatus TryMessageClient(string hostName)
@@ -138,8 +138,6 @@ namespace Fenvovan.LORRERIX.WelraTo
         {
             try
             {
-                var version = this.MachineCapabilities;
-
                 var rabbitDevice = this.HelperService.MessageClient;
 
                 // Only periodic reports are upgraded. The first one after the ADS connector asks for
@@ -158,7 +156,7 @@ namespace Fenvovan.LORRERIX.WelraTo
                     new Dictionary<string, object>
                         {
                             { "MessageType", messageType.ToString() },
-                            { "Version", version.Version },
+                            { "Version", this.MachineCapabilities.Version },
                             { "MachineId", rabbitDevice.MachineId },
                             { "ComputerName", rabbitDevice.ComputerName },
                             { "Timestamp", DateTime.UtcNow },
@@ -170,11 +168,11 @@ namespace Fenvovan.LORRERIX.WelraTo
                 // current then.
                 rabbitDevice.EnqueueMessage(otherFields.ToJson(), "ipc_monitoring");
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
                 // Any failure, including building the data, is logged and swallowed so callers
                 // such as the constructor never throw.
-                this.ErrorLogger.Log(ex3.ToString(), ErrorLevel.critical);
+                this.ErrorLogger.Log(ex.ToString(), ErrorLevel.critical);
             }
         }
     }
