@@ -19,7 +19,7 @@ namespace Examples
             {
                 if (args[1] == "cn")
                 {
-                    Console.WriteLine(HttpHelpers.GetCnFromRequestOpenSll(args[2], "/api/v1/wellknown/", rootCa));
+                    Console.WriteLine(HttpHelpers.GetCnFromRequestOpenSsl(args[2], "/api/v1/wellknown/", rootCa));
                     return 0;
                 }
                 var factory = new TlsWebRequestFactory(args.Length > 4 ? args[4] : null, rootCa);

@@ -47,12 +47,12 @@ namespace Fenvovan.LORRERIX.Installers.Common
             Version winVer = Environment.OSVersion.Version;
             if (winVer.Major <= 6 && winVer.Minor <= 1)
             {
-                return GetCnFromRequestOpenSll(restHost, restEndPoint, defaultRootCa);
+                return GetCnFromRequestOpenSsl(restHost, restEndPoint, defaultRootCa);
             }
             return GetCnFromRequestWindows(restHost, restEndPoint);
         }
 
-        public static string GetCnFromRequestOpenSll(string restHost, string endpoint, byte[] defaultRootCa)
+        public static string GetCnFromRequestOpenSsl(string restHost, string endpoint, byte[] defaultRootCa)
         {
             string subject = null;
             CertificateCallbackManaged verifCallback = delegate(bool preverify_ok, int depth, X509_Verification_Response x509_response, IntPtr ctx)
