@@ -88,10 +88,10 @@ namespace Fenvovan.LORRERIX.Installers.Common
                     var ser = new DataContractJsonSerializer(typeof(Wellknown));
                     using (var mem = new MemoryStream(response.Body.Array, response.Body.Offset, response.Body.Count))
                     {
-                        var obj = ser.ReadObject(mem) as Wellknown;
-                        if (obj.Name != "IPC_UPDATER")
+                        var wellknown = ser.ReadObject(mem) as Wellknown;
+                        if (wellknown.Name != "IPC_UPDATER")
                         {
-                            throw new Exception("Expected [UPDATER] but [" + obj.Name + "] was returned as service name!");
+                            throw new Exception("Expected [UPDATER] but [" + wellknown.Name + "] was returned as service name!");
                         }
                     }
                 }
@@ -109,14 +109,14 @@ namespace Fenvovan.LORRERIX.Installers.Common
             {
                 restHost = restHost.Trim('/');
                 var url = restHost + endpoint;
-                var resultStr = client.DownloadData(url);
+                var responseBytes = client.DownloadData(url);
                 var ser = new DataContractJsonSerializer(typeof(Wellknown));
-                using (var mem = new MemoryStream(resultStr))
+                using (var mem = new MemoryStream(responseBytes))
                 {
-                    var obj = ser.ReadObject(mem) as Wellknown;
-                    if (obj.Name != "IPC_UPDATER")
+                    var wellknown = ser.ReadObject(mem) as Wellknown;
+                    if (wellknown.Name != "IPC_UPDATER")
                     {
-                        throw new Exception("Expected [UPDATER] but [" + obj.Name + "] was returned as service name!");
+                        throw new Exception("Expected [UPDATER] but [" + wellknown.Name + "] was returned as service name!");
                     }
 
                     return HttpHelpers.CNProvider();
@@ -155,10 +155,10 @@ namespace Fenvovan.LORRERIX.Installers.Common
                 var lib = Kernel32.LoadLibrary("Fenvovan.LORRERIX.Installers.OpenSslWebClient.dll");
                 if (lib == IntPtr.Zero)
                 {
-                    var message = Marshal.GetLastWin32Error();
+                    var lastError = Marshal.GetLastWin32Error();
                     return new DialogHelper(
                         0,
-                        string.Format("OpenSsl library missing ({0})", message),
+                        string.Format("OpenSsl library missing ({0})", lastError),
                         @"OpenSslWebClient (Part0) must be installed on WinXP systems. Unable to locate file Fenvovan.LORRERIX.Installers.OpenSslWebClient.dll",
                         @"Try reinstalling Part0 - MI_Part0_OpenSsl");
                 }
