@@ -66,9 +66,9 @@ namespace Fenvovan.LORRERIX.Installers.Common.RestClient.WebRequestFactory
                     request.Headers.Set(HttpRequestHeader.ContentType, request.ContentType);
                 }
 
-                var bytes1 = client.CreateRequest(request.Method, proto, host, port, endpoint, certHostname, body, 
+                var requestBytes = client.CreateRequest(request.Method, proto, host, port, endpoint, certHostname, body, 
                     request.Headers);
-                var response = client.FromRequestBytes(bytes1);
+                var response = client.FromRequestBytes(requestBytes);
                 // The stream covers only the body segment of the response buffer.
                 _stream = new MemoryStream(response.Body.Array, response.Body.Offset, response.Body.Count);
                 StatusCode = response.StatusCode;
