@@ -202,7 +202,6 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
             }
             catch (NtpException ex)
             {
-                var code = ex.Code;
                 return new NtpResponse(timeServer.ServerUrl, ex, null, DateTime.UtcNow, timeServerType);
             }
         }
