@@ -61,7 +61,7 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
             var settings = new Dictionary<Tuple<string, string>, object>();
             if (ntpSettings.StartType != ServiceStartupType.Automatic)
             {
-                settings[Tuple.Create((string)null, "Start")] = 2;
+                settings[Tuple.Create((string)null, "Start")] = (int)ServiceStartupType.Automatic;
             }
 
             var expectedW32TimePollConfig = (ntpSettings.Parameters.NtpServerConfig & W32TimePollConfig.SpecialInterval) == W32TimePollConfig.SpecialInterval;
