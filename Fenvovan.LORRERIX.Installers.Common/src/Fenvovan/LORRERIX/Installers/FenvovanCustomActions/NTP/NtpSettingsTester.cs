@@ -150,11 +150,11 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
 
         public DialogHelper ValidateNtp(W32Time ntpSettings, string mxsUrl)
         {
-            var t1 = new NtpTimeServer(ntpSettings.Parameters.NtpServerUrl);
-            var t2 = new NtpTimeServer(mxsUrl);
+            var configuredTimeServer = new NtpTimeServer(ntpSettings.Parameters.NtpServerUrl);
+            var mxsTimeServer = new NtpTimeServer(mxsUrl);
 
-            NtpResponse response = GetNtpResponse(t1, TimeServerType.GLOBAL);
-            NtpResponse responseLocal = GetNtpResponse(t2, TimeServerType.MXS);
+            NtpResponse response = GetNtpResponse(configuredTimeServer, TimeServerType.GLOBAL);
+            NtpResponse responseLocal = GetNtpResponse(mxsTimeServer, TimeServerType.MXS);
 
             if (response.NtpException != null)
             {
