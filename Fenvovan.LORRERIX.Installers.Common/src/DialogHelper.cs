@@ -51,8 +51,7 @@ namespace Fenvovan.LORRERIX.Installers.Common
             var start = @"{\rtf {\fonttbl {\f0 Times New Roman; } }\f0\fs18 ";
             var end = @" }";
 
-            var result = start + rtfMessage + end;
-            return result;
+            return start + rtfMessage + end;
         }
 
         #region Class containing properties values used in Installer

@@ -51,8 +51,7 @@ namespace Fenvovan.LORRERIX.Installers.Common.Helpers
                 {
                     throw new Exception("Property does not exist");
                 }
-                var o = registryKey.GetValue(propertyName);
-                return o;
+                return registryKey.GetValue(propertyName);
             }
         }
 

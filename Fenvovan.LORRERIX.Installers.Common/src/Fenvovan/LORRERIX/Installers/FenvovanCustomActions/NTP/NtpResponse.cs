@@ -36,11 +36,9 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
 
         public TimeSpan? GetOffset()
         {
-            var result = this.NtpException == null
+            return this.NtpException == null
                              ? this.ServerTimeUtc - this.ClientTimeUtc
                              : null;
-
-            return result;
         }
 
         #endregion Public methods
