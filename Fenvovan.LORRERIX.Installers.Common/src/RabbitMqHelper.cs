@@ -107,44 +107,36 @@ namespace Fenvovan.LORRERIX.Installers.Common
                 string message = ex.Message + " " + newl + " " + ex.InnerException.Message;
                 if (ex.InnerException is AuthenticationFailureException)
                 {
-                    var helper = new DialogHelper(
+                    return new DialogHelper(
                                  (int)RabbitMqErrors.WrongCredentials,
                                  string.Format("{0} - Wrong credentials", RabbitMqErrors.WrongCredentials),
                                  message,
                                  "Check username and / or password");
-
-                    return helper;
                 }
                 else if (ex.InnerException is ConnectFailureException)
                 {
-                    var helper = new DialogHelper(
+                    return new DialogHelper(
                                  (int)RabbitMqErrors.BrokerNotAccessible,
                                  string.Format("{0} - Broker not accessible", RabbitMqErrors.BrokerNotAccessible),
                                  message,
                                  subnetHelp ?? "<use diagnostics tool on MXS>");
-
-                    return helper;
                 }
                 else
                 {
-                    var helper = new DialogHelper(
+                    return new DialogHelper(
                                  (int)RabbitMqErrors.BrokerIpNotCorrect,
                                  string.Format("{0} - Broker IP not correct", RabbitMqErrors.BrokerIpNotCorrect),
                                  message,
                                  subnetHelp ?? "Set correct broker IP");
-
-                    return helper;
                 }
             }
 
             {
-                var helper = new DialogHelper(
+                return new DialogHelper(
                              (int)RabbitMqErrors.BrokerIpNotCorrect,
                              string.Format("{0} - Broker IP not correct", RabbitMqErrors.BrokerIpNotCorrect),
                              ex.Message,
                              subnetHelp ?? "Set correct broker IP");
-
-                return helper;
             }
         }
 
@@ -220,13 +212,12 @@ namespace Fenvovan.LORRERIX.Installers.Common
                 ConnectionCheck(rabbitSettings);
                 var endpoints = EndpointCheck(rabbitSettings);
 
-                var helper = new DialogHelper(
+                return new DialogHelper(
                      0,
                      "MXS is available",
                      string.Format("Local IP : {0}\r\nRemote IP: {1}\r\nVirtual Host: {2}", endpoints.Item1, endpoints.Item2, rabbitSettings.VirtualHost),
                      null,
                      DialogHelper.Level.Ok);
-                return helper;
             }
             catch (BrokerUnreachableException ex)
             {
@@ -236,7 +227,7 @@ namespace Fenvovan.LORRERIX.Installers.Common
             {
                 if (ex.ShutdownReason.ReplyCode == 404)
                 {
-                    var helperOperationInterruptedException = new DialogHelper(
+                    return new DialogHelper(
                         (int)RabbitMqErrors.EndpointDoesNotExistOnBroker,
                         string.Format(
                             "{0} - Broker exists, but exchange is missing on it.",
@@ -244,20 +235,16 @@ namespace Fenvovan.LORRERIX.Installers.Common
                         "RabbitMq is running and request was authorized, but expected endpoint is missing. " +
                         "If this is hostname of MXS broker, check that MXS is up and running.",
                         "<use diagnostics tool on MXS>");
-
-                    return helperOperationInterruptedException;
                 }
                 var message = ex.InnerException == null 
                                     ? ex.Message 
                                     : DialogHelper.WrapAsRtf(ex.Message + " \n\n " + ex.InnerException.Message);
 
-                var helper = new DialogHelper(
+                return new DialogHelper(
                              (int)RabbitMqErrors.BrokerIpNotCorrect,
                              string.Format("{0} - Broker IP not correct", RabbitMqErrors.BrokerIpNotCorrect),
                              message,
                              "<use diagnostics tool on MXS>");
-
-                return helper;
             }
             catch (Exception ex)
             {
@@ -265,13 +252,11 @@ namespace Fenvovan.LORRERIX.Installers.Common
                                    ? ex.Message
                                    : DialogHelper.WrapAsRtf(ex.Message + " \n\n " + ex.InnerException.Message);
 
-                var helper = new DialogHelper(
+                return new DialogHelper(
                              (int)RabbitMqErrors.BrokerIpNotCorrect,
                              string.Format("{0} - Broker IP not correct", RabbitMqErrors.BrokerIpNotCorrect),
                              message,
                              "<use diagnostics tool on MXS>");
-
-                return helper;
             }
         }
     }

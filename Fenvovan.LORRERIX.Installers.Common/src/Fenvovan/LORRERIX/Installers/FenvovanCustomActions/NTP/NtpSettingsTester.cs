@@ -141,8 +141,7 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
         {
             if (ntpSettings.Status != ServiceControllerStatus.Running)
             {
-                var res = new DialogHelper(303, "Ntp not running", "Ntp not running", "Ntp not running");
-                return res;
+                return new DialogHelper(303, "Ntp not running", "Ntp not running", "Ntp not running");
             }
 
             return null;
@@ -158,19 +157,17 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
 
             if (response.NtpException != null)
             {
-                var res = new DialogHelper(307, "Ntp not reachable", response.NtpException.ToString(), "Ntp not reachable");
-                return res;
+                return new DialogHelper(307, "Ntp not reachable", response.NtpException.ToString(), "Ntp not reachable");
             }
 
             var win32Offset = response.GetOffset().Value;
             if (Math.Abs(win32Offset.TotalSeconds) > 1)
             {
-                var res = new DialogHelper(
+                return new DialogHelper(
                     308, 
                     string.Format("Ntp win difference too big [{0}s].", win32Offset.TotalSeconds), 
                     win32Offset.TotalSeconds.ToString(), 
                     "Ntp too far");
-                return res;
             }
 
             if (responseLocal.NtpException == null)
@@ -179,18 +176,16 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
 
                 if (Math.Abs(currentOffset.TotalSeconds) > 2) 
                 {
-                    var res = new DialogHelper(
+                    return new DialogHelper(
                         310, 
                         string.Format("Ntp win difference too big [{0}s].", currentOffset.TotalSeconds), 
                         currentOffset.TotalSeconds.ToString(), 
                         "Ntp on MXS too far",
                         DialogHelper.Level.Warning);
-                    return res;
                 }
             }
 
-            var success = new DialogHelper(0, "Time difference acceptable [" + win32Offset.TotalSeconds + "s]", string.Empty, string.Empty, DialogHelper.Level.Ok);
-            return success;
+            return new DialogHelper(0, "Time difference acceptable [" + win32Offset.TotalSeconds + "s]", string.Empty, string.Empty, DialogHelper.Level.Ok);
         }
 
         public static NtpResponse GetNtpResponse(ITimeServer timeServer, TimeServerType timeServerType)
