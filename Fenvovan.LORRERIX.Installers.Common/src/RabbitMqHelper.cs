@@ -225,7 +225,7 @@ namespace Fenvovan.LORRERIX.Installers.Common
             }
             catch (OperationInterruptedException ex)
             {
-                if (ex.ShutdownReason.ReplyCode == 404)
+                if (ex.ShutdownReason.ReplyCode == Constants.NotFound)
                 {
                     return new DialogHelper(
                         (int)RabbitMqErrors.EndpointDoesNotExistOnBroker,
