@@ -11,13 +11,13 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Ntp
         /// </summary>
         public static ServiceStartupType GetStartUpType(string serviceName)
         {
-            var servicePath = @"SYSTEM\CurrentControlSet\Services\";
-            using (var keyvalue = Registry.LocalMachine.OpenSubKey(servicePath + serviceName))
+            var servicesPath = @"SYSTEM\CurrentControlSet\Services\";
+            using (var registryKey = Registry.LocalMachine.OpenSubKey(servicesPath + serviceName))
             {
-                if (keyvalue != null)
+                if (registryKey != null)
                 {
-                    var result = keyvalue.GetValue("Start");
-                    var startupService = keyvalue.GetValue("DelayedAutoStart");
+                    var result = registryKey.GetValue("Start");
+                    var startupService = registryKey.GetValue("DelayedAutoStart");
                     if (result != null)
                     {
                         // Start is a DWORD, so the value is boxed as int and must be unboxed
@@ -32,9 +32,9 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Ntp
 
         public static object GetW32RegistryPropertyValue(string subKey, string propertyName)
         {
-            var key1 = @"SYSTEM\CurrentControlSet\Services\";
-            var key2 = "W32Time";
-            var servicePath = key1 + key2;
+            var servicesPath = @"SYSTEM\CurrentControlSet\Services\";
+            var serviceName = "W32Time";
+            var servicePath = servicesPath + serviceName;
             // A blank or whitespace subKey reads values directly from the W32Time key.
             var keyPath = !string.IsNullOrWhiteSpace(subKey) ? servicePath + "\\" + subKey : servicePath;
 
@@ -52,21 +52,21 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Ntp
 
         public static W32TimeNtpClient GetW32TimeNtpClient()
         {
-            var key1 = @"TimeProviders\NtpClient";
-            var key2 = "SpecialPollInterval";
+            var subKey = @"TimeProviders\NtpClient";
+            var propertyName = "SpecialPollInterval";
             // Unboxing throws if SpecialPollInterval is absent (null) or is not a DWORD.
-            var result = (int) GetW32RegistryPropertyValue(key1, key2);
+            var result = (int) GetW32RegistryPropertyValue(subKey, propertyName);
 
             return new W32TimeNtpClient(result);
         }
 
         public static W32TimeParameters GetW32TimeParameters()
         {
-            var key1 = @"Parameters";
-            var key2 = "NtpServer";
+            var subKey = @"Parameters";
+            var propertyName = "NtpServer";
             // Expects "host,flags" with the flags in hex, for example "host,0x9" yields poll
             // config 9. Without a comma, result[1] throws.
-            var result = ((string) GetW32RegistryPropertyValue(key1, key2)).Split(',');
+            var result = ((string) GetW32RegistryPropertyValue(subKey, propertyName)).Split(',');
 
             var ntpServer = result[0];
             var pollConfig = (W32TimePollConfig) Convert.ToInt32(result[1], 16);
