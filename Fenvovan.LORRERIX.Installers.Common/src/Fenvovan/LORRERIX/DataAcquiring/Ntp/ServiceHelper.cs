@@ -17,7 +17,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Ntp
                 if (registryKey != null)
                 {
                     var result = registryKey.GetValue("Start");
-                    var startupService = registryKey.GetValue("DelayedAutoStart");
+                    registryKey.GetValue("DelayedAutoStart");
                     if (result != null)
                     {
                         // Start is a DWORD, so the value is boxed as int and must be unboxed
