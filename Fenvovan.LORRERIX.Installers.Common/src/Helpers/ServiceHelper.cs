@@ -24,13 +24,13 @@ namespace Fenvovan.LORRERIX.Installers.Common.Helpers
                     throw new Exception("Service does not exist");
                 }
 
-                var o = registryKey.GetValue("Start");
+                var startValue = registryKey.GetValue("Start");
                 registryKey.GetValue("DelayedAutoStart");
-                if (o != null)
+                if (startValue != null)
                 {
                     // The registry DWORD comes back boxed as int, so it must be unboxed to int
                     // before being cast to the enum.
-                    return (ServiceStartupType) (int) o;
+                    return (ServiceStartupType) (int) startValue;
                 }
                 throw new Exception("Value does not exist");
             }
