@@ -61,7 +61,7 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
             var settings = new Dictionary<Tuple<string, string>, object>();
             if (ntpSettings.StartType != ServiceStartupType.Automatic)
             {
-                settings[Tuple.Create((string)null, "Start")] = 2;
+                settings[Tuple.Create((string)null, "Start")] = (int)ServiceStartupType.Automatic;
             }
 
             var expectedW32TimePollConfig = (ntpSettings.Parameters.NtpServerConfig & W32TimePollConfig.SpecialInterval) == W32TimePollConfig.SpecialInterval;
@@ -141,8 +141,7 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
         {
             if (ntpSettings.Status != ServiceControllerStatus.Running)
             {
-                var res = new DialogHelper(303, "Ntp not running", "Ntp not running", "Ntp not running");
-                return res;
+                return new DialogHelper(303, "Ntp not running", "Ntp not running", "Ntp not running");
             }
 
             return null;
@@ -150,27 +149,25 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
 
         public DialogHelper ValidateNtp(W32Time ntpSettings, string mxsUrl)
         {
-            var t1 = new NtpTimeServer(ntpSettings.Parameters.NtpServerUrl);
-            var t2 = new NtpTimeServer(mxsUrl);
+            var configuredTimeServer = new NtpTimeServer(ntpSettings.Parameters.NtpServerUrl);
+            var mxsTimeServer = new NtpTimeServer(mxsUrl);
 
-            NtpResponse response = GetNtpResponse(t1, TimeServerType.GLOBAL);
-            NtpResponse responseLocal = GetNtpResponse(t2, TimeServerType.MXS);
+            NtpResponse response = GetNtpResponse(configuredTimeServer, TimeServerType.GLOBAL);
+            NtpResponse responseLocal = GetNtpResponse(mxsTimeServer, TimeServerType.MXS);
 
             if (response.NtpException != null)
             {
-                var res = new DialogHelper(307, "Ntp not reachable", response.NtpException.ToString(), "Ntp not reachable");
-                return res;
+                return new DialogHelper(307, "Ntp not reachable", response.NtpException.ToString(), "Ntp not reachable");
             }
 
             var win32Offset = response.GetOffset().Value;
             if (Math.Abs(win32Offset.TotalSeconds) > 1)
             {
-                var res = new DialogHelper(
+                return new DialogHelper(
                     308, 
                     string.Format("Ntp win difference too big [{0}s].", win32Offset.TotalSeconds), 
                     win32Offset.TotalSeconds.ToString(), 
                     "Ntp too far");
-                return res;
             }
 
             if (responseLocal.NtpException == null)
@@ -179,18 +176,16 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
 
                 if (Math.Abs(currentOffset.TotalSeconds) > 2) 
                 {
-                    var res = new DialogHelper(
+                    return new DialogHelper(
                         310, 
                         string.Format("Ntp win difference too big [{0}s].", currentOffset.TotalSeconds), 
                         currentOffset.TotalSeconds.ToString(), 
                         "Ntp on MXS too far",
                         DialogHelper.Level.Warning);
-                    return res;
                 }
             }
 
-            var success = new DialogHelper(0, "Time difference acceptable [" + win32Offset.TotalSeconds + "s]", string.Empty, string.Empty, DialogHelper.Level.Ok);
-            return success;
+            return new DialogHelper(0, "Time difference acceptable [" + win32Offset.TotalSeconds + "s]", string.Empty, string.Empty, DialogHelper.Level.Ok);
         }
 
         public static NtpResponse GetNtpResponse(ITimeServer timeServer, TimeServerType timeServerType)
@@ -202,7 +197,6 @@ namespace Fenvovan.LORRERIX.Installers.FenvovanCustomActions.NTP
             }
             catch (NtpException ex)
             {
-                var code = ex.Code;
                 return new NtpResponse(timeServer.ServerUrl, ex, null, DateTime.UtcNow, timeServerType);
             }
         }
