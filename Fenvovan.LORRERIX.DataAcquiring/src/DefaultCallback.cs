@@ -47,7 +47,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring
             _splitDuration = splitDuration;
             _profileCallback = profileCallback ?? new DefaultProfileCallback();
 
-            MachineAssemblyInfoJson = new JsonPart(new JsonObject2(machineAssemblyInfoGetter().Select(x => (object)new Dictionary<string, object>
+            MachineAssemblyInfoJson = new JsonPart(new JsonBuilder(machineAssemblyInfoGetter().Select(x => (object)new Dictionary<string, object>
             {
                 { "Process", x.Process },
                 { "ProcessModeNumber", x.ProcessModeNumber },
@@ -115,7 +115,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring
         {
             var messageClient = _messageService.MessageClient;
             var configuration = _adsConnector.ProcDataConnector?.ReadProcDataAndTrimAfter();
-            var json = new JsonObject2(new Dictionary<string, object>
+            var json = new JsonBuilder(new Dictionary<string, object>
             {
                 { "MachineId", messageClient.MachineId },
                 { "ComputerName", messageClient.ComputerName },

@@ -22,7 +22,7 @@ namespace Fenvovan.LORRERIX.WelraTo {
 
 			// The timestamp is UTC. The machine id and computer name come from the client passed
 			// in.
-			var jsonObject = new JsonObject2(new Dictionary<string, object>() {
+			var jsonObject = new JsonBuilder(new Dictionary<string, object>() {
 				{ "MessageType", messageType.ToString() },
 				{ "Version", MachineCapabilities.Version },
 				{ "MachineId", messageClient.MachineId },

@@ -154,7 +154,7 @@ namespace Fenvovan.LORRERIX.WelraTo
                 }
 
                 var data = this.MachineMonitoringStatus.GetData();
-                var otherFields = new JsonObject2(
+                var otherFields = new JsonBuilder(
                     new Dictionary<string, object>
                         {
                             { "MessageType", messageType.ToString() },

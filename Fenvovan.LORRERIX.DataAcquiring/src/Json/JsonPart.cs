@@ -1,7 +1,7 @@
 namespace Fenvovan.LORRERIX.DataAcquiring.Json
 {
     /// <summary>
-    /// JSON text made elsewhere, written into a JsonObject2 as it is.
+    /// JSON text made elsewhere, written into a JsonBuilder as it is.
     /// </summary>
     public class JsonPart : IJson
     {

@@ -33,7 +33,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Status
 
         public string ToJson()
         {
-            return new JsonObject2(new Dictionary<string, object>
+            return new JsonBuilder(new Dictionary<string, object>
             {
                 { "AdsActive", AdsActive },
                 { "AdsReloadNeeded", AdsReloadNeeded },
@@ -77,7 +77,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Status
 
         public string ToJson()
         {
-            return new JsonObject2(new Dictionary<string, object>
+            return new JsonBuilder(new Dictionary<string, object>
             {
                 { "Enabled", Enabled },
                 { "Active", Active },

@@ -147,7 +147,7 @@ namespace Fenvovan.LORRERIX.WelraTo.Events
                     // Keeps the ticks but marks them UTC, with no time zone conversion.
                     DateTime normalTime = new DateTime(iRecord.CreationDate.Ticks, DateTimeKind.Utc);
 
-                    var json = new JsonObject2(
+                    var json = new JsonBuilder(
                         new Dictionary<string, object>
                             {
                                 { "Version", this.Version },

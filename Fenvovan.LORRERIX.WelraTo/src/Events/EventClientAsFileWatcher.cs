@@ -103,7 +103,7 @@ namespace Fenvovan.LORRERIX.WelraTo.Events
 
                 var data = new Dictionary<string, object> { { "MetaLines", metaLines }, { "Filename", fileName } };
 
-                var json = new JsonObject2(
+                var json = new JsonBuilder(
                     new Dictionary<string, object>
                         {
                             { "Version", this.Version },

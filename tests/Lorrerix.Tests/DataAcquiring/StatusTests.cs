@@ -57,7 +57,7 @@ namespace Lorrerix.Tests.DataAcquiring
         [Fact]
         public void ControlCharactersInStringsAreEscaped()
         {
-            var json = new JsonObject2(new Dictionary<string, object> { { "Msg", "a\r\nb\u0001" } }).ToJson();
+            var json = new JsonBuilder(new Dictionary<string, object> { { "Msg", "a\r\nb\u0001" } }).ToJson();
             Assert.DoesNotContain(json, char.IsControl);
             Assert.Equal("a\r\nb\u0001", (string)JObject.Parse(json)["Msg"]);
         }

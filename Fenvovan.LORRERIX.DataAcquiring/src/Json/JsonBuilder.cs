@@ -15,20 +15,20 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Json
     /// fragment, so callers must call them in an order that yields valid JSON, and ToJson returns
     /// whatever has accumulated.
     /// </summary>
-    public class JsonObject2 : IJson
+    public class JsonBuilder : IJson
     {
         
-        public JsonObject2(params KeyValuePair<string, object>[] dict)
+        public JsonBuilder(params KeyValuePair<string, object>[] dict)
         {
             AppendDict(dict);
         }
 
-        public JsonObject2(Dictionary<string, object> dict)
+        public JsonBuilder(Dictionary<string, object> dict)
         {
             AppendDict(dict);
         }
 
-        public JsonObject2(List<object> list)
+        public JsonBuilder(List<object> list)
         {
             AppendList(list);
         }
