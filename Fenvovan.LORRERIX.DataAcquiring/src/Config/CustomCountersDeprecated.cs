@@ -19,19 +19,19 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
         {
             // One instance is created per factory call and captured by the delegate, so its state
             // carries over between calls; calling the factory again starts a separate measurement.
-            var diff = new ProcessorTimeDiff4();
+            var diff = new ProcessCycleTimeDiff();
             return (x, y) => diff.NextValue();
         }
 
         public static Func<BaseCounter, BdeCollectorStep, Object> CpuUsageCppProcess()
         {
-            var diff = new ProcessorTimeDiff3();
+            var diff = new SystemUserTimeDiff();
             return (x, y) => diff.NextValue();
         }
 
         public static Func<BaseCounter, BdeCollectorStep, Object> CpuUsageCpp()
         {
-            var diff = new ProcessorTimeDiff2();
+            var diff = new ProcessUserTimeDiff();
             return (x, y) =>
                 {
                     return diff.NextValue();

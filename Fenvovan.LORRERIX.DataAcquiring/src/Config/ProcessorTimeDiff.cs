@@ -29,12 +29,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
         }
     }
 
-    public class ProcessorTimeDiff2 : IProcessorTimeDiff
+    public class ProcessUserTimeDiff : IProcessorTimeDiff
     {
         private readonly System.Diagnostics.Process process;
         private TimeSpan lastValue;
 
-        public ProcessorTimeDiff2()
+        public ProcessUserTimeDiff()
         {
             this.process = System.Diagnostics.Process.GetCurrentProcess();
             this.lastValue = new TimeSpan(0);
@@ -59,12 +59,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
         }
     }
 
-    public class ProcessorTimeDiff3 : IProcessorTimeDiff
+    public class SystemUserTimeDiff : IProcessorTimeDiff
     {
         private readonly System.Diagnostics.Process process;
         private TimeSpan lastValue;
 
-        public ProcessorTimeDiff3()
+        public SystemUserTimeDiff()
         {
             this.process = System.Diagnostics.Process.GetCurrentProcess();
             this.lastValue = new TimeSpan(0);
@@ -85,12 +85,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
         }
     }
 
-    public class ProcessorTimeDiff4 : IProcessorTimeDiff
+    public class ProcessCycleTimeDiff : IProcessorTimeDiff
     {
         private readonly System.Diagnostics.Process process;
         private TimeSpan lastValue;
 
-        public ProcessorTimeDiff4()
+        public ProcessCycleTimeDiff()
         {
             this.process = System.Diagnostics.Process.GetCurrentProcess();
             this.lastValue = new TimeSpan(0);

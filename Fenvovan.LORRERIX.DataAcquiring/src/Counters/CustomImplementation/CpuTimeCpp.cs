@@ -9,7 +9,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Counters.CustomImplementation
     /// </summary>
     public class CpuTimeCpp : ICustomCounter
     {
-        IProcessorTimeDiff diff = new ProcessorTimeDiff4();
+        IProcessorTimeDiff diff = new ProcessCycleTimeDiff();
 
         public object GetNextValue(BaseCounter c, BdeCollectorStep step, Errors errors)
         {
