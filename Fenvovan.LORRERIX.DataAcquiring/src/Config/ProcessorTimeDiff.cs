@@ -74,10 +74,10 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
         {
             var p = process.Handle;
 
-            System.Runtime.InteropServices.ComTypes.FILETIME ignore1, idleTime, kernelTime;
+            System.Runtime.InteropServices.ComTypes.FILETIME idleTime, kernelTime, userTime;
             // GetSystemTimes reports machine-wide totals, not figures for this process.
-            CountersNativeMethods.GetSystemTimes(out ignore1, out idleTime, out kernelTime);
-            var newValue = TimeSpan.FromTicks((long)(uint)kernelTime.dwHighDateTime << 32 | (uint)kernelTime.dwLowDateTime);
+            CountersNativeMethods.GetSystemTimes(out idleTime, out kernelTime, out userTime);
+            var newValue = TimeSpan.FromTicks((long)(uint)userTime.dwHighDateTime << 32 | (uint)userTime.dwLowDateTime);
 
             var v = newValue - lastValue;
             lastValue = newValue;
