@@ -30,7 +30,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
             {
                 foreach(var handle in handles)
                 {
-                    binWriter.Write(61445);
+                    binWriter.Write((int)AdsReservedIndexGroups.SymbolValueByHandle);
                     binWriter.Write(handle.Handle);
                     binWriter.Write(handle.AdsSymbol.Size);
                 }
