@@ -221,7 +221,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config.Deprecated
             if (processStatus == PlcProcessStatus.E_Stop)
                 return 1;
 
-            else if (opMode == 0 && (processStatus == PlcProcessStatus.IHSActive || processStatus == PlcProcessStatus.IHSExecute || processStatus == PlcProcessStatus.IHSHeight || processStatus == PlcProcessStatus.IgnHeight || processStatus == PlcProcessStatus.PierceHeight || processStatus == PlcProcessStatus.CutHeight) && cycleOn)
+            else if (opMode == PlcOperationMode.Manual && (processStatus == PlcProcessStatus.IHSActive || processStatus == PlcProcessStatus.IHSExecute || processStatus == PlcProcessStatus.IHSHeight || processStatus == PlcProcessStatus.IgnHeight || processStatus == PlcProcessStatus.PierceHeight || processStatus == PlcProcessStatus.CutHeight) && cycleOn)
             {
                 return 4;
             }
