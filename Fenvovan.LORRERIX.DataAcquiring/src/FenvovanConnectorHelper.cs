@@ -44,8 +44,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring
 		public static IFenvovanConnector GetBestConnector(IAdsConnector connector, string countersFolder, Dictionary<ProcessWithModeNumber, string> processNames)
 		{
 			var all = new DirectoryInfo(countersFolder).GetFiles().Select(x => x.FullName).Select(x => LoadConnectorSafe(connector, x, processNames)).ToList();
-			var best = all.Where(x => x != null).OrderByDescending(x => x, new VersionComparer()).First();
-			return best;
+			return all.Where(x => x != null).OrderByDescending(x => x, new VersionComparer()).First();
 		}
 
 		/// <summary>

@@ -91,8 +91,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
                 this.symbolLoader = this.client.CreateSymbolInfoLoader();
 
                 var symbs = GetAdsSymbols(this.symbolLoader, symbols.ToArray(), errorAction).Where(x => x != null).ToArray();
-                var sum = new AdsSumSymbol(client, symbs);
-                this.PdcRead = sum;
+                this.PdcRead = new AdsSumSymbol(client, symbs);
 
                 this.Init(settings.BufferCount);
                 _procDataConnector = procDataDescription == null ? null : new AdsProcDataConnector(this.client, procDataDescription);

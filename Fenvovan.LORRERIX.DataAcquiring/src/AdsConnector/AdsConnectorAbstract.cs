@@ -174,12 +174,11 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
             var date = DateTime.UtcNow;
             var duration = date - lastCall;
             lastCall = date;
-            var iss = true;
             // Replayed steps always report a change. They pass the change list from the last live
             // evaluation.
             var x = new AdsConnectorCallbackAttributeType
             {
-                Changed = iss,
+                Changed = true,
                 Duration = duration,
                 Timestamp = date,
                 ChangedVariables = bufferChanges,

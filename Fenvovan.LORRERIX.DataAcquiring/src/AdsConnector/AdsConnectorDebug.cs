@@ -226,14 +226,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
 
         public void GetTimestampAddresses()
         {
-            var timestampAddresses =
+            _timestampAddresses =
                 PdcRead.ReverseIndex.Where(x => x.Name.ToLower().Contains("datetime"))
                 .Distinct()
                 .Select(x => Enumerable.Range(x.Offset, x.Size))
                 .SelectMany(x => x)
                 .ToArray();
-
-            _timestampAddresses = timestampAddresses;
         }
 
         /// <summary>

@@ -27,7 +27,6 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
 				return false;
 			}
 
-			bool retVal = true;
 			for (int i = 0; i < otherList.Count; i++)
 			{
 				if (!object.Equals(this[i], otherList[i]))
@@ -35,7 +34,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
 					return false;
 				}
 			}
-			return retVal;
+			return true;
 		}
 
 		/// <summary>

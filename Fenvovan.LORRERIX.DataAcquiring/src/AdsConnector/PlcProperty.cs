@@ -30,23 +30,21 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
         /// <param name="globalOfset">Global index offset of all symbols.</param>
         public static PlcProperty PlcPropertyFromAds(ITcAdsSymbol5 adsSymbol, long globalOfset, bool shortName = false)
         {
-            var av = adsSymbol;
-
             // A data type id missing from _mapping throws KeyNotFoundException.
-            var twincatType = _mapping[av.DataTypeId];
+            var twincatType = _mapping[adsSymbol.DataTypeId];
             // A two-byte BIGTYPE is read as a 16-bit signed value rather than the int that BIGTYPE
             // maps to.
-            if (av.DataTypeId == AdsDatatypeId.ADST_BIGTYPE && av.ByteSize == 2)
+            if (adsSymbol.DataTypeId == AdsDatatypeId.ADST_BIGTYPE && adsSymbol.ByteSize == 2)
             {
                 twincatType = _mapping[AdsDatatypeId.ADST_INT16];
             }
 
             PlcProperty property = PlcPropertyFactory.GetProperty(twincatType);
-            property.Name = av.Name;
-            property.Size = av.ByteSize;
+            property.Name = adsSymbol.Name;
+            property.Size = adsSymbol.ByteSize;
             // The offset is relative to globalOfset, so the data array must start at that index
             // offset. For example, IndexOffset 0x1010 with globalOfset 0x1000 gives 16.
-            property.Offset = (int) (av.IndexOffset - globalOfset);
+            property.Offset = (int) (adsSymbol.IndexOffset - globalOfset);
             return property;
         }
 
@@ -70,8 +68,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector
                 size += plcProperties[index].Length;
             }
 
-            var count = size;
-            var newProps = new PlcProperty[count];
+            var newProps = new PlcProperty[size];
 
             var currentOffset = 0;
             var pI = 0;

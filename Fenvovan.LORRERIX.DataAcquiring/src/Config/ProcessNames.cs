@@ -23,8 +23,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
 
             using (var reader = new StreamReader(fileName))
             {
-                var config = (ProcessNames)serializer.Deserialize(reader);
-                return config;
+                return (ProcessNames)serializer.Deserialize(reader);
             }
         }
 

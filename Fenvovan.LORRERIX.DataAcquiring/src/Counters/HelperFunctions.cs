@@ -214,8 +214,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Counters
             // unmatched name throws below.
             if (functions.ContainsKey(function))
             {
-                Custom c = new Custom(name, typeof(Object), functions[function]);
-                return c;
+                return new Custom(name, typeof(Object), functions[function]);
             }
             else if (function == "ActiveProcesses")
             {
