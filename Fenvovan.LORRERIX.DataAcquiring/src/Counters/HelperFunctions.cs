@@ -106,13 +106,13 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Counters
         /// </summary>
         private static Object PdcRecordStartTimestampFunction(BaseCounter c, BdeCollectorStep step)
         {
-            UInt32 value01 = step.GetOrEvaluate("RecordFileTimeLow", c).AsUInt();
-            UInt32 value02 = step.GetOrEvaluate("RecordFileTimeHigh", c).AsUInt();
+            UInt32 low = step.GetOrEvaluate("RecordFileTimeLow", c).AsUInt();
+            UInt32 high = step.GetOrEvaluate("RecordFileTimeHigh", c).AsUInt();
             // The high half is widened to Int64 before shifting, because a UInt32 shift count is
             // masked to 0..31 and "<< 32" would leave it unchanged. For example, high 1 and low 5
             // give 4294967301 ticks of 100 ns after 1601-01-01 UTC. A high half of 0x80000000 or
             // above makes the sum negative, and FromFileTimeUtc then throws.
-            Int64 sum = ((Int64)value02 << 32) + value01;
+            Int64 sum = ((Int64)high << 32) + low;
             return DateTime.FromFileTimeUtc(sum);
         }
         /// <summary>
@@ -120,9 +120,9 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Counters
         /// </summary>
         private static Object PdcSystemStartTimestampFunction(BaseCounter c, BdeCollectorStep step)
         {
-            UInt32 value01 = step.GetOrEvaluate("SystemFileTimeLow", c).AsUInt();
-            UInt32 value02 = step.GetOrEvaluate("SystemFileTimeHigh", c).AsUInt();
-            Int64 sum = ((Int64)value02 << 32) + value01;
+            UInt32 low = step.GetOrEvaluate("SystemFileTimeLow", c).AsUInt();
+            UInt32 high = step.GetOrEvaluate("SystemFileTimeHigh", c).AsUInt();
+            Int64 sum = ((Int64)high << 32) + low;
             return DateTime.FromFileTimeUtc(sum);
         }
 
