@@ -84,10 +84,10 @@ namespace Fenvovan.LORRERIX.DataAcquiring
 				// The assembly reader is built before the main connector and uses its own
 				// connection, which carries only the startup symbols.
 				Func<List<MachineAssemblyInfo>> getAvailableProcessesFunc = GetAvailableProcessesFunc(settings, programSettings, procDataDescriptor, additionalStartupSymbols, processNames, errorLogger);
-				IAdsConnector connectorFactory = AdsConnectorFactory.GetConnector(programSettings, settings.Symbols, procDataDescriptor, alarms, log);
-				FenvovanConnector fenvovanConnector = new FenvovanConnector(connectorFactory.PdcRead.ReverseIndex, x => new XmlCounters(settings, x), processNames, ErrorClass.Warning);
+				IAdsConnector adsConnector = AdsConnectorFactory.GetConnector(programSettings, settings.Symbols, procDataDescriptor, alarms, log);
+				FenvovanConnector fenvovanConnector = new FenvovanConnector(adsConnector.PdcRead.ReverseIndex, x => new XmlCounters(settings, x), processNames, ErrorClass.Warning);
 
-				return new Tuple<IAdsConnector, IFenvovanConnector, Func<List<MachineAssemblyInfo>>, Exception>(connectorFactory, fenvovanConnector, getAvailableProcessesFunc, null);
+				return new Tuple<IAdsConnector, IFenvovanConnector, Func<List<MachineAssemblyInfo>>, Exception>(adsConnector, fenvovanConnector, getAvailableProcessesFunc, null);
 			}
 			catch (Exception ex)
 			{

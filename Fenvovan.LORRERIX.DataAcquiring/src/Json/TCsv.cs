@@ -7,7 +7,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Json
 
     public class TCsv
     {
-        private static object obj = new object();
+        private static object flushLock = new object();
 
         /// <summary>
         /// Column order is the dictionary's enumeration order, so headers and values line up only
@@ -73,7 +73,7 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Json
             sw.WriteLine();
             // The static lock is shared by all writers but covers only Flush; the row writes above
             // run outside it.
-            lock (obj)
+            lock (flushLock)
             {
                 sw.Flush(); 
 

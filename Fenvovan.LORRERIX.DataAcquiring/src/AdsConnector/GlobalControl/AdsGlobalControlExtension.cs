@@ -38,10 +38,10 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector.GlobalControl
         public static List<PlcProperty> GetTypes(this PlcProjectInfo info, ITcAdsSymbol header)
         {
             string[] splittedname = GetNormalizedHeaderName(header);
-            var typeName = info.GetTypeTree(splittedname);
+            var typeTree = info.GetTypeTree(splittedname);
             // ToDictionary throws if two leaves flatten to the same path. Sorting by offset yields
             // fields in buffer order.
-            return Traverse(info.OffsetTree(typeName, 0), string.Empty).ToDictionary(x => x.Key, y => y.Value).Select(x => FromTypeTreeNode(x)).OrderBy(x => x.Offset).ToList();
+            return Traverse(info.OffsetTree(typeTree, 0), string.Empty).ToDictionary(x => x.Key, y => y.Value).Select(x => FromTypeTreeNode(x)).OrderBy(x => x.Offset).ToList();
         }
 
         public static string[] GetNormalizedHeaderName(ITcAdsSymbol header)
@@ -75,8 +75,8 @@ namespace Fenvovan.LORRERIX.DataAcquiring.AdsConnector.GlobalControl
         public static PlcPropertyTree GetTypeTree(this PlcProjectInfo info, ITcAdsSymbol header)
         {
             var splittedname = GetNormalizedHeaderName(header);
-            var typeName = info.GetTypeTree(splittedname);
-            return new PlcPropertyTree(info.OffsetTree(typeName, 0));
+            var typeTree = info.GetTypeTree(splittedname);
+            return new PlcPropertyTree(info.OffsetTree(typeTree, 0));
         }
     }
 }

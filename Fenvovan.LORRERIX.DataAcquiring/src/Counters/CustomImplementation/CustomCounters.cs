@@ -35,9 +35,9 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Counters.CustomImplementation
             // Mode 0 leaves ProcessDescripton null. The description table is keyed by mode minus
             // one, so mode 1 looks up key 0.
             if (this.ProcessModeNumber > 0){
-                var iter = new ProcessWithModeNumber(this.Process, (short)(this.ProcessModeNumber - 1));
-                if (processDescriptions != null && processDescriptions.ContainsKey(iter))
-                    this.ProcessDescripton = processDescriptions[iter];
+                var key = new ProcessWithModeNumber(this.Process, (short)(this.ProcessModeNumber - 1));
+                if (processDescriptions != null && processDescriptions.ContainsKey(key))
+                    this.ProcessDescripton = processDescriptions[key];
             }
         }
     }
@@ -121,12 +121,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Counters.CustomImplementation
 
             //Should look for bSetupTransferDone which is declared in multiple places and can be found via ILookup as IEnumerable<PlcProperty> (is has more than 1 element)
             var plcDict = reverseIndex.Where(x => x.Name != null).ToLookup(x => x.Name);
-            var vv = plcDict[".sHmi2Com.sMacSetup.sMachineParameters.bSetupTransferDone".ToUpper()];
-            var vv2 = plcDict[".sHmi2Com.sMacSetup.bSetupTransferDone".ToUpper()];
+            var transferDoneInParameters = plcDict[".sHmi2Com.sMacSetup.sMachineParameters.bSetupTransferDone".ToUpper()];
+            var transferDone = plcDict[".sHmi2Com.sMacSetup.bSetupTransferDone".ToUpper()];
             // Prefers the flag under sMachineParameters and falls back to the shorter path. If
             // neither exists this stays null and GetNextValue returns every mounted process
             // unfiltered.
-            this.MachineIsLoaded = vv.FirstOrDefault() ?? vv2.FirstOrDefault();
+            this.MachineIsLoaded = transferDoneInParameters.FirstOrDefault() ?? transferDone.FirstOrDefault();
 
             //resolving indexes from the plc
             var machineLifter = reverseIndex.GetArrayInfo(part1);
