@@ -29,12 +29,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
         }
     }
 
-    public class ProcessorTimeDiff2 : IProcessorTimeDiff
+    public class ProcessUserTimeDiff : IProcessorTimeDiff
     {
         private readonly System.Diagnostics.Process process;
         private TimeSpan lastValue;
 
-        public ProcessorTimeDiff2()
+        public ProcessUserTimeDiff()
         {
             this.process = System.Diagnostics.Process.GetCurrentProcess();
             this.lastValue = new TimeSpan(0);
@@ -59,12 +59,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
         }
     }
 
-    public class ProcessorTimeDiff3 : IProcessorTimeDiff
+    public class SystemUserTimeDiff : IProcessorTimeDiff
     {
         private readonly System.Diagnostics.Process process;
         private TimeSpan lastValue;
 
-        public ProcessorTimeDiff3()
+        public SystemUserTimeDiff()
         {
             this.process = System.Diagnostics.Process.GetCurrentProcess();
             this.lastValue = new TimeSpan(0);
@@ -74,10 +74,10 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
         {
             var p = process.Handle;
 
-            System.Runtime.InteropServices.ComTypes.FILETIME ignore1, idleTime, kernelTime;
+            System.Runtime.InteropServices.ComTypes.FILETIME idleTime, kernelTime, userTime;
             // GetSystemTimes reports machine-wide totals, not figures for this process.
-            CountersNativeMethods.GetSystemTimes(out ignore1, out idleTime, out kernelTime);
-            var newValue = TimeSpan.FromTicks((long)(uint)kernelTime.dwHighDateTime << 32 | (uint)kernelTime.dwLowDateTime);
+            CountersNativeMethods.GetSystemTimes(out idleTime, out kernelTime, out userTime);
+            var newValue = TimeSpan.FromTicks((long)(uint)userTime.dwHighDateTime << 32 | (uint)userTime.dwLowDateTime);
 
             var v = newValue - lastValue;
             lastValue = newValue;
@@ -85,12 +85,12 @@ namespace Fenvovan.LORRERIX.DataAcquiring.Config
         }
     }
 
-    public class ProcessorTimeDiff4 : IProcessorTimeDiff
+    public class ProcessCycleTimeDiff : IProcessorTimeDiff
     {
         private readonly System.Diagnostics.Process process;
         private TimeSpan lastValue;
 
-        public ProcessorTimeDiff4()
+        public ProcessCycleTimeDiff()
         {
             this.process = System.Diagnostics.Process.GetCurrentProcess();
             this.lastValue = new TimeSpan(0);
