@@ -274,9 +274,15 @@ namespace Lorrerix.Tests.HmiIntegration
             var thread = new System.Threading.Thread(() =>
             {
                 form = new FormLorrerixHmi { TrayIconHost = true };
-                var timer = new Timer { Interval = 500 };
+                var timer = new Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
                 {
+                    // Shown once the first poll's status is in and before the next poll: under Mono a Show waits
+                    // for the window to be mapped and does not return when a poll's Invoke comes in meanwhile.
+                    if (!form.DataContext.SettingsVisible)
+                    {
+                        return;
+                    }
                     timer.Stop();
                     form.Show();
                     form.Close();
@@ -287,8 +293,11 @@ namespace Lorrerix.Tests.HmiIntegration
                 Application.Run(form);
             }) { IsBackground = true };
             thread.SetApartmentState(System.Threading.ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(15000));
+            using (Serve(new Endpoint()))
+            {
+                thread.Start();
+                Assert.True(thread.Join(15000));
+            }
             Assert.True(hiddenOnClose);
             Assert.True(form.IsDisposed);
             ((NotifyIcon)typeof(FormLorrerixHmi).GetField("_notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Dispose();
