@@ -129,7 +129,9 @@ namespace Lorrerix.Tests.Installers
         public ShiftedNtpServer(string address, TimeSpan shift)
         {
             udp = new UdpClient(new IPEndPoint(IPAddress.Parse(address), 123));
-            answers = Task.Run(() =>
+            // A thread of its own: queued on the pool, busy with the other tests at the start of a run, the answers
+            // came after the client's one-second timeout.
+            answers = Task.Factory.StartNew(() =>
             {
                 try
                 {
@@ -150,7 +152,7 @@ namespace Lorrerix.Tests.Installers
                 {
                     // closed
                 }
-            });
+            }, TaskCreationOptions.LongRunning);
         }
 
         public void Dispose()
